@@ -1,0 +1,9 @@
+namespace HotFix_Project
+{
+    public class ActivitiesMgr : BaseMgr
+    {
+        public ActivitiesMgr(GameFacade facade) : base(facade)
+        {
+        }
+    }
+}

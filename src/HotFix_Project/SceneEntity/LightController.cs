@@ -1,0 +1,9 @@
+namespace HotFix_Project.SceneEntity
+{
+    public class LightController
+    {
+        public void OnInitLight()
+        {
+        }
+    }
+}
