@@ -1,7 +1,6 @@
 using DG.Tweening;
 using LitJson;
 using MTFrameWork;
-using UnityEditor;
 using UnityEngine;
 
 public class InventoryMgr : BaseMgr
@@ -90,7 +89,7 @@ public class InventoryMgr : BaseMgr
     /// 新积分与原积分之和大于1时取其一半，否则积分为0.5
     /// </summary>
     /// <param name="newScore">线下吸收积分</param>
-    public static void PushScoreByNewScore(float newScore)
+    public static void PushScoreByNewScore(double newScore)
     {
         double tempVarScore = newScore + GameFacade.playerDataMgr.PlayerBasicData.StoreScore;
         if (tempVarScore > 1)

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using HotFix_Project.UI.Panel.Prop;
-using ExitGames.Client.Photon;
-using Photon.Realtime;
 
 namespace HotFix_Project
 {

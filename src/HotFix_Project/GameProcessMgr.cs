@@ -160,7 +160,7 @@ namespace HotFix_Project
             return ranDomInt1 > ranDomInt2;
         }
 
-        public void ReGame(bool win)
+        public void ReGame(bool win = false)
         {
             if (win)
             {

@@ -2,13 +2,8 @@
  * Exposes global static switches: seven read-only flags that mirror AppConst.DebugMode on every
  * read, plus two writable battle settings.
  */
-using LuaInterface;
-using LuaTinyJSON;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
-using static LuaHelp;
-using static LuaMD5Extend;
 
 namespace HotFix_Project
 {

@@ -2,8 +2,6 @@ using DG.Tweening;
 using HotFix_Project;
 using HotFix_Project.Monster;
 using LitJson;
-using Photon.Pun;
-using Photon.Realtime;
 using System.Collections.Generic;
 using UnityEngine;
 

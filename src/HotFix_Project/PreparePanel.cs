@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using MTFrameWork;
 using DG.Tweening;
 using LitJson;
-using DarkTonic.MasterAudio;
 using SO;
 
 namespace HotFix_Project

@@ -1,10 +1,5 @@
-using ExitGames.Client.Photon;
 using HotFix_Project.SceneEntity;
 using LitJson;
-using Photon.Chat.Demo;
-using Photon.Pun;
-using Photon.Realtime;
-using Photon.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,16 +7,16 @@ namespace HotFix_Project
 {
     public class SelectData
     {
-        public SelectData(Action actionA, Action actionB, string Atext, string Btext, bool isCompel, string actionTitle, string ActionTipsText, string image="")
+        public SelectData(Action yesDo1, Action noDo1, string yesText1, string noText1, bool isStartUI, string title, string content, string dayIconImage="")
         {
-            ActionA += actionA;
-            ActionB += actionB;
-            this.Atext = Atext;
-            this.Btext = Btext;
-            this.isCompel = isCompel;
-            this.ActionTitle = actionTitle;
-            this.ActionTipsText = ActionTipsText;
-            this.Image = image;
+            ActionA += yesDo1;
+            ActionB += noDo1;
+            this.Atext = yesText1;
+            this.Btext = noText1;
+            this.isCompel = isStartUI;
+            this.ActionTitle = title;
+            this.ActionTipsText = content;
+            this.Image = dayIconImage;
 
         }
         public Action ActionA { get; set; }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using HotFix_Project.Data;
 using HotFix_Project.SceneEntity;
 using LitJson;
 using UnityEngine;

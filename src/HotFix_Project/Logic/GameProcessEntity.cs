@@ -271,12 +271,12 @@ namespace HotFix_Project.Logic
                             yesDo1: () => { GameFacade.gameProcessMgr.ReGame(); },
                             noDo1: () => {
                                 GameFacade.IAA_Ctrl.OpenRewardVideoAndSetShoppingMallData(new IAARewardData() { CoinCount = needCoin + 5000},
-                                    callBack : () =>
+                                    onSuccess : () =>
                                     {
                                         InventoryMgr.CoulmeCoin(needCoin, TradeType.BasicCost);
                                         GameFacade.uiMgr.PushPanel(UIPanelType.CloseDay, this);
                                     },
-                                    failCallBack: () =>
+                                    onFaild: () =>
                                     {
                                         ////破产；
                                         GameFacade.gameProcessMgr.ReGame();

@@ -25,7 +25,7 @@ namespace HotFix_Project.SceneEntity
             coin = go.transform.Find("BuildUI/Tips/Context").GetComponent<Text>();
             Stars = go.transform.Find("BuildUI/Stars");
 
-            OnStoreScore(GameFacade.playerDataMgr.PlayerBasicData.StoreScore);
+            OnStoreScore((float)GameFacade.playerDataMgr.PlayerBasicData.StoreScore);
         }
 
         //初始化店铺评分

@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using HotFix_Project.SceneEntity;
-using HotFix_Project.Tools;
 using UnityEngine;
 
 namespace HotFix_Project.Staff

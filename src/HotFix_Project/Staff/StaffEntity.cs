@@ -11,7 +11,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using HotFix_Project.Tools;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -8,7 +8,6 @@
 using System;
 using HotFix_Project.Monster;
 using HotFix_Project.SceneEntity;
-using HotFix_Project.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
