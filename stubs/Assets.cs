@@ -100,7 +100,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            var full = Path.Combine(AssetFiles.Root, "Resources", path);
+            var full = Path.Combine(AssetFiles.Root, "Resources", path.TrimStart('/'));
             var dir = Path.GetDirectoryName(full);
             if (!Directory.Exists(dir))
             {
@@ -146,7 +146,7 @@ namespace UnityEngine
         /// <summary>Loads Assets/AssetsPackage/&lt;relPath&gt; as the given type; null when the file is missing.</summary>
         public static Object Load(string relPath, Type type)
         {
-            var full = Path.Combine(Root, "AssetsPackage", relPath);
+            var full = Path.Combine(Root, "AssetsPackage", relPath.TrimStart('/'));
             return File.Exists(full) ? LoadFile(full, type) : null;
         }
 

@@ -64,7 +64,7 @@ namespace DG.Tweening
         {
             if (active && complete)
             {
-                Advance(float.MaxValue);
+                MoveTo(float.MaxValue);
             }
 
             active = false;

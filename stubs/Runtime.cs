@@ -28,7 +28,6 @@ namespace UnityEngine
         public static void RunFrame()
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Input.BeginFrame();
 
@@ -59,7 +58,6 @@ namespace UnityEngine
             s_Coroutines.RemoveAll(c => c.m_Done);
 
             Time.s_Time += Time.deltaTime;
-            Time.s_UnscaledTime += FrameTime;
         }
 
         /// <summary>Sends OnApplicationQuit to the live behaviours (once per run, as Application.Quit does).</summary>
@@ -75,6 +73,8 @@ namespace UnityEngine
         }
 
         public static void SetFocus(bool focus) => Broadcast(m => m.OnApplicationFocus, new object[] { focus });
+
+        public static void SetPause(bool pause) => Broadcast(m => m.OnApplicationPause, new object[] { pause });
 
         internal static IEnumerable<GameObject> SceneObjects()
         {
@@ -353,7 +353,7 @@ namespace UnityEngine
         private sealed class Messages
         {
             public readonly MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy,
-                OnApplicationQuit, OnApplicationFocus;
+                OnApplicationQuit, OnApplicationFocus, OnApplicationPause;
 
             public Messages(Type t)
             {
@@ -367,6 +367,7 @@ namespace UnityEngine
                 OnDestroy = Find(t, "OnDestroy");
                 OnApplicationQuit = Find(t, "OnApplicationQuit");
                 OnApplicationFocus = Find(t, "OnApplicationFocus", typeof(bool));
+                OnApplicationPause = Find(t, "OnApplicationPause", typeof(bool));
             }
 
             private static MethodInfo Find(Type t, string name, params Type[] args)
@@ -389,13 +390,9 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_Time;
-        internal static double s_UnscaledTime;
 
         public static float time => (float)s_Time;
-        public static float unscaledTime => (float)s_UnscaledTime;
-        public static float realtimeSinceStartup => (float)s_UnscaledTime;
         public static float deltaTime { get; internal set; } = Engine.FrameTime;
-        public static float unscaledDeltaTime { get; internal set; } = Engine.FrameTime;
         public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
@@ -435,8 +432,18 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>Where save data goes; the host sets it (default: a folder under the system temp).</summary>
-        public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "UnityStandIn", "persistent");
+        private static string s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "UnityStandIn", "persistent");
+
+        /// <summary>Where save data goes; the host sets it (default: a folder under the system temp). It exists when read.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                Directory.CreateDirectory(s_PersistentDataPath);
+                return s_PersistentDataPath;
+            }
+            set { s_PersistentDataPath = value; }
+        }
 
         public static string dataPath => AssetFiles.Root;
         public static bool isPlaying => true;

@@ -120,7 +120,7 @@ public static class Program
 
     private static IEnumerable<GameObject> Roots()
     {
-        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.hideFlags == HideFlags.None).Select(t => t.gameObject);
     }
 
     private static bool IsUI(GameObject go)
@@ -190,12 +190,19 @@ public static class Program
 
     // ---------- finding ----------
 
+    /// <summary>
+    /// 路径或唯一的名字；同名的多个用 PATH#n 取第n个（从1数起）
+    /// </summary>
     private static GameObject Find(string path, Func<GameObject, bool> filter)
     {
+        int nth = 0;
+        var hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
         var all = Roots().Where(r => r.activeInHierarchy).SelectMany(r => r.GetComponentsInChildren<Transform>())
             .Select(t => t.gameObject).Where(filter).ToList();
         var byPath = all.Where(g => PathOf(g.transform) == path || PathOf(g.transform).EndsWith("/" + path)).ToList();
-        if (byPath.Count == 1) return byPath[0];
+        if (nth > 0 && nth <= byPath.Count) return byPath[nth - 1];
+        if (byPath.Count == 1 && nth == 0) return byPath[0];
         if (byPath.Count > 1) throw new Exception($"'{path}' is not unique: " + string.Join(", ", byPath.Select(g => PathOf(g.transform))));
         throw new Exception($"no active object '{path}'");
     }
@@ -324,11 +331,12 @@ public static class Program
             var name = names[k];
             bool last = k == names.Length - 1;
             var method = last ? type.GetMethods(flags).FirstOrDefault(m => m.Name == name && m.GetParameters().Length >= args.Length
-                                                                            && m.GetParameters().Skip(args.Length).All(p => p.IsOptional)) : null;
+                                                                            && m.GetParameters().Skip(args.Length).All(p => p.IsOptional || IsParams(p))) : null;
             if (method != null)
             {
                 var ps = method.GetParameters();
-                var values = ps.Select((p, n) => n < args.Length ? Convert(args[n], p.ParameterType) : p.DefaultValue).ToArray();
+                var values = ps.Select((p, n) => IsParams(p) ? Array.CreateInstance(p.ParameterType.GetElementType(), 0)
+                    : n < args.Length ? Convert(args[n], p.ParameterType) : p.DefaultValue).ToArray();
                 var result = method.Invoke(method.IsStatic ? null : target, values);
                 Frames(1);
                 Console.WriteLine(method.ReturnType == typeof(void) ? "ok" : "= " + Format(result));
@@ -357,6 +365,11 @@ public static class Program
 
             type = target?.GetType() ?? memberType;
         }
+    }
+
+    private static bool IsParams(ParameterInfo p)
+    {
+        return p.IsDefined(typeof(ParamArrayAttribute));
     }
 
     private static object Convert(string s, Type type)

@@ -42,7 +42,7 @@ namespace MTFrameWork
         {
             HotFixObject.GetType()
                 .GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?
-                .Invoke(HotFixObject, null);
+                .Invoke(HotFixObject, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
     }
 }

@@ -52,7 +52,7 @@ public class HotFixMgr : UnitySingleton<HotFixMgr>
 
     private void CallFacade(string method, params object[] args)
     {
-        _facade.GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+        _facade.GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, BindingFlags.DoNotWrapExceptions, null, args, null);
     }
 
     private void Update()
