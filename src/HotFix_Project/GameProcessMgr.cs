@@ -199,6 +199,7 @@ namespace HotFix_Project
             EventHandler.CallGameLoseEventEvent();
             //跑协程
             yield return GameFacade.playerDataMgr.GetInitCoroutine();
+            PlayerDataMgr.isReGame = false;
             var day = GameFacade.playerDataMgr.PlayerBasicData.day;
             _gameProcessEntity = new GameProcessEntity(day);
             _gameProcessEntity.InitProcess((float)_happyDayDic[day].Part1Time, (float)_happyDayDic[day].Part2Time);
