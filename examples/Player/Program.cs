@@ -308,13 +308,21 @@ public static class Program
     // ---------- the debug console ----------
 
     /// <summary>
-    /// call Type.member.member ARGS：静态成员链，最后一个是方法（按参数个数）或字段/属性（有参数则赋值）
+    /// call Type.member.member ARGS：静态成员链，最后一个是方法（按参数个数）或字段/属性（有参数则赋值），
+    /// 中间的成员也可以是无参方法
     /// </summary>
     private static void Call(string rest)
     {
         var parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        var names = parts[0].Split('.');
-        var args = parts.Skip(1).ToArray();
+        var result = Evaluate(parts[0], parts.Skip(1).ToArray());
+        Console.WriteLine(result == Done ? "ok" : "= " + Format(result));
+    }
+
+    private static readonly object Done = new object();
+
+    private static object Evaluate(string chain, string[] args)
+    {
+        var names = chain.Split('.');
         Type type = null;
         int i = names.Length - 1;
         for (; i > 0 && type == null; i--)
@@ -323,24 +331,31 @@ public static class Program
             type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
         }
 
-        if (type == null) throw new Exception("no type in " + parts[0]);
+        if (type == null) throw new Exception("no type in " + chain);
         object target = null;
         const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         for (int k = i + 1; k < names.Length; k++)
         {
             var name = names[k];
             bool last = k == names.Length - 1;
-            var method = last ? type.GetMethods(flags).FirstOrDefault(m => m.Name == name && m.GetParameters().Length >= args.Length
-                                                                            && m.GetParameters().Skip(args.Length).All(p => p.IsOptional || IsParams(p))) : null;
+            var method = type.GetMethods(flags).FirstOrDefault(m => m.Name == name && (last ? m.GetParameters().Length >= args.Length
+                                                                            && m.GetParameters().Skip(args.Length).All(p => p.IsOptional || IsParams(p))
+                                                                            : m.GetParameters().Length == 0));
             if (method != null)
             {
                 var ps = method.GetParameters();
                 var values = ps.Select((p, n) => IsParams(p) ? Array.CreateInstance(p.ParameterType.GetElementType(), 0)
                     : n < args.Length ? Convert(args[n], p.ParameterType) : p.DefaultValue).ToArray();
                 var result = method.Invoke(method.IsStatic ? null : target, values);
+                if (!last)
+                {
+                    target = result;
+                    type = result?.GetType() ?? method.ReturnType;
+                    continue;
+                }
+
                 Frames(1);
-                Console.WriteLine(method.ReturnType == typeof(void) ? "ok" : "= " + Format(result));
-                return;
+                return method.ReturnType == typeof(void) ? Done : result;
             }
 
             var field = type.GetField(name, flags);
@@ -352,19 +367,14 @@ public static class Program
                 var value = Convert(string.Join(" ", args), memberType);
                 if (field != null) field.SetValue(target, value);
                 else prop.SetValue(target, value);
-                Console.WriteLine("ok");
-                return;
+                return Done;
             }
 
             target = field != null ? field.GetValue(target) : prop.GetValue(target);
-            if (last)
-            {
-                Console.WriteLine("= " + Format(target));
-                return;
-            }
-
             type = target?.GetType() ?? memberType;
         }
+
+        return target;
     }
 
     private static bool IsParams(ParameterInfo p)
@@ -372,11 +382,21 @@ public static class Program
         return p.IsDefined(typeof(ParamArrayAttribute));
     }
 
+    /// <summary>
+    /// 参数：数字、文字、枚举名；向量写作 x,y[,z]；其他对象写作 null 或一条静态成员链
+    /// </summary>
     private static object Convert(string s, Type type)
     {
         if (type.IsEnum) return Enum.Parse(type, s);
         if (type == typeof(string)) return s;
-        return System.Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
+        if (type == typeof(Vector2) || type == typeof(Vector3))
+        {
+            var v = s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            return type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
+        }
+
+        if (typeof(IConvertible).IsAssignableFrom(type)) return System.Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
+        return s == "null" ? null : Evaluate(s, new string[0]);
     }
 
     private static string Format(object o)

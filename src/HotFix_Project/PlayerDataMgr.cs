@@ -256,7 +256,7 @@ namespace HotFix_Project
                         currentID = (int)TypeEnum,
                         SceneEntityTypeEnum = TypeEnum,
                         currentLevel = 0,
-                        buyedList = new List<int>(),
+                        buyedList = new List<int> { 0 },
                     }
                 );
             }

@@ -40,26 +40,7 @@ public class UnitySingleton<T> : MonoBehaviour where T : Component
 /// </summary>
 public class MonoBehaviourInstance<T> : MonoBehaviour where T : Component
 {
-    private static T _instance;
-
-    public static T instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = Object.FindObjectOfType<T>();
-                if (_instance == null)
-                {
-                    var go = new GameObject(typeof(T).Name);
-                    Object.DontDestroyOnLoad(go);
-                    _instance = go.AddComponent<T>();
-                }
-            }
-
-            return _instance;
-        }
-    }
+    public static T instance => UnitySingleton<T>.Instance;
 }
 
 /// <summary>
