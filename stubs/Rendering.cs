@@ -134,15 +134,47 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         private static readonly List<string> s_Properties = new List<string>();
+        private static readonly string[] s_BuiltIn = { "Sprites/Default", "UI/Default" };
+        private static HashSet<string> s_ProjectShaders;
 
+        /// <summary>As in Unity: a built-in shader or one the project holds (a .shader file under Assets whose
+        /// first statement is Shader "Name"); null for any other name.</summary>
         public static Shader Find(string name)
         {
             if (!s_Shaders.TryGetValue(name, out var s) || s == null)
             {
+                if (Array.IndexOf(s_BuiltIn, name) < 0 && !ProjectShaders().Contains(name))
+                {
+                    return null;
+                }
+
                 s_Shaders[name] = s = new Shader { name = name };
             }
 
             return s;
+        }
+
+        private static HashSet<string> ProjectShaders()
+        {
+            if (s_ProjectShaders == null)
+            {
+                var names = new HashSet<string>();
+                if (System.IO.Directory.Exists(AssetFiles.Root))
+                {
+                    foreach (var file in System.IO.Directory.EnumerateFiles(AssetFiles.Root, "*.shader", System.IO.SearchOption.AllDirectories))
+                    {
+                        var m = System.Text.RegularExpressions.Regex.Match(System.IO.File.ReadAllText(file), "^\\s*Shader\\s+\"([^\"]+)\"");
+                        if (m.Success)
+                        {
+                            names.Add(m.Groups[1].Value);
+                        }
+                    }
+                }
+
+                s_ProjectShaders = names;
+            }
+
+            return s_ProjectShaders;
         }
 
         public static int PropertyToID(string name)

@@ -1,0 +1,3 @@
+Shader "UI/ImageGreyShader"
+{
+}
