@@ -165,6 +165,10 @@ public static class Program
         if (text != null && text.enabled) sb.Append($" text=\"{text.text}\"");
         var mesh = go.GetComponent<TextMesh>();
         if (mesh != null) sb.Append($" text=\"{mesh.text}\"");
+        foreach (var audio in go.GetComponents<AudioSource>())
+        {
+            if (audio.isPlaying && audio.clip != null) sb.Append($" playing={audio.clip.name}");
+        }
         if (ui)
         {
             var image = go.GetComponent<Image>();
