@@ -8,6 +8,7 @@ using HotFix_Project.Monster;
 using HotFix_Project.SceneEntity;
 using UnityEngine;
 using Xunit;
+using static Tests.PlayerRun;
 
 namespace Tests
 {
@@ -40,8 +41,8 @@ namespace Tests
                 "call HotFix_Project.GameFacade.monsterMgr._monsterList.Count\n" +
                 "click StartBtn\nwait 20\nscene\nshow\n");
 
-            var prepare = Positions(Section(output, "scene", 0));
-            var open = Positions(Section(output, "scene", 1));
+            var prepare = Positions(Screen(output, "scene", 1));
+            var open = Positions(Screen(output, "scene", 2));
             var counts = Regex.Matches(output, @"^= (\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToList();
 
             Assert.NotEmpty(prepare);
@@ -49,15 +50,15 @@ namespace Tests
             Assert.True(counts[0] > counts[1], "no passer-by was collected at the far side");
             Assert.Contains(open, p => p.y < -30);
             Assert.Contains(open, p => p.y > -10);
-            Assert.Matches(@"MonsterUI/Point/Icon sprite=UI_AlcoholType_(Beer|Wine|Whisky|CockTail)", Section(output, "show", 0));
-            Assert.Contains("MainMenuPanel(Clone)/Time text=\"01:", Section(output, "show", 0));
+            Assert.Matches(@"MonsterUI/Point/Icon sprite=UI_AlcoholType_(Beer|Wine|Whisky|CockTail)", Screen(output, "show", 1));
+            Assert.Contains("MainMenuPanel(Clone)/Time text=\"01:", Screen(output, "show", 1));
         }
 
         [Fact]
         public void ServingTakesStockAndPaysAndOutOfStockCustomersLeaveTheirSeatsToOthers()
         {
             var first = PlayerRun.Run(OpenHall + "wait 20\nshow\n");
-            var orders = PointIcon.Matches(Section(first, "show", 0)).Select(m => m.Groups[1].Value).ToList();
+            var orders = PointIcon.Matches(Screen(first, "show", 1)).Select(m => m.Groups[1].Value).ToList();
             int k = orders.FindIndex(o => o != "CockTail") + 1;
             Assert.True(k > 0, "no customer waits for beer, wine or whisky");
             var drink = orders[k - 1];
@@ -74,14 +75,14 @@ namespace Tests
 
             var values = Regex.Matches(output, @"^= (\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToList();
             Assert.Equal(values[0] - 1, values[2]);
-            Assert.Equal(Money(Section(output, "show", 0)) + values[1], Money(Section(output, "show", 1)));
-            Assert.Matches($@"Tips/{label} \([^)]*\) text=""剩 {values[2]}""", Section(output, "scene", 0));
-            Assert.Matches(@"MonsterUI/ZokendSlider/Count text=""\d+/\d+""", Section(output, "show", 1));
+            Assert.Equal(Money(Screen(output, "show", 1)) + values[1], Money(Screen(output, "show", 2)));
+            Assert.Matches($@"Tips/{label} \([^)]*\) text=""剩 {values[2]}""", Screen(output, "scene", 1));
+            Assert.Matches(@"MonsterUI/ZokendSlider/Count text=""\d+/\d+""", Screen(output, "show", 2));
 
-            Assert.Matches(@"TipsText text=""(啤酒|红酒|威士忌)库存不足！""", Section(output, "show", 2));
-            var before = States(Section(output, "scene", 0));
-            var after = States(Section(output, "scene", 1));
-            var later = States(Section(output, "scene", 2));
+            Assert.Matches(@"TipsText text=""(啤酒|红酒|威士忌)库存不足！""", Screen(output, "show", 3));
+            var before = States(Screen(output, "scene", 1));
+            var after = States(Screen(output, "scene", 2));
+            var later = States(Screen(output, "scene", 3));
             Assert.Contains(before, s => s.state == "Drinking");
             Assert.Contains(after, s => s.state == "Exit");
             var freed = before.Where(s => s.state == "WaitingShop" && !after.Any(a => Near(a, s) && Seated.Contains(a.state))).ToList();
@@ -94,7 +95,7 @@ namespace Tests
         {
             var serve = OpenHall + "wait 15\n" + string.Concat(Enumerable.Repeat("click Point#1\nwait 2\n", 24));
             var first = PlayerRun.Run(serve + "scene\n");
-            var scene = Section(first, "scene", 0);
+            var scene = Screen(first, "scene", 1);
             var drunk = States(scene).First(s => s.state == "Durnking");
             var monsters = MonsterLine.Matches(scene).ToList();
             var nth = monsters.TakeWhile(m => !(m.Groups[1].Value == drunk.name && Near(Pos(m), drunk)))
@@ -103,13 +104,13 @@ namespace Tests
 
             var output = PlayerRun.Run(serve + "wait 5\nscene\nshow\n" + tap + tap + "wait 4\nscene\n");
 
-            Assert.Contains(States(Section(output, "scene", 0)), s => Near(s, drunk) && s.state == "Durnking");
-            Assert.Contains("MonsterUI/Drunk/Text text=\"喝醉了\"", Section(output, "show", 0));
-            Assert.Contains("MonsterUI/Tap text=\"点我收小费\"", Section(output, "show", 0));
-            var coins = Money(Section(output, "show", 0));
-            Assert.Equal(coins + 10, Money(Section(output, "show", 1)));
-            Assert.Equal(coins + 20, Money(Section(output, "show", 2)));
-            var end = States(Section(output, "scene", 1));
+            Assert.Contains(States(Screen(output, "scene", 1)), s => Near(s, drunk) && s.state == "Durnking");
+            Assert.Contains("MonsterUI/Drunk/Text text=\"喝醉了\"", Screen(output, "show", 1));
+            Assert.Contains("MonsterUI/Tap text=\"点我收小费\"", Screen(output, "show", 1));
+            var coins = Money(Screen(output, "show", 1));
+            Assert.Equal(coins + 10, Money(Screen(output, "show", 2)));
+            Assert.Equal(coins + 20, Money(Screen(output, "show", 3)));
+            var end = States(Screen(output, "scene", 2));
             Assert.DoesNotContain(end, s => Near(s, drunk));
             Assert.Contains(end, s => s.state == "Exit");
         }
@@ -124,21 +125,21 @@ namespace Tests
                 "tap Hall_Table1(Clone)\nshow\ntap Hall_Table2(Clone)\nshow\nclick StaffCloseBtn\n" +
                 "click SceneSelectBtn\nscene\ndrag 300,900 900,900\nwait 2\nscene\n");
 
-            var street = Camera(Section(output, "scene", 0));
-            var hall = Camera(Section(output, "scene", 1));
-            var panned = Camera(Section(output, "scene", 2));
+            var street = Camera(Screen(output, "scene", 1));
+            var hall = Camera(Screen(output, "scene", 2));
+            var panned = Camera(Screen(output, "scene", 3));
             Assert.Equal((0f, -30f), street);
             Assert.Equal((0f, 0f), hall);
             Assert.True(panned.x > 0 && panned.y == 0, "a drag in the hall did not pan the camera");
-            Assert.Contains("DecoratePanel(Clone)/BG/Title text=\"装修\"", Section(output, "show", 0));
-            Assert.DoesNotContain("DecoratePanel", Section(output, "show", 1));
-            Assert.Contains("HallParent/Hall_Table1(Clone) (-3.5, -2.5) sprite=Hall_Table1_1", Section(output, "scene", 3));
-            Assert.Contains("DecoratePanel(Clone)/BG/Title", Section(output, "show", 2));
-            var back = Camera(Section(output, "scene", 3));
-            var dragged = Camera(Section(output, "scene", 4));
+            Assert.Contains("DecoratePanel(Clone)/BG/Title text=\"装修\"", Screen(output, "show", 1));
+            Assert.DoesNotContain("DecoratePanel", Screen(output, "show", 2));
+            Assert.Contains("HallParent/Hall_Table1(Clone) (-3.5, -2.5) sprite=Hall_Table1_1", Screen(output, "scene", 4));
+            Assert.Contains("DecoratePanel(Clone)/BG/Title", Screen(output, "show", 3));
+            var back = Camera(Screen(output, "scene", 4));
+            var dragged = Camera(Screen(output, "scene", 5));
             Assert.Equal((0f, -30f), back);
             Assert.True(dragged.x < 0 && dragged.y == -30, "a drag on the street did not pan the camera");
-            var lvhua = Regex.Match(Section(output, "scene", 4), @"Lvhua \((-?[\d.]+), ").Groups[1].Value;
+            var lvhua = Regex.Match(Screen(output, "scene", 5), @"Lvhua \((-?[\d.]+), ").Groups[1].Value;
             Assert.Equal(-1.2f * dragged.x, float.Parse(lvhua, CultureInfo.InvariantCulture), 1);
         }
 
@@ -181,12 +182,6 @@ namespace Tests
             var again = mgr.FindAvailableSceneEntityForCustomer(c);
             Assert.Same(table, again.seEntity);
             Assert.Equal(seatA.seTrans, again.seTrans);
-        }
-
-        private static string Section(string output, string command, int index)
-        {
-            var parts = Regex.Split(output, @"^> ", RegexOptions.Multiline).Where(p => p.StartsWith(command + "\n") || p == command).ToList();
-            return parts[index];
         }
 
         private static List<(float x, float y)> Positions(string scene)

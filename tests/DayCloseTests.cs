@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.PlayerRun;
 
 namespace Tests
 {
@@ -11,15 +12,6 @@ namespace Tests
     public class DayCloseTests
     {
         private const string OpenClose = "click PanelBtn\nwait 2\nclick PanelBtn\n";
-
-        /// <summary>
-        /// What the n-th (from 1) run of a command (`show`, `scene`) printed.
-        /// </summary>
-        private static string Block(string output, string command, int n)
-        {
-            return Regex.Split(output, "^> ", RegexOptions.Multiline)
-                .Where(b => b.StartsWith(command + "\n")).ElementAt(n - 1);
-        }
 
         private static int Number(string block, string pattern)
         {
@@ -44,9 +36,9 @@ namespace Tests
                 "click ABtn\nshow\nclick BuyBtn#1\nclick StartBtn\nwait 40\nclick Point#1\nwait 85\nshow\n" +
                 "click NextBtn\nshow\nclick PanelBtn\nwait 1\nclick PanelBtn\nshow\nwait 1\nclick PanelBtn\nshow\n" +
                 "click StartBtn\nshow\n");
-            var prepare = Block(output, "show", 1);
-            var before = Block(output, "show", 2);
-            var close = Block(output, "show", 3);
+            var prepare = Screen(output, "show", 1);
+            var before = Screen(output, "show", 2);
+            var close = Screen(output, "show", 3);
             var profit = Number(close, "利润：");
             var grade = profit < -3000 ? 4 : profit <= 1000 ? 3 : profit < 3000 ? 2 : profit < 10000 ? 1 : 0;
 
@@ -58,11 +50,11 @@ namespace Tests
             Assert.Equal(Number(before, "MoneyText text=\"") - 1000, Number(close, "MoneyText text=\""));
             Assert.Contains($"TImage sprite=Happy_UI_T{grade}", close);
             Assert.Contains("DayTips text=\"第二天，听说有只黑猫在找工作。\"", close);
-            Assert.Contains("DayChangeAni/Text text=\"新的一天\"", Block(output, "show", 4));
-            Assert.Contains("CloseDayPanel(Clone)/BG/Profit", Block(output, "show", 4));
-            Assert.Contains("Context text=\"喵~我是小黑", Block(output, "show", 5));
-            Assert.Contains("今日店租： \n 1200", Block(output, "show", 5));
-            Assert.Contains("Day/DayCount2 sprite=2", Block(output, "show", 6));
+            Assert.Contains("DayChangeAni/Text text=\"新的一天\"", Screen(output, "show", 4));
+            Assert.Contains("CloseDayPanel(Clone)/BG/Profit", Screen(output, "show", 4));
+            Assert.Contains("Context text=\"喵~我是小黑", Screen(output, "show", 5));
+            Assert.Contains("今日店租： \n 1200", Screen(output, "show", 5));
+            Assert.Contains("Day/DayCount2 sprite=2", Screen(output, "show", 6));
         }
 
         [Fact]
@@ -75,20 +67,20 @@ namespace Tests
                 "click ABtn\nwait 1\nshow\nscene\nclick ABtn\nclick BuyBtn#1\nclick StartBtn\n" +
                 "call InventoryMgr.CoulmeCoin 9500\nwait 125\nshow\nclick NextBtn\nclick BBtn\nshow\n" + OpenClose +
                 "show\nquit\n", data);
-            var bankrupt = Block(output, "show", 1);
-            var before = Block(output, "show", 3);
-            var revive = Block(output, "show", 4);
+            var bankrupt = Screen(output, "show", 1);
+            var before = Screen(output, "show", 3);
+            var revive = Screen(output, "show", 4);
 
             Assert.Contains("Panel/Title text=\"破产\"", bankrupt);
             Assert.Contains("ABtn/Text text=\"猫生大不了重投再来\"", bankrupt);
             Assert.Contains("BBtn/Text text=\"看广告复活\"", bankrupt);
             Assert.Contains("BBtn/VideoIcon", bankrupt);
-            Assert.Contains("Panel/Title text=\"开张\"", Block(output, "show", 2));
-            Assert.Contains("\n阿橘 ", Block(output, "scene", 1));
-            Assert.DoesNotContain("\n小黑 ", Block(output, "scene", 1));
+            Assert.Contains("Panel/Title text=\"开张\"", Screen(output, "show", 2));
+            Assert.Contains("\n阿橘 ", Screen(output, "scene", 1));
+            Assert.DoesNotContain("\n小黑 ", Screen(output, "scene", 1));
             Assert.Contains("CloseDayPanel(Clone)/BG/Profit", revive);
             Assert.Equal(Number(before, "MoneyText text=\""), Number(revive, "MoneyText text=\""));
-            Assert.Contains("Context text=\"喵~我是小黑", Block(output, "show", 5));
+            Assert.Contains("Context text=\"喵~我是小黑", Screen(output, "show", 5));
             Assert.Equal("{\"itemDetailsList\":[{\"ID\":10000,\"Intimacy\":0}]}",
                 File.ReadAllText(Path.Combine(data, "playerStaffData.json")));
             Assert.Contains("\"day\":2,\"Perome\":1", File.ReadAllText(Path.Combine(data, "PlayerBasicData.json")));
@@ -102,15 +94,15 @@ namespace Tests
                 "click StartBtn\nwait 125\nclick NextBtn\nshow\n" + OpenClose +
                 "show\nclick StartBtn\nwait 125\nclick NextBtn\nshow\nwait 95\nclick NextBtn\nshow\n",
                 SavedGame(4, 2));
-            var dayFour = Block(output, "show", 1);
-            var part2 = Block(output, "show", 3);
+            var dayFour = Screen(output, "show", 1);
+            var part2 = Screen(output, "show", 3);
 
             Assert.Contains("BasicCost text=\"租金：3800\"", dayFour);
-            Assert.Contains("今日店租： \n 4200", Block(output, "show", 2));
+            Assert.Contains("今日店租： \n 4200", Screen(output, "show", 2));
             Assert.DoesNotContain("CloseDayPanel", part2);
             Assert.Contains("MainMenuPanel(Clone)/Time text=\"01:29\"", part2);
             Assert.DoesNotContain("NextBtn", part2);
-            Assert.Contains("BasicCost text=\"租金：4200\"", Block(output, "show", 4));
+            Assert.Contains("BasicCost text=\"租金：4200\"", Screen(output, "show", 4));
         }
 
         [Fact]
@@ -120,13 +112,13 @@ namespace Tests
             var output = PlayerRun.Run(
                 "click StartBtn\nwait 125\nclick NextBtn\nwait 95\nclick NextBtn\nshow\n" + OpenClose +
                 "show\nclick ABtn\nshow\nquit\n", data);
-            var close = Block(output, "show", 1);
+            var close = Screen(output, "show", 1);
 
             Assert.Contains("BasicCost text=\"租金：3000\"", close);
             Assert.Contains("DayTips text=\"【开启新的周目！】\"", close);
-            Assert.Contains("Panel/Title text=\"开张\"", Block(output, "show", 2));
-            Assert.Contains("Perome text=\"(周目 2)\"", Block(output, "show", 3));
-            Assert.Contains("今日店租： \n 3000", Block(output, "show", 3));
+            Assert.Contains("Panel/Title text=\"开张\"", Screen(output, "show", 2));
+            Assert.Contains("Perome text=\"(周目 2)\"", Screen(output, "show", 3));
+            Assert.Contains("今日店租： \n 3000", Screen(output, "show", 3));
             Assert.Contains("\"day\":1,\"Perome\":2", File.ReadAllText(Path.Combine(data, "PlayerBasicData.json")));
         }
     }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.PlayerRun;
 
 namespace Tests
 {
@@ -30,17 +31,17 @@ namespace Tests
                 "click FingerGuess\nshow\nwait 1\nclick Btn1\nwait 3.6\nshow\n" +
                 "wait 5.4333\nshow\nclick Btn1\nwait 1.5\nshow\nwait 2.5\nshow\nwait 7\nshow\n" + Process + "EventCost\n");
 
-            Assert.Contains("MonsterUI/FingerGuess/Text text=\"猜拳\"", Section(output, "show", 0));
-            Assert.Contains("BG/Score text=\"0:0\"", Section(output, "show", 1));
-            Assert.Contains("TipsText text=\"你出快了！\"", Section(output, "show", 2));
-            Assert.Contains("BG/Score text=\"0:1\"", Section(output, "show", 2));
-            var played = Section(output, "show", 4);
+            Assert.Contains("MonsterUI/FingerGuess/Text text=\"猜拳\"", Screen(output, "show", 1));
+            Assert.Contains("BG/Score text=\"0:0\"", Screen(output, "show", 2));
+            Assert.Contains("TipsText text=\"你出快了！\"", Screen(output, "show", 3));
+            Assert.Contains("BG/Score text=\"0:1\"", Screen(output, "show", 3));
+            var played = Screen(output, "show", 5);
             Assert.Contains("TipsText text=\"出：Rock\"", played);
             Assert.Contains("GameViewAni/P1 sprite=Happy_UI_Rock", played);
             Assert.Matches("TipsText text=\"(赢咯！|平局！|输了！555)\"", played);
             var bill = Regex.Match(output, "TipsText text=\"输了~你为香蕉猫买单(\\d+)元\"");
             Assert.True(bill.Success, output);
-            Assert.DoesNotContain("FingerGuessPanel", Section(output, "show", 6));
+            Assert.DoesNotContain("FingerGuessPanel", Screen(output, "show", 7));
             var costs = Regex.Matches(output, "^= (\\d+)", RegexOptions.Multiline);
             Assert.Equal(int.Parse(costs[0].Groups[1].Value) + int.Parse(bill.Groups[1].Value), int.Parse(costs[1].Groups[1].Value));
         }
@@ -80,13 +81,13 @@ namespace Tests
                 "click FingerGuess#1\nwait 4.6667\nshow\nwait 6.4667\nclick Btn3\nwait 0.4\nshow\nwait 3\n" +
                 Process + "EventCost\nclick FingerGuess\nshow\nclick PanelBtn\nshow\nclick CloseBtn\nwait 10\nshow\n" + Process + "EventCost\n");
 
-            Assert.Contains("TipsText text=\"你出慢了！\"", Section(output, "show", 0));
-            Assert.Contains("BG/Score text=\"0:1\"", Section(output, "show", 0));
-            Assert.Contains("TipsText text=\"你出慢了！\"", Section(output, "show", 1));
-            Assert.Contains("BG/Score text=\"0:2\"", Section(output, "show", 1));
-            Assert.Contains("BG/Score text=\"0:0\"", Section(output, "show", 2));
-            Assert.Contains("TipsText text=\"陪我玩别想跑！\"", Section(output, "show", 3));
-            var closed = Section(output, "show", 4);
+            Assert.Contains("TipsText text=\"你出慢了！\"", Screen(output, "show", 1));
+            Assert.Contains("BG/Score text=\"0:1\"", Screen(output, "show", 1));
+            Assert.Contains("TipsText text=\"你出慢了！\"", Screen(output, "show", 2));
+            Assert.Contains("BG/Score text=\"0:2\"", Screen(output, "show", 2));
+            Assert.Contains("BG/Score text=\"0:0\"", Screen(output, "show", 3));
+            Assert.Contains("TipsText text=\"陪我玩别想跑！\"", Screen(output, "show", 4));
+            var closed = Screen(output, "show", 5);
             Assert.DoesNotContain("FingerGuessPanel", closed);
             Assert.DoesNotContain("你出", closed);
             Assert.DoesNotContain("买单", closed);
@@ -107,12 +108,6 @@ namespace Tests
             return int.Parse(Regex.Matches(output, "^= (-?\\d+)", RegexOptions.Multiline).Last().Groups[1].Value);
         }
 
-        private static string Section(string output, string command, int index)
-        {
-            var parts = output.Split("> ").Where(p => p.StartsWith(command + "\n") || p.StartsWith(command + "\r\n")).ToList();
-            return index < parts.Count ? parts[index] : "";
-        }
-
         /// <summary>
         /// The Player in a process of its own that answers command by command, so that a hand can be
         /// chosen after the customer's is shown.
@@ -125,20 +120,7 @@ namespace Tests
 
             public Session()
             {
-                var psi = new ProcessStartInfo("dotnet")
-                {
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true,
-                    UseShellExecute = false,
-                    WorkingDirectory = AppContext.BaseDirectory,
-                };
-                foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--seed", "1", "--data", PlayerRun.NewDataFolder() })
-                {
-                    psi.ArgumentList.Add(arg);
-                }
-
-                _process = System.Diagnostics.Process.Start(psi);
+                _process = Start(PlayerRun.NewDataFolder(), 1);
                 _process.BeginErrorReadLine();
             }
 

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.PlayerRun;
 
 namespace Tests
 {
@@ -13,14 +14,6 @@ namespace Tests
         private const string Bg = "call HotFix_Project.GameFacade.audioMgr.bgAudioSource.isPlaying";
         private const string Ui = "HotFix_Project.GameFacade.audioMgr.UIAudioSource";
         private const string GridFull = "call I18N.GetStr tips_GridFull";
-
-        /// <summary>
-        /// The n-th (from 1) `show` of a run: the lines printed between it and the next command.
-        /// </summary>
-        private static string Screen(string output, int n)
-        {
-            return Regex.Split(output, "^> ", RegexOptions.Multiline).Where(b => b.StartsWith("show\n")).ElementAt(n - 1);
-        }
 
         [Fact]
         public void SettingsSwitchMusicSoundAndLanguageAndClearQuitsWithoutSaveFiles()
@@ -35,17 +28,17 @@ namespace Tests
             var saved = File.ReadAllText(Path.Combine(data, "playerSettingData.json"));
             var second = PlayerRun.Run("click ABtn\nclick StartBtn\nclick SettingBtn\nshow\nclick ClearBtn\nshow\n", data);
 
-            Assert.Contains("BG/VersionText text=\"1.0.0\"", Screen(first, 1));
-            Assert.Contains("BG/MusicToggle toggle=on", Screen(first, 1));
+            Assert.Contains("BG/VersionText text=\"1.0.0\"", Screen(first, "show", 1));
+            Assert.Contains("BG/MusicToggle toggle=on", Screen(first, "show", 1));
             Assert.Contains($"> click MusicToggle\n> {Bg}\n= False\n> click MusicToggle\n> {Bg}\n= True\n", first);
             Assert.Contains($"= Click (UnityEngine.AudioClip)\n> click SoundToggle\n> call {Ui}.Stop\nok\n> click InputText\n> call {Ui}.isPlaying\n= False\n", first);
             Assert.Contains($"> {GridFull}\n= 格子已经满了！\n> set Dropdown 1\n> {GridFull}\n= The grid is full!\n", first);
-            Assert.Contains("MainMenuPanel(Clone)/EventBtn", Screen(first, 2));
-            Assert.DoesNotContain("SettingPanel", Screen(first, 2));
-            Assert.DoesNotContain("SettingPanel", Screen(first, 3));
+            Assert.Contains("MainMenuPanel(Clone)/EventBtn", Screen(first, "show", 2));
+            Assert.DoesNotContain("SettingPanel", Screen(first, "show", 2));
+            Assert.DoesNotContain("SettingPanel", Screen(first, "show", 3));
             Assert.Contains("\"LanguageID\":1", saved);
 
-            Assert.Contains("BG/Dropdown sprite=Btn dropdown=1", Screen(second, 1));
+            Assert.Contains("BG/Dropdown sprite=Btn dropdown=1", Screen(second, "show", 1));
             Assert.EndsWith("> click ClearBtn\n", second);
             Assert.Empty(Directory.GetFiles(data));
         }
@@ -58,8 +51,8 @@ namespace Tests
                 "call AppConst.DebugMode true\nclick SettingBtn\nshow\nset TsSlider 2\ncall UnityEngine.Time.timeScale\n" +
                 "click SetCloseBtn\ncall UnityEngine.Time.timeScale\n");
 
-            Assert.DoesNotContain("TsSlider", Screen(output, 1));
-            Assert.Contains("BG/TsSlider value=1", Screen(output, 2));
+            Assert.DoesNotContain("TsSlider", Screen(output, "show", 1));
+            Assert.Contains("BG/TsSlider value=1", Screen(output, "show", 2));
             Assert.Contains("> click SetCloseBtn\n> call UnityEngine.Time.timeScale\n= 1\n", output);
             Assert.Contains("> set TsSlider 2\n> call UnityEngine.Time.timeScale\n= 1\n", output);
             Assert.EndsWith("> click SetCloseBtn\n> call UnityEngine.Time.timeScale\n= 2\n", output);
@@ -77,20 +70,20 @@ namespace Tests
                 "call HotFix_Project.GameFacade.uiMgr.PushPanel Explain\nshow\nclick NextBtn\nshow\nclick Next2Btn\nshow\n" +
                 "click CloseBtn\nshow\n");
 
-            Assert.Contains("TipsPanel(Clone)/BG/ContentText text=\"这个月多花了一笔钱【【罚款-300元】】\"", Screen(output, 1));
-            var log = Screen(output, 2);
+            Assert.Contains("TipsPanel(Clone)/BG/ContentText text=\"这个月多花了一笔钱【【罚款-300元】】\"", Screen(output, "show", 1));
+            var log = Screen(output, "show", 2);
             Assert.Single(Regex.Matches(log, "GameEventItem\\(Clone\\)/Name text=\"供应商涨价\""));
             Assert.Contains("GameEventItem(Clone)/Context text=\"事件：啤酒供应商说麦子歉收，要涨价。 \n 你选择了自己贴钱导致这个月多花了一笔钱\"", log);
-            Assert.Contains("DecoratePanel(Clone)/BG/Title text=\"装修\"", Screen(output, 3));
+            Assert.Contains("DecoratePanel(Clone)/BG/Title text=\"装修\"", Screen(output, "show", 3));
             Assert.DoesNotContain("error:", output);
-            Assert.Contains("One/Sprite1 sprite=中文_1", Screen(output, 4));
-            Assert.Contains("One/NextBtn/Next1 sprite=中文_Next", Screen(output, 4));
-            Assert.Contains("Two/Sprite2 sprite=中文_2", Screen(output, 5));
-            Assert.DoesNotContain("One/", Screen(output, 5));
-            Assert.Contains("Three/Sprite3 sprite=中文_3", Screen(output, 6));
-            Assert.Contains("Three/CloseBtn sprite=中文_Sure", Screen(output, 6));
-            Assert.DoesNotContain("ExplainPanel", Screen(output, 7));
-            Assert.Contains("MainMenuPanel(Clone)/EventBtn", Screen(output, 7));
+            Assert.Contains("One/Sprite1 sprite=中文_1", Screen(output, "show", 4));
+            Assert.Contains("One/NextBtn/Next1 sprite=中文_Next", Screen(output, "show", 4));
+            Assert.Contains("Two/Sprite2 sprite=中文_2", Screen(output, "show", 5));
+            Assert.DoesNotContain("One/", Screen(output, "show", 5));
+            Assert.Contains("Three/Sprite3 sprite=中文_3", Screen(output, "show", 6));
+            Assert.Contains("Three/CloseBtn sprite=中文_Sure", Screen(output, "show", 6));
+            Assert.DoesNotContain("ExplainPanel", Screen(output, "show", 7));
+            Assert.Contains("MainMenuPanel(Clone)/EventBtn", Screen(output, "show", 7));
         }
 
         [Fact]
@@ -103,11 +96,11 @@ namespace Tests
                 explain + "click NextBtn\nclick TwoBtn\nshow\n" +
                 explain + "click NextBtn\nclick Next2Btn\nclick ThreeBtn\n" + explain + "show\n");
 
-            Assert.Contains("One/Sprite1 sprite=English_1", Screen(output, 1));
-            Assert.DoesNotContain("ExplainPanel", Screen(output, 2));
-            Assert.DoesNotContain("ExplainPanel", Screen(output, 3));
-            Assert.Contains("One/OneBtn", Screen(output, 4));
-            Assert.DoesNotContain("Three/", Screen(output, 4));
+            Assert.Contains("One/Sprite1 sprite=English_1", Screen(output, "show", 1));
+            Assert.DoesNotContain("ExplainPanel", Screen(output, "show", 2));
+            Assert.DoesNotContain("ExplainPanel", Screen(output, "show", 3));
+            Assert.Contains("One/OneBtn", Screen(output, "show", 4));
+            Assert.DoesNotContain("Three/", Screen(output, "show", 4));
             Assert.DoesNotContain("error:", output);
         }
     }

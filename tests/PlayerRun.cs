@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Tests
 {
@@ -17,10 +19,20 @@ namespace Tests
             return dir;
         }
 
-        public static string Run(string commands, string data = null, int seed = 1)
+        /// <summary>
+        /// What the n-th (from 1) run of a command (`show`, `scene`) printed, up to the next command.
+        /// </summary>
+        public static string Screen(string output, string command, int n)
         {
-            data ??= NewDataFolder();
-            var player = Path.Combine(AppContext.BaseDirectory, "Player.dll");
+            return Regex.Split(output, "^> ", RegexOptions.Multiline)
+                .Where(b => b.StartsWith(command + "\n") || b == command).ElementAt(n - 1);
+        }
+
+        /// <summary>
+        /// Starts the Player with a seed and a data folder, its standard streams redirected.
+        /// </summary>
+        public static Process Start(string data, int seed)
+        {
             var psi = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -29,12 +41,17 @@ namespace Tests
                 UseShellExecute = false,
                 WorkingDirectory = AppContext.BaseDirectory,
             };
-            foreach (var arg in new[] { player, "--seed", seed.ToString(), "--data", data })
+            foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--seed", seed.ToString(), "--data", data })
             {
                 psi.ArgumentList.Add(arg);
             }
 
-            using var process = Process.Start(psi);
+            return Process.Start(psi);
+        }
+
+        public static string Run(string commands, string data = null, int seed = 1)
+        {
+            using var process = Start(data ?? NewDataFolder(), seed);
             var error = process.StandardError.ReadToEndAsync();
             process.StandardInput.Write(commands.Replace("\r", ""));
             process.StandardInput.Close();

@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using HotFix_Project;
 using HotFix_Project.Staff;
 using Xunit;
+using static Tests.PlayerRun;
 
 namespace Tests
 {
@@ -19,12 +20,6 @@ namespace Tests
         /// <summary>Plays day 1 to its end and opens day 2 on the Prepare panel.</summary>
         private const string ToDay2 =
             "click ABtn\nclick StartBtn\nwait 20\nshow\nwait 195\nclick NextBtn\nclick StartBtn\nwait 3\nclick PanelBtn\nwait 1\n";
-
-        /// <summary>The n-th (from 1) `show` or `scene` of a run: the lines printed up to the next command.</summary>
-        private static string Screen(string output, string command, int n)
-        {
-            return Regex.Split(output, "^> ", RegexOptions.Multiline).Where(b => b.StartsWith(command + "\n")).ElementAt(n - 1);
-        }
 
         private static int Coins(string screen, string panel = "MainMenuPanel(Clone)/Coin3Btn")
         {
