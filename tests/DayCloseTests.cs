@@ -58,6 +58,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ASalesmanOnItsWayAtTheCloseDropsTheCustomerAndServesTheNextDay()
+        {
+            var output = PlayerRun.Run(
+                "click ABtn\nclick StartBtn\ncall HotFix_Project.GameFacade.staffMgr.CreateStaffByID 10001\n" +
+                "click SceneSelectBtn\nwait 124\nclick NextBtn\n" + OpenClose + "click StartBtn\nwait 125\nclick NextBtn\nshow\n");
+
+            Assert.DoesNotContain("Exception", output);
+            Assert.True(Number(Screen(output, "show", 1), "酒水收入：") > 0);
+        }
+
+        [Fact]
         public void WithoutCoinsForTheRentAFreshStartClearsTheDataAndTheAdRevivePaysAndCloses()
         {
             var data = PlayerRun.NewDataFolder();

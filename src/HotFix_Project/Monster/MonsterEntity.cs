@@ -30,6 +30,7 @@ namespace HotFix_Project.Monster
         private float showDialogueTime = 0;//剩余时间
         private bool showDialogue = false;
         private Coroutine _updateCoroutine;
+        private Coroutine _drinkCoroutine;//喝酒协程
         public NeedsType NeedsType;
         private AlcoholType _needAlcohol;
         public AlcoholType NeedAlcohol
@@ -179,6 +180,11 @@ namespace HotFix_Project.Monster
             {
                 IEnumeratorTool.instance.StopCoroutine(_updateCoroutine);//关闭协程
                 _updateCoroutine = null;
+            }
+            if (_drinkCoroutine != null)
+            {
+                IEnumeratorTool.instance.StopCoroutine(_drinkCoroutine);
+                _drinkCoroutine = null;
             }
             GameFacade.monsterMgr.RemoveMonster(this);
             fsm = null;
@@ -380,14 +386,14 @@ namespace HotFix_Project.Monster
                 {
                     case AlcoholType.Beer:
                         earn = GameFacade.playerDataMgr.PlayerInvertoryData.beerPrice;
-                        IEnumeratorTool.instance.StartCoroutine(DoZokendAni(10));
+                        _drinkCoroutine = IEnumeratorTool.instance.StartCoroutine(DoZokendAni(10));
                         break;
                     case AlcoholType.Wine:
                         earn = GameFacade.playerDataMgr.PlayerInvertoryData.WinePrice;
-                        IEnumeratorTool.instance.StartCoroutine(DoZokendAni(15));
+                        _drinkCoroutine = IEnumeratorTool.instance.StartCoroutine(DoZokendAni(15));
                         break;
                     case AlcoholType.Whisky:
-                        IEnumeratorTool.instance.StartCoroutine(DoZokendAni(40));
+                        _drinkCoroutine = IEnumeratorTool.instance.StartCoroutine(DoZokendAni(40));
                         earn = GameFacade.playerDataMgr.PlayerInvertoryData.WhiskyPrice;
                         break;
                 }
@@ -426,7 +432,7 @@ namespace HotFix_Project.Monster
             _monsterUI.transform.Find("Face").GetComponent<Image>().sprite = InventoryMgr.FindIconByName($"UI_face_{rarity}");
             _wineUI.GetComponent<SpriteRenderer>().sprite = InventoryMgr.FindIconByName("Alcohol_" + alcholData.AlcoholType);
             price += alcholData.Price;
-            IEnumeratorTool.instance.StartCoroutine(DoDrinkCockTail(star, alcholData.Vol));
+            _drinkCoroutine = IEnumeratorTool.instance.StartCoroutine(DoDrinkCockTail(star, alcholData.Vol));
         }
 
         private IEnumerator DoDrinkCockTail(float star, int vol)
@@ -450,7 +456,7 @@ namespace HotFix_Project.Monster
             yield return new WaitForSeconds(1f);
             _monsterUI.transform.Find("Face").gameObject.SetActive(false);
             _monsterUI.transform.Find("Stars").gameObject.SetActive(false);
-            IEnumeratorTool.instance.StartCoroutine(DoZokendAni(vol));
+            _drinkCoroutine = IEnumeratorTool.instance.StartCoroutine(DoZokendAni(vol));
             ChackOut();
             InventoryMgr.PushScoreByNewScore(star);
 

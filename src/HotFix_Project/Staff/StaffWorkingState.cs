@@ -166,11 +166,12 @@ namespace HotFix_Project.Staff
         /// <summary>
         /// Serves once: when within 2 of the target, it stops and makes the customer drink. It cuts
         /// the timer to 0.1 s so the state ends almost at once, and clears monster. workWait stops
-        /// a second serve during the same stay. With no customer, it re-applies Idle on each tick.
+        /// a second serve during the same stay. With no customer, or one already removed (the day close), it
+        /// re-applies Idle on each tick.
         /// </summary>
         private void SalesmanDoWorking(StaffEntity npc)
         {
-            if (monster != null)
+            if (monster != null && monster.thisGO != null)
             {
                 if (npc.GetTargetDistance() <= 2f)
                 {
