@@ -108,6 +108,29 @@ namespace Tests
             Assert.DoesNotContain("10006", saved);
         }
 
+        [Fact]
+        public void AfterAFreshStartTheOldStaffStopWorking()
+        {
+            var output = PlayerRun.Run(
+                $"click ABtn\nclick StartBtn\ncall InventoryMgr.CoulmeCoin 9500\n{Mgr}CreateStaffByID 10005\nwait 125\n" +
+                "click NextBtn\nclick ABtn\nwait 10\n");
+
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AHappyCatHiredByTheConsoleComesInAndTheSavePlaysOn()
+        {
+            var data = PlayerRun.NewDataFolder();
+            var first = PlayerRun.Run($"click ABtn\nclick StartBtn\n{Mgr}CreateStaffByID 10006\nwait 1\nscene\nquit\n", data);
+            var second = PlayerRun.Run("click ABtn\nclick StartBtn\nwait 10\nshow\nscene\n", data);
+
+            Assert.DoesNotContain("Exception", first + second);
+            Assert.Contains("\n快乐猫 (0, 0) sprite=10006_Staff", Screen(first, "scene", 1));
+            Assert.Contains("MainMenuPanel(Clone)/Time text=\"01:49\"", Screen(second, "show", 1));
+            Assert.Contains("\n快乐猫 (", Screen(second, "scene", 1));
+        }
+
         private class Probe : StaffFSMState
         {
             public int Entered;

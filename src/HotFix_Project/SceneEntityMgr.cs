@@ -102,6 +102,7 @@ namespace HotFix_Project
             switch (staffJobType)
             {
                 case StaffJobType.None:
+                case StaffJobType.HappyCat:
                     break;
                 case StaffJobType.Bartender:
                     return _bartenderEntrance;

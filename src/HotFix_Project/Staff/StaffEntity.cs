@@ -264,8 +264,9 @@ namespace HotFix_Project.Staff
 
         private IEnumerator IUpdate()
         {
-            // Endless loop: one Update roughly every 0.1 s instead of once per frame.
-            while (true)
+            // One Update roughly every 0.1 s instead of once per frame, until the entity is
+            // collected or destroyed (both clear thisGO).
+            while (thisGO != null)
             {
                 Update();
                 yield return new WaitForSeconds(0.1f);
