@@ -59,6 +59,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TheEventLogKeepsEachEveningsOwnAnswer()
+        {
+            var output = PlayerRun.Run(
+                "click ABtn\nclick GameEventItem(Clone)\nclick BBtn\nclick TipsPanel(Clone)/BG/CloseBtn\nclick StartBtn\nwait 125\n" +
+                "click NextBtn\nclick PanelBtn\nwait 2\nclick PanelBtn\nclick GameEventItem(Clone)#2\nclick ABtn\n" +
+                "click TipsPanel(Clone)/BG/CloseBtn\nclick StartBtn\nclick EventBtn\nshow\n", seed: 3);
+            var log = Screen(output, "show", 1);
+
+            Assert.Equal(2, Regex.Matches(log, "GameEventItem\\(Clone\\)/Name text=\"供应商涨价\"").Count);
+            Assert.Contains("\n 你选择了自己贴钱导致这个月多花了一笔钱\"", log);
+            Assert.Contains("\n 你选择了提高售价导致啤酒卖得更贵了\"", log);
+        }
+
+        [Fact]
         public void EventLogDecorateExplainAndTipsShowAndClose()
         {
             var output = PlayerRun.Run(

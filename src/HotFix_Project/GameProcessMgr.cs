@@ -93,7 +93,7 @@ namespace HotFix_Project
             }
 
             var eventID = RandomUtils.ChoiceFromDic(randomDic);
-            return _happyEventDic[eventID];
+            return JsonMapper.ToObject<HappyEvent.ItemDetail>(JsonMapper.ToJson(_happyEventDic[eventID]));//每晚一份事件副本
         }
 
         public List<float> GetAlcoholWeight()
