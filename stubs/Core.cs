@@ -476,17 +476,6 @@ namespace UnityEngine
         /// <summary>Runs the routine to its first yield now; the engine resumes it on later frames.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null)
-            {
-                throw new NullReferenceException("routine is null");
-            }
-
-            if (m_GameObject == null || !m_GameObject.activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!", this);
-                return null;
-            }
-
             var co = new Coroutine(this, routine);
             Engine.s_Coroutines.Add(co);
             co.Advance();
@@ -636,7 +625,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e, m_Owner);
+                    Debug.LogException(e);
                     Finish();
                     return;
                 }

@@ -332,7 +332,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Debug.LogException(e, b);
+                Debug.LogException(e);
                 return null;
             }
         }
@@ -474,13 +474,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(null, message);
-        public static void Log(object message, Object context) => Write(null, message);
         public static void LogWarning(object message) => Write("[Warning] ", message);
-        public static void LogWarning(object message, Object context) => Write("[Warning] ", message);
         public static void LogError(object message) => Write("[Error] ", message);
-        public static void LogError(object message, Object context) => Write("[Error] ", message);
         public static void LogException(Exception exception) => Write("[Exception] ", exception);
-        public static void LogException(Exception exception, Object context) => Write("[Exception] ", exception);
 
         private static void Write(string prefix, object message)
         {

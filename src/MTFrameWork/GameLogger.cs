@@ -9,48 +9,48 @@ public static class GameLogger
     public static bool s_warningLogEnable = true;
     public static bool s_errorLogEnable = true;
 
-    public static void Log(object message, Object context = null)
+    public static void Log(object message)
     {
         if (s_debugLogEnable)
         {
-            Debug.Log(message, context);
+            Debug.Log(message);
         }
     }
 
-    public static void LogWarning(object message, Object context = null)
+    public static void LogWarning(object message)
     {
         if (s_warningLogEnable)
         {
-            Debug.LogWarning(message, context);
+            Debug.LogWarning(message);
         }
     }
 
-    public static void LogError(object message, Object context = null)
+    public static void LogError(object message)
     {
         if (s_errorLogEnable)
         {
-            Debug.LogError(message, context);
+            Debug.LogError(message);
         }
     }
 
     public static void LogRed(object message, Object context = null)
     {
-        Log(message, context);
+        Log(message);
     }
 
-    public static void LogGreen(object message, Object context = null)
+    public static void LogGreen(object message)
     {
-        Log(message, context);
+        Log(message);
     }
 
-    public static void LogYellow(object message, Object context = null)
+    public static void LogYellow(object message)
     {
-        Log(message, context);
+        Log(message);
     }
 
-    public static void LogCyan(object message, Object context = null)
+    public static void LogCyan(object message)
     {
-        Log(message, context);
+        Log(message);
     }
 }
 
@@ -59,11 +59,8 @@ public static class GameLogger
 /// </summary>
 public class LogCat : UnitySingleton<LogCat>
 {
-    public bool isOpen;
-
     public void SetOpenLogCat(bool open)
     {
-        isOpen = open;
     }
 }
 

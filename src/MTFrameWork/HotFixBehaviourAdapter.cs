@@ -33,11 +33,6 @@ namespace MTFrameWork
             Call("FixedUpdate");
         }
 
-        private void OnDestroy()
-        {
-            Call("OnDestroy");
-        }
-
         private void Call(string method)
         {
             HotFixObject.GetType()

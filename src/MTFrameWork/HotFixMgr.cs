@@ -79,14 +79,4 @@ public class HotFixMgr : UnitySingleton<HotFixMgr>
     {
         if (_isCompleteHotFix) CallFacade("OnApplicationFocus", focus);
     }
-
-    private void OnApplicationPause(bool pause)
-    {
-        if (_isCompleteHotFix) CallFacade("OnApplicationPause", pause);
-    }
-
-    private void OnDestroy()
-    {
-        if (_isCompleteHotFix) CallFacade("OnDestroy");
-    }
 }
