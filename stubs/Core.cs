@@ -73,9 +73,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Cloner.Instantiate(original, null, false, (position, rotation));
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Cloner.Instantiate(original, parent, false, (position, rotation));
-
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 
@@ -85,23 +82,12 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Instantiate((Object)original, position, rotation);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation, parent);
-
         /// <summary>Destroys at the end of the frame once t seconds of game time have passed.</summary>
         public static void Destroy(Object obj, float t = 0f)
         {
             if (obj)
             {
                 Engine.ScheduleDestroy(obj, t);
-            }
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj)
-            {
-                Engine.DestroyNow(obj);
             }
         }
 
@@ -235,17 +221,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (var t in new[] { req.m_Type0, req.m_Type1 })
-                {
-                    if (t != null && GetComponent(t) == null)
-                    {
-                        AddComponent(t);
-                    }
-                }
-            }
-
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
                 if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform))
@@ -364,27 +339,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>An active object by name, or by path from a root object when the name has a '/'.</summary>
+        /// <summary>An active object by name.</summary>
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (var go in Engine.SceneObjects())
-                {
-                    if (go.m_Transform.m_Parent == null && go.m_Name == parts[0])
-                    {
-                        var t = parts.Length > 1 ? go.m_Transform.Find(parts[1]) : go.m_Transform;
-                        if (t != null && t.m_GameObject.activeInHierarchy)
-                        {
-                            return t.m_GameObject;
-                        }
-                    }
-                }
-
-                return null;
-            }
-
             foreach (var go in Engine.SceneObjects())
             {
                 if (go.m_Name == name && go.activeInHierarchy)
@@ -396,9 +353,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag)
+        public static GameObject FindWithTag(string tag)
         {
             foreach (var go in Engine.SceneObjects())
             {
@@ -419,20 +374,9 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.m_Transform;
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -567,7 +511,6 @@ namespace UnityEngine
             Seconds,
             EndOfFrame,
             FixedUpdate,
-            Other,
         }
 
         internal readonly MonoBehaviour m_Owner;
@@ -577,7 +520,6 @@ namespace UnityEngine
         internal Wait m_Wait;
         internal int m_ReadyFrame;
         internal double m_Until;
-        internal Coroutine m_Other;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -594,7 +536,7 @@ namespace UnityEngine
 
         internal bool Ready(Wait phase)
         {
-            if (m_Done || (m_Wait == Wait.Other ? phase != Wait.Frame : m_Wait != phase))
+            if (m_Done || m_Wait != phase)
             {
                 return false;
             }
@@ -605,8 +547,6 @@ namespace UnityEngine
                     return Time.frameCount >= m_ReadyFrame;
                 case Wait.Seconds:
                     return Time.frameCount >= m_ReadyFrame && Time.s_Time + 1e-6 >= m_Until;
-                case Wait.Other:
-                    return m_Other.m_Done;
                 default:
                     return true;
             }
@@ -641,14 +581,6 @@ namespace UnityEngine
                     if (m_Stack.Count == 0)
                     {
                         Finish();
-                        foreach (var waiting in Engine.s_Coroutines.ToArray())
-                        {
-                            if (!waiting.m_Done && waiting.m_Wait == Wait.Other && waiting.m_Other == this)
-                            {
-                                waiting.Advance();
-                            }
-                        }
-
                         return;
                     }
 
@@ -667,15 +599,6 @@ namespace UnityEngine
                         return;
                     case WaitForFixedUpdate _:
                         m_Wait = Wait.FixedUpdate;
-                        return;
-                    case Coroutine other:
-                        if (other.m_Done)
-                        {
-                            continue;
-                        }
-
-                        m_Wait = Wait.Other;
-                        m_Other = other;
                         return;
                     case IEnumerator nested:
                         m_Stack.Push(nested);
@@ -702,12 +625,6 @@ namespace UnityEngine
             set { m_LocalPosition = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
-        }
-
         public Vector3 localScale
         {
             get { return m_LocalScale; }
@@ -732,12 +649,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
         public Vector3 TransformPoint(Vector3 p)
@@ -755,13 +666,8 @@ namespace UnityEngine
 
         private static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
-        public Transform parent
-        {
-            get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent => m_Parent;
 
-        public Transform root => m_Parent == null ? this : m_Parent.root;
         public int childCount => m_Children.Count;
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -821,8 +727,6 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
 
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public void SetSiblingIndex(int index)
@@ -836,8 +740,6 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
-
-        public void Translate(Vector3 translation) => position += rotation * translation;
 
         /// <summary>Puts a RectTransform in this transform's place (same object, parent and children).</summary>
         internal void ReplaceWith(Transform t)
@@ -869,111 +771,16 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         private Vector2 m_SizeDelta = new Vector2(100f, 100f);
-        private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-        private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
-            set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
-        }
 
         public Vector2 sizeDelta
         {
             get { return m_SizeDelta; }
             set { m_SizeDelta = value; }
         }
-
-        public Vector2 anchorMin
-        {
-            get { return m_AnchorMin; }
-            set { m_AnchorMin = value; }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return m_AnchorMax; }
-            set { m_AnchorMax = value; }
-        }
-
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
-        }
-
-        /// <summary>Size = the parent's size times the anchor span, plus sizeDelta; origin at the pivot.</summary>
-        public Rect rect
-        {
-            get
-            {
-                var size = m_SizeDelta;
-                if (m_Parent is RectTransform p)
-                {
-                    var ps = p.rect.size;
-                    size += new Vector2(ps.x * (m_AnchorMax.x - m_AnchorMin.x), ps.y * (m_AnchorMax.y - m_AnchorMin.y));
-                }
-
-                return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
-            }
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        internal readonly Type m_Type0;
-        internal readonly Type m_Type1;
-
-        public RequireComponent(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
     {
     }
 }

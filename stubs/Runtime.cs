@@ -19,7 +19,6 @@ namespace UnityEngine
         private static readonly List<(Object obj, double at)> s_PendingDestroy = new List<(Object, double)>();
         private static readonly Dictionary<Type, Messages> s_Messages = new Dictionary<Type, Messages>();
         private static double s_FixedAccumulator;
-        private static bool s_QuitSent;
 
         /// <summary>Set by Application.Quit().</summary>
         public static bool QuitRequested { get; internal set; }
@@ -33,9 +32,9 @@ namespace UnityEngine
 
             StartPending();
             s_FixedAccumulator += Time.deltaTime;
-            while (Time.fixedDeltaTime > 0f && s_FixedAccumulator >= Time.fixedDeltaTime - 1e-6)
+            while (s_FixedAccumulator >= FrameTime - 1e-6)
             {
-                s_FixedAccumulator -= Time.fixedDeltaTime;
+                s_FixedAccumulator -= FrameTime;
                 Tick(m => m.FixedUpdate);
                 ResumeCoroutines(Coroutine.Wait.FixedUpdate);
             }
@@ -60,21 +59,10 @@ namespace UnityEngine
             Time.s_Time += Time.deltaTime;
         }
 
-        /// <summary>Sends OnApplicationQuit to the live behaviours (once per run, as Application.Quit does).</summary>
-        public static void Quit()
-        {
-            if (s_QuitSent)
-            {
-                return;
-            }
-
-            s_QuitSent = true;
-            Broadcast(m => m.OnApplicationQuit, null);
-        }
+        /// <summary>Sends OnApplicationQuit to the live behaviours.</summary>
+        public static void Quit() => Broadcast(m => m.OnApplicationQuit, null);
 
         public static void SetFocus(bool focus) => Broadcast(m => m.OnApplicationFocus, new object[] { focus });
-
-        public static void SetPause(bool pause) => Broadcast(m => m.OnApplicationPause, new object[] { pause });
 
         internal static IEnumerable<GameObject> SceneObjects()
         {
@@ -120,11 +108,7 @@ namespace UnityEngine
                     {
                         any = true;
                         b.m_Started = true;
-                        var result = Send(b, MessagesOf(b).Start, null);
-                        if (result is System.Collections.IEnumerator routine && b is MonoBehaviour mb && mb.m_EnableApplied)
-                        {
-                            mb.StartCoroutine(routine);
-                        }
+                        Send(b, MessagesOf(b).Start, null);
                     }
                 }
 
@@ -214,11 +198,7 @@ namespace UnityEngine
 
         internal static void Deactivate(Behaviour b)
         {
-            if (b.m_EnableApplied)
-            {
-                b.m_EnableApplied = false;
-                Send(b, MessagesOf(b).OnDisable, null);
-            }
+            b.m_EnableApplied = false;
         }
 
         /// <summary>Brings a built (not yet in scene) object tree into the scene and activates it.</summary>
@@ -264,23 +244,9 @@ namespace UnityEngine
                 return;
             }
 
-            switch (obj)
-            {
-                case GameObject go:
-                    go.m_Transform.m_Parent?.m_Children.Remove(go.m_Transform);
-                    Kill(go);
-                    break;
-                case Transform _:
-                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                    break;
-                case Component c:
-                    KillComponent(c);
-                    c.m_GameObject.m_Components.Remove(c);
-                    break;
-                default:
-                    obj.m_Destroyed = true;
-                    break;
-            }
+            var go = (GameObject)obj;
+            go.m_Transform.m_Parent?.m_Children.Remove(go.m_Transform);
+            Kill(go);
         }
 
         private static void Kill(GameObject go)
@@ -319,21 +285,20 @@ namespace UnityEngine
             c.m_Destroyed = true;
         }
 
-        private static object Send(Behaviour b, MethodInfo m, object[] args)
+        private static void Send(Behaviour b, MethodInfo m, object[] args)
         {
             if (m == null)
             {
-                return null;
+                return;
             }
 
             try
             {
-                return m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
+                m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
-                return null;
             }
         }
 
@@ -352,8 +317,8 @@ namespace UnityEngine
         /// <summary>The message methods a behaviour type declares (public or not, in it or a base class).</summary>
         private sealed class Messages
         {
-            public readonly MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy,
-                OnApplicationQuit, OnApplicationFocus, OnApplicationPause;
+            public readonly MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDestroy,
+                OnApplicationQuit, OnApplicationFocus;
 
             public Messages(Type t)
             {
@@ -363,11 +328,9 @@ namespace UnityEngine
                 Update = Find(t, "Update");
                 FixedUpdate = Find(t, "FixedUpdate");
                 LateUpdate = Find(t, "LateUpdate");
-                OnDisable = Find(t, "OnDisable");
                 OnDestroy = Find(t, "OnDestroy");
                 OnApplicationQuit = Find(t, "OnApplicationQuit");
                 OnApplicationFocus = Find(t, "OnApplicationFocus", typeof(bool));
-                OnApplicationPause = Find(t, "OnApplicationPause", typeof(bool));
             }
 
             private static MethodInfo Find(Type t, string name, params Type[] args)
@@ -393,7 +356,6 @@ namespace UnityEngine
 
         public static float time => (float)s_Time;
         public static float deltaTime { get; internal set; } = Engine.FrameTime;
-        public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -411,8 +373,6 @@ namespace UnityEngine
         /// <summary>Both ends inclusive.</summary>
         public static float Range(float minInclusive, float maxInclusive) =>
             minInclusive + (float)(s_Random.Next(0, 0x1000001) / (double)0x1000000) * (maxInclusive - minInclusive);
-
-        public static float value => Range(0f, 1f);
     }
 
     public enum RuntimePlatform
@@ -445,8 +405,6 @@ namespace UnityEngine
             set { s_PersistentDataPath = value; }
         }
 
-        public static string dataPath => AssetFiles.Root;
-        public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         public static SystemLanguage systemLanguage
@@ -463,7 +421,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sets Engine.QuitRequested and sends OnApplicationQuit once.</summary>
+        /// <summary>Sets Engine.QuitRequested and sends OnApplicationQuit.</summary>
         public static void Quit()
         {
             Engine.QuitRequested = true;
