@@ -1,5 +1,5 @@
 // Plain stand-in for the Unity engine: assets (AssetFiles, Resources, the JSON prefab and .asset
-// formats, TextAsset, Texture2D, Sprite, AudioClip, ScriptableObject, AnimationClip, Font) and the
+// formats, TextAsset, Texture2D, Sprite, AudioClip, ScriptableObject, AnimationClip) and the
 // deep copy behind Object.Instantiate.
 using System;
 using System.Collections;
@@ -17,17 +17,12 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? ""))
-        {
-        }
-
         internal TextAsset(byte[] bytes)
         {
             m_Bytes = bytes;
         }
 
         public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
-        public byte[] bytes => (byte[])m_Bytes.Clone();
         public override string ToString() => text;
     }
 
@@ -45,32 +40,19 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; }
-        private Vector2 m_Pivot;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, m_Pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name };
+            return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name };
         }
 
-        /// <summary>Local bounds in world units: the rect over pixelsPerUnit, offset by the pivot.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-                return new Bounds(new Vector3((0.5f - m_Pivot.x) * size.x, (0.5f - m_Pivot.y) * size.y, 0f), size);
-            }
-        }
+        /// <summary>Local bounds in world units: the rect over pixelsPerUnit.</summary>
+        public Bounds bounds => new Bounds { size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f) };
     }
 
     public class AudioClip : Object
-    {
-    }
-
-    public class Font : Object
     {
     }
 
@@ -81,35 +63,15 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            so.m_Name = "";
-            return so;
-        }
-
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     }
 
     public static class Resources
     {
-        /// <summary>Loads Assets/Resources/&lt;path&gt;.&lt;any extension&gt;.</summary>
-        public static Object Load(string path) => Load(path, typeof(Object));
-
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-
-        public static Object Load(string path, Type systemTypeInstance)
+        /// <summary>Loads the prefab Assets/Resources/&lt;path&gt;.prefab.</summary>
+        public static Object Load(string path)
         {
-            var full = Path.Combine(AssetFiles.Root, "Resources", path.TrimStart('/'));
-            var dir = Path.GetDirectoryName(full);
-            if (!Directory.Exists(dir))
-            {
-                return null;
-            }
-
-            var files = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").Where(f => !f.EndsWith(".meta")).OrderBy(f => f).ToList();
-            var file = files.FirstOrDefault(f => systemTypeInstance == typeof(Object) || AssetFiles.Fits(f, systemTypeInstance)) ?? files.FirstOrDefault();
-            return file == null ? null : AssetFiles.LoadFile(file, systemTypeInstance);
+            var full = Path.Combine(AssetFiles.Root, "Resources", path + ".prefab");
+            return File.Exists(full) ? AssetFiles.LoadFile(full, typeof(GameObject)) : null;
         }
     }
 
@@ -121,11 +83,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
         /// <summary>The project's Assets folder.</summary>
-        public static string Root
-        {
-            get { return s_Root ?? (s_Root = FindRoot()); }
-            set { s_Root = value; }
-        }
+        public static string Root => s_Root ?? (s_Root = FindRoot());
 
         private static string FindRoot()
         {
@@ -150,27 +108,6 @@ namespace UnityEngine
             return File.Exists(full) ? LoadFile(full, type) : null;
         }
 
-        internal static bool Fits(string file, Type type) => KindOf(file, type) != null;
-
-        private static Type KindOf(string file, Type type)
-        {
-            var ext = Path.GetExtension(file).ToLowerInvariant();
-            if (type != typeof(Object))
-            {
-                return type;
-            }
-
-            switch (ext)
-            {
-                case ".prefab": return typeof(GameObject);
-                case ".asset": return typeof(ScriptableObject);
-                case ".png": case ".jpg": return typeof(Texture2D);
-                case ".ogg": case ".wav": case ".mp3": return typeof(AudioClip);
-                case ".anim": return typeof(AnimationClip);
-                default: return typeof(TextAsset);
-            }
-        }
-
         internal static Object LoadFile(string file, Type type)
         {
             var key = Path.GetFullPath(file) + "|" + type.FullName;
@@ -179,9 +116,8 @@ namespace UnityEngine
                 return cached;
             }
 
-            var kind = KindOf(file, type);
-            var asset = Build(file, kind);
-            if (asset != null && string.IsNullOrEmpty(asset.m_Name) && !(asset is Component))
+            var asset = Build(file, type);
+            if (asset != null && string.IsNullOrEmpty(asset.m_Name))
             {
                 asset.m_Name = Path.GetFileNameWithoutExtension(file);
             }
@@ -210,18 +146,17 @@ namespace UnityEngine
                 return sp;
             }
 
-            if (kind == typeof(GameObject) || typeof(Component).IsAssignableFrom(kind))
+            if (kind == typeof(GameObject))
             {
-                using (var doc = JsonDocument.Parse(File.ReadAllText(file), Options))
+                using (var doc = JsonDocument.Parse(File.ReadAllText(file)))
                 {
-                    var root = new PrefabReader().Read(doc.RootElement);
-                    return kind == typeof(GameObject) ? root : root.GetComponent(kind);
+                    return new PrefabReader().Node(doc.RootElement, null);
                 }
             }
 
-            if (typeof(ScriptableObject).IsAssignableFrom(kind) || (kind != typeof(AudioClip) && IsJson(file)))
+            if (typeof(ScriptableObject).IsAssignableFrom(kind) || kind == typeof(AnimationClip))
             {
-                using (var doc = JsonDocument.Parse(File.ReadAllText(file), Options))
+                using (var doc = JsonDocument.Parse(File.ReadAllText(file)))
                 {
                     var asset = new PrefabReader().ReadObject(doc.RootElement, kind);
                     asset.m_Name = Path.GetFileNameWithoutExtension(file);
@@ -232,25 +167,6 @@ namespace UnityEngine
             var obj = (Object)Activator.CreateInstance(kind, true);
             obj.m_Name = Path.GetFileNameWithoutExtension(file);
             return obj;
-        }
-
-        private static readonly JsonDocumentOptions Options = new JsonDocumentOptions
-        {
-            AllowTrailingCommas = true,
-            CommentHandling = JsonCommentHandling.Skip,
-        };
-
-        private static bool IsJson(string file)
-        {
-            using (var s = File.OpenRead(file))
-            {
-                int b;
-                while ((b = s.ReadByte()) == ' ' || b == '\n' || b == '\r' || b == '\t' || b == 0xEF || b == 0xBB || b == 0xBF)
-                {
-                }
-
-                return b == '{';
-            }
         }
 
         /// <summary>Width and height from a PNG header (1x1 for anything else).</summary>
@@ -270,22 +186,6 @@ namespace UnityEngine
             return new Texture2D(w, ht) { name = Path.GetFileNameWithoutExtension(file) };
         }
 
-        /// <summary>A blank 1x1 sprite standing in for missing art (one per path).</summary>
-        internal static Sprite Placeholder(string relPath)
-        {
-            var key = "placeholder|" + relPath;
-            if (s_Cache.TryGetValue(key, out var cached) && cached != null)
-            {
-                return (Sprite)cached;
-            }
-
-            var n = Path.GetFileNameWithoutExtension(relPath);
-            var sp = Sprite.Create(new Texture2D(1, 1) { name = n }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-            sp.name = n;
-            s_Cache[key] = sp;
-            return sp;
-        }
-
         /// <summary>A type by full or simple name in the loaded assemblies that use the engine.</summary>
         internal static Type FindType(string name)
         {
@@ -295,22 +195,6 @@ namespace UnityEngine
             }
 
             t = Search(name);
-            if (t == null)
-            {
-                foreach (var asm in new[] { "Assembly-CSharp", "HotFix_Project" })
-                {
-                    try
-                    {
-                        Assembly.Load(asm);
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-
-                t = Search(name);
-            }
-
             s_Types[name] = t;
             return t;
         }
@@ -332,17 +216,7 @@ namespace UnityEngine
 
             foreach (var a in asms)
             {
-                Type[] types;
-                try
-                {
-                    types = a.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types.Where(x => x != null).ToArray();
-                }
-
-                var t = types.FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
+                var t = a.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
                 if (t != null)
                 {
                     return t;
@@ -352,23 +226,9 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Builds objects from prefab JSON: first the tree and components, then the fields (so "@path" references resolve).</summary>
+        /// <summary>Builds objects from prefab JSON: the tree, its components and their fields.</summary>
         private sealed class PrefabReader
         {
-            private readonly List<(object target, JsonElement json)> m_Fields = new List<(object, JsonElement)>();
-            private GameObject m_Root;
-
-            public GameObject Read(JsonElement node)
-            {
-                m_Root = Node(node, null);
-                foreach (var (target, json) in m_Fields)
-                {
-                    Fill(target, json);
-                }
-
-                return m_Root;
-            }
-
             public Object ReadObject(JsonElement json, Type type)
             {
                 if (json.TryGetProperty("type", out var tn))
@@ -376,14 +236,12 @@ namespace UnityEngine
                     type = FindType(tn.GetString()) ?? throw new InvalidDataException("unknown type " + tn.GetString());
                 }
 
-                var obj = typeof(ScriptableObject).IsAssignableFrom(type)
-                    ? ScriptableObject.CreateInstance(type)
-                    : (Object)Activator.CreateInstance(type, true);
+                var obj = (Object)Activator.CreateInstance(type, true);
                 Fill(obj, json);
                 return obj;
             }
 
-            private GameObject Node(JsonElement node, Transform parent)
+            public GameObject Node(JsonElement node, Transform parent)
             {
                 var go = new GameObject(Str(node, "name") ?? "GameObject", false);
                 if (parent != null)
@@ -416,15 +274,7 @@ namespace UnityEngine
                 {
                     foreach (var cj in comps.EnumerateArray())
                     {
-                        var tn = Str(cj, "type");
-                        var t = FindType(tn);
-                        if (t == null || !typeof(Component).IsAssignableFrom(t))
-                        {
-                            Debug.LogWarning("Prefab " + go.name + ": unknown component type " + tn);
-                            continue;
-                        }
-
-                        m_Fields.Add((go.AddComponent(t), cj));
+                        Fill(go.AddComponent(FindType(Str(cj, "type"))), cj);
                     }
                 }
 
@@ -453,12 +303,6 @@ namespace UnityEngine
                     }
 
                     var (field, property) = Member(target.GetType(), prop.Name);
-                    if (field == null && property == null)
-                    {
-                        Debug.LogWarning(target.GetType().Name + " has no serialized member " + prop.Name);
-                        continue;
-                    }
-
                     var mt = field?.FieldType ?? property.PropertyType;
                     var value = Convert(prop.Value, mt);
                     if (field != null)
@@ -495,11 +339,6 @@ namespace UnityEngine
 
             private object Convert(JsonElement v, Type t)
             {
-                if (v.ValueKind == JsonValueKind.Null)
-                {
-                    return t.IsValueType ? Activator.CreateInstance(t) : null;
-                }
-
                 if (t == typeof(string))
                 {
                     return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
@@ -512,15 +351,15 @@ namespace UnityEngine
 
                 if (t.IsEnum)
                 {
-                    return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
+                    return Enum.Parse(t, v.GetString(), true);
                 }
 
-                if (t.IsPrimitive || t == typeof(decimal))
+                if (t.IsPrimitive)
                 {
                     return System.Convert.ChangeType(v.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
                 }
 
-                if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color) || t == typeof(Rect) || t == typeof(Quaternion))
+                if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color))
                 {
                     var f = v.EnumerateArray().Select(e => e.GetSingle()).ToArray();
                     float At(int i, float d) => i < f.Length ? f[i] : d;
@@ -534,17 +373,7 @@ namespace UnityEngine
                         return new Vector3(At(0, 0), At(1, 0), At(2, 0));
                     }
 
-                    if (t == typeof(Color))
-                    {
-                        return new Color(At(0, 0), At(1, 0), At(2, 0), At(3, 1));
-                    }
-
-                    if (t == typeof(Rect))
-                    {
-                        return new Rect(At(0, 0), At(1, 0), At(2, 0), At(3, 0));
-                    }
-
-                    return Quaternion.Euler(At(0, 0), At(1, 0), At(2, 0));
+                    return new Color(At(0, 0), At(1, 0), At(2, 0), At(3, 1));
                 }
 
                 if (t == typeof(AnimationCurve))
@@ -578,51 +407,12 @@ namespace UnityEngine
 
                 if (typeof(Object).IsAssignableFrom(t))
                 {
-                    if (v.ValueKind == JsonValueKind.Object)
-                    {
-                        return ReadObject(v, t);
-                    }
-
-                    return Reference(v.GetString(), t);
+                    return Load(v.GetString(), t);
                 }
 
                 var plain = Activator.CreateInstance(t, true);
                 Fill(plain, v);
                 return plain;
-            }
-
-            /// <summary>"@path" is an object of this prefab; another string is an asset path under AssetsPackage.</summary>
-            private Object Reference(string s, Type t)
-            {
-                if (s.StartsWith("@"))
-                {
-                    var tr = s.Length == 1 ? m_Root.m_Transform : m_Root.m_Transform.Find(s.Substring(1));
-                    if (tr == null)
-                    {
-                        Debug.LogWarning("Prefab " + m_Root.name + ": no object at " + s);
-                        return null;
-                    }
-
-                    return t == typeof(GameObject) ? tr.m_GameObject : (Object)tr.m_GameObject.GetComponent(t);
-                }
-
-                var asset = Load(s, typeof(Component).IsAssignableFrom(t) ? typeof(GameObject) : t);
-                if (asset is GameObject go && t != typeof(GameObject) && t != typeof(Object))
-                {
-                    return go.GetComponent(t);
-                }
-
-                if (asset == null)
-                {
-                    if (t == typeof(Sprite))
-                    {
-                        return Placeholder(s);
-                    }
-
-                    Debug.LogWarning("Missing asset " + s);
-                }
-
-                return asset;
             }
         }
     }
@@ -638,14 +428,6 @@ namespace UnityEngine
             }
 
             var srcGo = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (srcGo == null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
-                copy.m_Name = original.name + "(Clone)";
-                return copy;
-            }
-
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CopyTree(srcGo, map);
             foreach (var pair in map.ToArray())
