@@ -39,8 +39,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => m_Id;
-
         private static bool IsNull(Object o) => (object)o == null || o.m_Destroyed;
 
         public static bool operator ==(Object x, Object y)

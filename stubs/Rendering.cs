@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
 
         /// <summary>The first enabled camera, active in the scene, tagged "MainCamera".</summary>
         public static Camera main
@@ -106,10 +104,7 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public sealed class SortingLayer
@@ -134,47 +129,16 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         private static readonly List<string> s_Properties = new List<string>();
-        private static readonly string[] s_BuiltIn = { "Sprites/Default", "UI/Default" };
-        private static HashSet<string> s_ProjectShaders;
 
-        /// <summary>As in Unity: a built-in shader or one the project holds (a .shader file under Assets whose
-        /// first statement is Shader "Name"); null for any other name.</summary>
+        /// <summary>The shader of that name (one object per name).</summary>
         public static Shader Find(string name)
         {
             if (!s_Shaders.TryGetValue(name, out var s) || s == null)
             {
-                if (Array.IndexOf(s_BuiltIn, name) < 0 && !ProjectShaders().Contains(name))
-                {
-                    return null;
-                }
-
                 s_Shaders[name] = s = new Shader { name = name };
             }
 
             return s;
-        }
-
-        private static HashSet<string> ProjectShaders()
-        {
-            if (s_ProjectShaders == null)
-            {
-                var names = new HashSet<string>();
-                if (System.IO.Directory.Exists(AssetFiles.Root))
-                {
-                    foreach (var file in System.IO.Directory.EnumerateFiles(AssetFiles.Root, "*.shader", System.IO.SearchOption.AllDirectories))
-                    {
-                        var m = System.Text.RegularExpressions.Regex.Match(System.IO.File.ReadAllText(file), "^\\s*Shader\\s+\"([^\"]+)\"");
-                        if (m.Success)
-                        {
-                            names.Add(m.Groups[1].Value);
-                        }
-                    }
-                }
-
-                s_ProjectShaders = names;
-            }
-
-            return s_ProjectShaders;
         }
 
         public static int PropertyToID(string name)
@@ -192,98 +156,41 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-
-        private Material()
-        {
-        }
-
         public Material(Shader shader)
         {
             this.shader = shader;
             name = shader?.name;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            foreach (var kv in source.m_Floats)
-            {
-                m_Floats[kv.Key] = kv.Value;
-            }
-        }
-
         public Shader shader { get; set; }
-        public void SetFloat(string name, float value) => m_Floats[Shader.PropertyToID(name)] = value;
-        public void SetFloat(int nameID, float value) => m_Floats[nameID] = value;
-        public float GetFloat(string name) => m_Floats.TryGetValue(Shader.PropertyToID(name), out var v) ? v : 0f;
+
+        public void SetFloat(string name, float value)
+        {
+        }
     }
 
     public sealed class MaterialPropertyBlock
     {
-        internal readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-
-        public void SetFloat(int nameID, float value) => m_Floats[nameID] = value;
-        public float GetFloat(int nameID) => m_Floats.TryGetValue(nameID, out var v) ? v : 0f;
+        public void SetFloat(int nameID, float value)
+        {
+        }
     }
 
     public class Renderer : Component
     {
         private Material m_Material;
-        private int m_MaterialOwner;
-        private readonly Dictionary<int, float> m_Block = new Dictionary<int, float>();
 
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
 
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set
-            {
-                m_Material = value;
-                m_MaterialOwner = 0;
-            }
-        }
-
-        /// <summary>As in Unity: the first access gives this renderer its own copy of the material.</summary>
-        public Material material
-        {
-            get
-            {
-                if (m_MaterialOwner != GetInstanceID())
-                {
-                    m_Material = m_Material != null ? new Material(m_Material) : new Material(Shader.Find("Sprites/Default"));
-                    m_MaterialOwner = GetInstanceID();
-                }
-
-                return m_Material;
-            }
-            set
-            {
-                m_Material = value;
-                m_MaterialOwner = GetInstanceID();
-            }
-        }
+        public Material material => m_Material ?? (m_Material = new Material(Shader.Find("Sprites/Default")));
 
         public void GetPropertyBlock(MaterialPropertyBlock properties)
         {
-            properties.m_Floats.Clear();
-            foreach (var kv in m_Block)
-            {
-                properties.m_Floats[kv.Key] = kv.Value;
-            }
         }
 
         public void SetPropertyBlock(MaterialPropertyBlock properties)
         {
-            m_Block.Clear();
-            foreach (var kv in properties.m_Floats)
-            {
-                m_Block[kv.Key] = kv.Value;
-            }
         }
     }
 
@@ -292,13 +199,11 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class TextMesh : Component
     {
         public string text { get; set; }
-        public Color color { get; set; } = Color.white;
         public int fontSize { get; set; }
     }
 
@@ -307,43 +212,16 @@ namespace UnityEngine
         private readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         private readonly HashSet<string> m_Triggers = new HashSet<string>();
 
-        public float speed { get; set; } = 1f;
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
-        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => m_Parameters[name] = value;
-        public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void SetTrigger(string name) => m_Triggers.Add(name);
-    }
-
-    public sealed class AnimationState
-    {
-        internal AnimationClip m_Clip;
-
-        public string name => m_Clip.name;
-        public AnimationClip clip => m_Clip;
-        public float length => m_Clip.length;
     }
 
     /// <summary>Legacy animation: the default clip plus the clips of the serialized list "clips".</summary>
     public sealed class Animation : Behaviour
     {
         [SerializeField] private AnimationClip[] clips = new AnimationClip[0];
-        private AnimationClip m_Playing;
-        private double m_PlayedAt;
 
         public AnimationClip clip { get; set; }
-
-        /// <summary>True while less than the playing clip's length has passed since Play.</summary>
-        public bool isPlaying => m_Playing != null && Time.s_Time - m_PlayedAt < m_Playing.length;
-
-        public AnimationState this[string name]
-        {
-            get
-            {
-                var c = GetClip(name);
-                return c == null ? null : new AnimationState { m_Clip = c };
-            }
-        }
 
         public AnimationClip GetClip(string name)
         {
@@ -358,22 +236,9 @@ namespace UnityEngine
             return clip != null && clip.name == name ? clip : null;
         }
 
-        public bool Play() => Play(clip);
-        public bool Play(string animation) => Play(GetClip(animation));
-
-        private bool Play(AnimationClip c)
+        public void Play()
         {
-            if (c == null || !isActiveAndEnabled)
-            {
-                return false;
-            }
-
-            m_Playing = c;
-            m_PlayedAt = Time.s_Time;
-            return true;
         }
-
-        public void Stop() => m_Playing = null;
     }
 
     public sealed class AudioSource : Behaviour
@@ -383,16 +248,10 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying => m_Playing && isActiveAndEnabled;
         public void Play() => m_Playing = clip != null;
         public void Stop() => m_Playing = false;
-        public void Pause() => m_Playing = false;
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-        }
     }
 
     public enum ParticleSystemCurveMode
@@ -412,13 +271,17 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        private bool m_Playing = true;
         private MinMaxCurve m_VelX, m_VelY, m_VelZ;
         private ParticleSystemSimulationSpace m_VelSpace;
 
-        public bool isPlaying => m_Playing && gameObject.activeInHierarchy;
-        public void Play() => m_Playing = true;
-        public void Stop() => m_Playing = false;
+        public void Play()
+        {
+        }
+
+        public void Stop()
+        {
+        }
+
         public VelocityOverLifetimeModule velocityOverLifetime => new VelocityOverLifetimeModule(this);
 
         [Serializable]
@@ -429,17 +292,6 @@ namespace UnityEngine
             public AnimationCurve curve;
             public AnimationCurve curveMin;
             public AnimationCurve curveMax;
-            public float constant;
-
-            public MinMaxCurve(float constant)
-            {
-                this = default;
-                mode = ParticleSystemCurveMode.Constant;
-                curveMultiplier = 1f;
-                this.constant = constant;
-            }
-
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
 
         /// <summary>A view on the particle system's velocity settings, as Unity's module structs are.</summary>

@@ -97,38 +97,9 @@ namespace UnityEngine.UI
         [field: SerializeField]
         public bool interactable { get; set; } = true;
 
-        /// <summary>
-        /// Interactable itself and not blocked by a non-interactable CanvasGroup above it.
-        /// </summary>
-        public virtual bool IsInteractable()
-        {
-            if (!interactable)
-            {
-                return false;
-            }
-
-            for (var t = transform; t != null; t = t.parent)
-            {
-                foreach (var group in t.GetComponents<CanvasGroup>())
-                {
-                    if (group.enabled && !group.interactable)
-                    {
-                        return false;
-                    }
-
-                    if (group.enabled && group.ignoreParentGroups)
-                    {
-                        return true;
-                    }
-                }
-            }
-
-            return true;
-        }
-
         protected bool Clickable(PointerEventData eventData)
         {
-            return eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable();
+            return eventData.button == PointerEventData.InputButton.Left && IsActive() && interactable;
         }
     }
 

@@ -1,3 +1,0 @@
-Shader "UI/ImageGreyShader"
-{
-}
