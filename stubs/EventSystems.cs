@@ -55,10 +55,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        protected virtual void OnDestroy()
-        {
-        }
-
         public virtual bool IsActive()
         {
             return isActiveAndEnabled;
@@ -77,9 +73,6 @@ namespace UnityEngine.EventSystems
     {
         public GameObject gameObject { get; set; }
         public BaseRaycaster module;
-        public Vector2 screenPosition;
-
-        public bool isValid => gameObject != null;
     }
 
     public class BaseEventData
@@ -91,31 +84,15 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
 
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; }
-        public int clickCount { get; set; }
-        public bool dragging { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
 
         public Camera pressEventCamera => pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null;
-        public Camera enterEventCamera => pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null;
     }
 
     public class EventSystem : UIBehaviour
@@ -141,22 +118,12 @@ namespace UnityEngine.EventSystems
             current = this;
         }
 
-        protected override void OnDestroy()
-        {
-            if (current == this)
-            {
-                current = null;
-            }
-        }
-
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
             if (PointerTarget != null && PointerTarget.activeInHierarchy)
             {
-                var hit = Raycast(PointerTarget);
-                hit.screenPosition = eventData.position;
-                raycastResults.Add(hit);
+                raycastResults.Add(Raycast(PointerTarget));
             }
         }
 
@@ -173,13 +140,10 @@ namespace UnityEngine.EventSystems
             }
 
             var data = new PointerEventData(this);
-            data.position = data.pressPosition = ScreenPoint(target);
+            data.position = ScreenPoint(target);
             data.pointerCurrentRaycast = data.pointerPressRaycast = Raycast(target);
-            data.pointerEnter = target;
-            data.pointerPress = ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data))
-                                ?? GetEventHandler<IPointerClickHandler>(target);
+            ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data));
-            data.clickCount = 1;
             ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(data));
         }
 
@@ -203,24 +167,17 @@ namespace UnityEngine.EventSystems
             var previous = PointerTarget;
             PointerTarget = from;
             var data = new PointerEventData(this);
-            data.position = data.pressPosition = ScreenPoint(from);
+            data.position = ScreenPoint(from);
             data.pointerCurrentRaycast = data.pointerPressRaycast = Raycast(from);
-            data.pointerEnter = data.pointerPress = from;
-            data.pointerDrag = dragged;
-            data.dragging = true;
             try
             {
                 Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
                 PointerTarget = to;
                 var end = to != null ? ScreenPoint(to) : data.position;
-                data.delta = end - data.position;
                 data.position = end;
                 data.pointerCurrentRaycast = to != null ? Raycast(to) : default(RaycastResult);
-                data.pointerEnter = to;
                 Execute<IDragHandler>(dragged, h => h.OnDrag(data));
-                data.delta = Vector2.zero;
                 Execute<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
-                data.dragging = false;
                 if (to != null && to.activeInHierarchy)
                 {
                     ExecuteHierarchy<IDropHandler>(to, h => h.OnDrop(data));

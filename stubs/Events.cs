@@ -5,7 +5,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>
     /// Listener list shared by the UnityEvent kinds; Invoke calls a snapshot, so listeners may
@@ -23,11 +22,6 @@ namespace UnityEngine.Events
             }
         }
 
-        protected void Remove(System.Delegate call)
-        {
-            _listeners.RemoveAll(d => d.Equals(call));
-        }
-
         protected System.Delegate[] Calls()
         {
             return _listeners.ToArray();
@@ -43,8 +37,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
 
-        public void RemoveListener(UnityAction call) => Remove(call);
-
         public void Invoke()
         {
             foreach (var call in Calls())
@@ -58,28 +50,11 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
 
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
-
         public void Invoke(T0 arg0)
         {
             foreach (var call in Calls())
             {
                 ((UnityAction<T0>)call)(arg0);
-            }
-        }
-    }
-
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (var call in Calls())
-            {
-                ((UnityAction<T0, T1>)call)(arg0, arg1);
             }
         }
     }

@@ -9,13 +9,10 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        [field: SerializeField]
         public virtual Color color { get; set; } = Color.white;
 
-        [field: SerializeField]
         public virtual bool raycastTarget { get; set; } = true;
 
-        [field: SerializeField]
         public virtual Material material { get; set; }
 
         public RectTransform rectTransform => transform as RectTransform;
@@ -27,7 +24,6 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        [SerializeField]
         private string m_Text = "";
 
         public virtual string text
@@ -39,10 +35,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        [field: SerializeField]
         public Sprite sprite { get; set; }
 
-        [SerializeField]
         private float m_FillAmount = 1f;
 
         public float fillAmount
@@ -94,12 +88,11 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        [field: SerializeField]
         public bool interactable { get; set; } = true;
 
         protected bool Clickable(PointerEventData eventData)
         {
-            return eventData.button == PointerEventData.InputButton.Left && IsActive() && interactable;
+            return IsActive() && interactable;
         }
     }
 
@@ -128,7 +121,6 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        [SerializeField]
         private bool m_IsOn;
 
         public bool isOn
@@ -164,13 +156,10 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged = new SliderEvent();
 
-        [SerializeField]
         private float m_MinValue;
 
-        [SerializeField]
         private float m_MaxValue = 1f;
 
-        [SerializeField]
         private float m_Value;
 
         public float minValue
@@ -235,7 +224,6 @@ namespace UnityEngine.UI
 
         public List<OptionData> options = new List<OptionData>();
 
-        [SerializeField]
         private int m_Value;
 
         /// <summary>
@@ -280,7 +268,6 @@ namespace UnityEngine.UI
 
         public OnChangeEvent onValueChanged = new OnChangeEvent();
 
-        [SerializeField]
         private string m_Text = "";
 
         public string text
