@@ -29,11 +29,8 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
         Linear,
-        InQuad,
-        OutQuad,
-        InOutQuad
+        OutQuad
     }
 
     public enum PathType
@@ -58,15 +55,10 @@ namespace DG.Tweening
         internal bool nested;
 
         /// <summary>
-        /// Stops the tween where it is (complete: first jumps to its end, firing OnComplete).
+        /// Stops the tween where it is.
         /// </summary>
-        public void Kill(bool complete = false)
+        public void Kill()
         {
-            if (active && complete)
-            {
-                MoveTo(float.MaxValue);
-            }
-
             active = false;
         }
 
@@ -292,10 +284,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear:
                     return t;
-                case Ease.InQuad:
-                    return t * t;
-                case Ease.InOutQuad:
-                    return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 default:
                     return t * (2f - t);
             }
@@ -316,7 +304,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease == Ease.Unset ? Ease.OutQuad : ease;
+            t.ease = ease;
             return t;
         }
 
