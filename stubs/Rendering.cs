@@ -107,22 +107,28 @@ namespace UnityEngine
         public bool blocksRaycasts { get; set; } = true;
     }
 
+    /// <summary>Ids for names: each name gets the next id the first time it is named.</summary>
+    internal static class NameIds
+    {
+        internal static int Of(List<string> names, string name)
+        {
+            var i = names.IndexOf(name);
+            if (i < 0)
+            {
+                names.Add(name);
+                i = names.Count - 1;
+            }
+
+            return i;
+        }
+    }
+
     public sealed class SortingLayer
     {
         private static readonly List<string> s_Names = new List<string> { "Default" };
 
         /// <summary>"Default" is 0; other layer names get the next id the first time they are named.</summary>
-        public static int NameToID(string name)
-        {
-            var i = s_Names.IndexOf(name);
-            if (i < 0)
-            {
-                s_Names.Add(name);
-                i = s_Names.Count - 1;
-            }
-
-            return i;
-        }
+        public static int NameToID(string name) => NameIds.Of(s_Names, name);
     }
 
     public sealed class Shader : Object
@@ -141,17 +147,7 @@ namespace UnityEngine
             return s;
         }
 
-        public static int PropertyToID(string name)
-        {
-            var i = s_Properties.IndexOf(name);
-            if (i < 0)
-            {
-                s_Properties.Add(name);
-                i = s_Properties.Count - 1;
-            }
-
-            return i;
-        }
+        public static int PropertyToID(string name) => NameIds.Of(s_Properties, name);
     }
 
     public class Material : Object
