@@ -108,6 +108,7 @@ public class IAACtrl
     {
         GameLogger.LogRed("EventHandler_OnAdFailedToShowEvent");
         GameFacade.uiMgr.Tips("广告加载失败");
+        _onRewardFaild?.Invoke();
     }
 
     private void EventHandler_OnAdOpeningEvent()

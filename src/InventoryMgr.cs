@@ -129,7 +129,7 @@ public class InventoryMgr : BaseMgr
         GameFacade.playerDataMgr.PlayerBasicData.coin += coin;
         //统计钱花在哪
         GameFacade.gameProcessMgr.GameProcessEntity.AddEarnOrCost(coin,tradeType);
-        EventHandler.CallCoinPushEvent( GameFacade.playerDataMgr.PlayerBasicData.coin,trans);
+        EventHandler.CallCoinPushEvent(coin,trans);
         return true;
     }
 

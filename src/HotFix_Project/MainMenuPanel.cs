@@ -96,7 +96,7 @@ namespace HotFix_Project
             scoreText.text = GameFacade.playerDataMgr.PlayerBasicData.StoreScore.ToString();
             //时间
             _daySlider = pb.GetObj<Image>("DaySlider");
-            pb.GetObj<Image>("DayCount1").sprite = InventoryMgr.FindNumIcon(GameFacade.playerDataMgr.PlayerBasicData.day);
+            pb.GetObj<Image>("DayCount1").sprite = InventoryMgr.FindNumIcon((GameFacade.playerDataMgr.PlayerBasicData.day % 100) / 10);
             //自动按钮
             autoBtn = pb.GetObj<Button>("AutoBtn");
             autoBtn.onClick.AddListener(() =>

@@ -394,7 +394,7 @@ namespace HotFix_Project
             var sceneEntityItem = playerSceneEntityData.itemDetailsList.FirstOrDefault(i => i.SceneEntityType == unlockSceneEntity.SceneEntityType);
             if (sceneEntityItem != null)
             {
-                sceneEntityItem.buyedList.Add(1);
+                sceneEntityItem.buyedList.Add(unlockSceneEntity.Level);
                 EventHandler.CallHallSccenEvent(unlockSceneEntity.SceneTypeEnum);
             }
         }

@@ -41,7 +41,7 @@ namespace HotFix_Project.Monster
             public PetGradeType rarityTypeEnum
             {
                 get { return (PetGradeType)Enum.Parse(typeof(PetGradeType), rarity); }
-                set { this.Type = value.ToString(); }
+                set { this.rarity = value.ToString(); }
             }
             // 中文名
             public string cn_Name { get; set; }

@@ -584,7 +584,7 @@ namespace HotFix_Project.Monster
         {
             if (agent != null && agent.enabled)
             {
-                agent.speed = 5f;
+                agent.speed = speed;
             }
         }
         /// <summary>

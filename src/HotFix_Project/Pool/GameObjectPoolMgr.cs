@@ -59,7 +59,7 @@ namespace HotFix_Project.Pool
             //缓存池中存在该key的列表
             if (objCache.ContainsKey(key))
             {
-                return objCache[key].Find(go => go.activeInHierarchy == false);
+                return objCache[key].Find(go => go.activeSelf == false);
             }
 
             return null;

@@ -290,9 +290,9 @@ namespace HotFix_Project.Staff
             }
             if (IsInSkillState())
             {
-                // Subtracts the frame's deltaTime on each tick. OnSkillStateLevel fires on the
+                // Subtracts the 0.1 s that each tick waits. OnSkillStateLevel fires on the
                 // tick where the value first drops to zero or below.
-                _inSkillState -= Time.deltaTime;
+                _inSkillState -= 0.1f;
                 //结束皮囊时间后，调用皮囊继承效果
                 if (_inSkillState <= 0)
                 {

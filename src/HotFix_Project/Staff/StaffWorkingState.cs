@@ -44,9 +44,10 @@ namespace HotFix_Project.Staff
         public override void DoAfterLeaving(StaffEntity npc)
         {
             base.DoAfterLeaving(npc);
-            // Clears the service flags so the next entry starts fresh.
+            // Clears the service flags and the customer so the next entry starts fresh.
             isInService = false;
             isCosmeticWork = false;
+            monster = null;
         }
 
         /// <summary>
