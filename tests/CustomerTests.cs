@@ -143,6 +143,25 @@ namespace Tests
             Assert.Equal(-1.2f * dragged.x, float.Parse(lvhua, CultureInfo.InvariantCulture), 1);
         }
 
+        [Fact]
+        public void TheCameraFramesTheSpotItIsSentToAndStaysWithAStillFinger()
+        {
+            const string cam = "call HotFix_Project.GameFacade.cameraMgr.ChangeSceneByPos ";
+            const string input = "call UnityEngine.Input.";
+            const string at = "call UnityEngine.Camera.main.transform.position\ncall UnityEngine.Camera.main.orthographicSize\n";
+            var output = PlayerRun.Run(
+                "click ABtn\nclick StartBtn\n" + cam + "Hall 1\n" + at + cam + "OutDoor 5\n" + at +
+                input + "SetMousePosition 900,900\n" + input + "SetMouseButton 0 true\nwait 0.5\n" +
+                input + "SetMousePosition 840,900\nwait 0.5\n" + at + "wait 1\n" + at + input + "SetMouseButton 0 false\n");
+
+            var lines = output.Split('\n').Where(l => l.StartsWith("= (") || Regex.IsMatch(l, @"^= [\d.]+$")).ToArray();
+            // from the street into the hall at its own size, and back out to the asked spot
+            Assert.Equal(new[] { "= (1.00, 0.00, -10.00)", "= 10.5", "= (5.00, -30.00, -10.00)", "= 15" }, lines.Take(4));
+            // a finger held still after a short drag leaves the camera where it is
+            Assert.NotEqual("= (5.00, -30.00, -10.00)", lines[4]);
+            Assert.Equal(lines[4], lines[6]);
+        }
+
         /// <summary>
         /// The seats of a table are handed out one by one; a full table leaves the list of tables
         /// offered to customers, and a seat freed on checkout brings the table back with that seat.

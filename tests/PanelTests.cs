@@ -108,13 +108,17 @@ namespace Tests
                 "click ABtn\nclick StartBtn\nclick SettingBtn\nset Dropdown 1\nclick SetCloseBtn\n" +
                 explain + "show\nclick OneBtn\nshow\n" +
                 explain + "click NextBtn\nclick TwoBtn\nshow\n" +
-                explain + "click NextBtn\nclick Next2Btn\nclick ThreeBtn\n" + explain + "show\n");
+                explain + "click NextBtn\nclick Next2Btn\nclick ThreeBtn\n" + explain + "show\n" +
+                "click OneBtn\nclick SettingBtn\n" + explain + "click NextBtn\nclick Next2Btn\nclick ThreeBtn\nshow\n");
 
             Assert.Contains("One/Sprite1 sprite=English_1", Screen(output, "show", 1));
             Assert.DoesNotContain("ExplainPanel", Screen(output, "show", 2));
             Assert.DoesNotContain("ExplainPanel", Screen(output, "show", 3));
             Assert.Contains("One/OneBtn", Screen(output, "show", 4));
             Assert.DoesNotContain("Three/", Screen(output, "show", 4));
+            // the last page closes Explain alone, not the panel beneath it
+            Assert.DoesNotContain("ExplainPanel", Screen(output, "show", 5));
+            Assert.Contains("SettingPanel(Clone)/BG/Title", Screen(output, "show", 5));
             Assert.DoesNotContain("error:", output);
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using HotFix_Project;
 using HotFix_Project.Monster;
 using Xunit;
@@ -35,6 +36,15 @@ namespace Tests
             Assert.True(loop.Run());
             Assert.False(loop.Run());
             Assert.True(loop.Run());
+        }
+
+        [Fact]
+        public void OfflineTimeSinceAPastLogoutCountsUp()
+        {
+            var logout = DateTime.Now.AddMinutes(-90);
+
+            Assert.Equal(90, DateTimeUnils.CalculatingOfflineMinutes(logout));
+            Assert.InRange(DateTimeUnils.CalculatingOfflineSeconds(logout), 5400, 5401);
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace HotFix_Project
         private float zN = 100f; //减速度
         private int moveLock = 0; //移动锁,为1时锁定水平移动,为2时锁定垂直移动
         private BaseEntity cameraFollowTarget; //相机跟随目标
-        private Vector2 newStartPos; //触摸起始点，计算缓动初始速度时的第二个位置点
+        private Vector2 newStartPos; //上一帧的触摸位置，拖动相机时按帧间位移移动
         private Vector2 startPos; //触摸起始位置
         private Vector2 endPos; //触摸终点位置
         private Vector2 diff; //触摸滑动方向和距离
@@ -156,6 +156,7 @@ namespace HotFix_Project
             switch (sceneType)
             {
                 case SceneType.OutDoor:
+                    mainCamera.orthographicSize = 15f; //范围按街道的相机大小计算
                     var OutDoor_Range = SetCameraRange(sceneType);
                     if (x > OutDoor_Range.y)
                     {
@@ -169,7 +170,7 @@ namespace HotFix_Project
 
                     openCameraLearpMove = true;
                     EventHandler.CallButtonFadeEvent(CameraRegion, -1);
-                    ChangeCameraPosAndSize(new Vector3(0, -30, -10), 15f);
+                    ChangeCameraPosAndSize(new Vector3(lastSceneType == SceneType.OutDoor ? 0 : x, -30, -10), 15f);
                     if (lastSceneType == SceneType.OutDoor)
                     {
                         openCameraLearpMove = false;
@@ -183,6 +184,7 @@ namespace HotFix_Project
 
                     break;
                 case SceneType.Hall:
+                    mainCamera.orthographicSize = 10.5f; //范围按大厅的相机大小计算
                     var Hull_Range = SetCameraRange(sceneType);
                     if (lastSceneType == SceneType.Hall)
                     {
@@ -473,6 +475,7 @@ namespace HotFix_Project
                 }
 
                 startPos = Input.mousePosition;
+                newStartPos = startPos;
                 startHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 20,
                     64);
             }
@@ -504,8 +507,8 @@ namespace HotFix_Project
                 {
                     inLerping = false;
                     lerpspeed = 0;
-                    newStartPos = Vector2.Lerp(mainCamera.transform.position, dirVector, 0.5f); //开始当前帧触摸位置
-                    float n = newStartPos.x;
+                    float n = endPos.x - newStartPos.x; //上一帧到当前帧的触摸位移
+                    newStartPos = endPos;
                     if (n > 200)
                     {
                         n = 200;

@@ -21,7 +21,7 @@ namespace HotFix_Project
         /// <returns>离线时间（分钟）</returns>
         public static int CalculatingOfflineMinutes(DateTime dateTime)
         {        
-            var timeSpans = dateTime - DateTime.Now;
+            var timeSpans = DateTime.Now - dateTime;
             var resTime = (int)timeSpans.TotalSeconds / 60;
             return resTime;
         }
@@ -32,7 +32,7 @@ namespace HotFix_Project
         /// <returns>离线时间（秒）</returns>
         public static int CalculatingOfflineSeconds(DateTime dateTime)
         {
-            var timeSpans = dateTime - DateTime.Now;
+            var timeSpans = DateTime.Now - dateTime;
             var resTime = (int)(timeSpans.TotalSeconds);
             return resTime;
         }

@@ -38,10 +38,6 @@ namespace HotFix_Project
 				pb.GetObj<GameObject>("Two").SetActive(false);
 			});
 
-			pb.GetObj<Button>("ThreeBtn").onClick.AddListener(() =>
-			{
-				uiMgr.PopPanel();
-			});
 			pb.GetObj<Button>("CloseBtn").onClick.AddListener(() =>
             {
                 uiMgr.PopPanel();
