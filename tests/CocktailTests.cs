@@ -124,5 +124,43 @@ namespace Tests
             Assert.DoesNotContain("ResultPanel", shows[7]);
             Assert.Contains("DevelopmentPanel(Clone)/MakeBtn", shows[7]);
         }
+
+        [Fact]
+        public void ADropOnAnOccupiedCellOrIntoTheShakerKeepsEveryIngredient()
+        {
+            var shows = Shows(PlayerRun.Run(OpenLab +
+                                            "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#2\nwait 1\nclick TasteItem(Clone)#5\nwait 1\n" +
+                                            "drag GridPanels/0/RawItem(Clone) GridPanels/1\nshow\n" +
+                                            "drag GridPanels/0/RawItem(Clone) ShakerGridPanels/2\nshow\n" +
+                                            "drag GridPanels/2/RawItem(Clone) ShakerGridPanels/0/RawItem(Clone)\nshow\n"));
+
+            // onto the rim of a taken cell: it goes back where it was
+            Assert.Contains("GridPanels/0/RawItem(Clone) sprite=UI_Sweet_", shows[0]);
+            Assert.DoesNotContain("StorageItemsRect/RawItem", shows[0]);
+            // onto a cell of the shaker: into the shaker, the box untouched
+            Assert.Contains("ShakerGridPanels/0/RawItem(Clone) sprite=UI_Sweet_", shows[1]);
+            Assert.DoesNotContain("/GridPanels/0/RawItem", shows[1]);
+            Assert.Contains("/GridPanels/1/RawItem(Clone) sprite=UI_Sour_", shows[1]);
+            // onto an ingredient in the shaker: into the shaker, no box ingredient merged or swapped
+            Assert.Contains("ShakerGridPanels/1/RawItem(Clone) sprite=UI_Sour_", shows[2]);
+            Assert.Contains("/GridPanels/1/RawItem(Clone)/Level text=\"Level:0\"", shows[2]);
+            Assert.DoesNotContain("/GridPanels/0/RawItem", shows[2]);
+            Assert.DoesNotContain("/GridPanels/2/RawItem", shows[2]);
+        }
+
+        [Fact]
+        public void AFullBoxTakesNoStockForATasteToken()
+        {
+            var fill = string.Concat(Enumerable.Repeat("click TasteItem(Clone)#1\nwait 1\n", 24));
+            var shows = Shows(PlayerRun.Run(OpenLab +
+                                            "call HotFix_Project.GameFacade.playerDataMgr.PlayerInvertoryData.CockTailRawCount 30\n" +
+                                            fill + "show\nclick TasteItem(Clone)#1\nwait 1\nshow\n"));
+
+            Assert.Equal(24, Regex.Matches(shows[0], @"GridPanels/\d+/RawItem\(Clone\) ").Count);
+            Assert.Contains("RawCount text=\"6\"", shows[0]);
+            Assert.Contains("TipsText text=\"格子已经满了！\"", shows[1]);
+            Assert.Contains("RawCount text=\"6\"", shows[1]);
+            Assert.Equal(6, Regex.Matches(shows[1], @"RawListPanels/\d/TasteItem\(Clone\) ").Count);
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -116,6 +118,18 @@ namespace Tests
                 "click NextBtn\nclick ABtn\nwait 10\n");
 
             Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AnAuralStaffMemberIsDoubledOnlyWhileWorking()
+        {
+            var output = PlayerRun.Run($"click ABtn\nclick StartBtn\n{Mgr}CreateStaffByID 10005\nwait 60\nscene\n");
+
+            // the head point stands 1.3 above the feet at scale 1
+            var scene = Screen(output, "scene", 1);
+            var feet = float.Parse(Regex.Match(scene, "\n狸花 \\(.+?, (.+?)\\)").Groups[1].Value, CultureInfo.InvariantCulture);
+            var head = float.Parse(Regex.Match(scene, "\n狸花/UIPoint \\(.+?, (.+?)\\)").Groups[1].Value, CultureInfo.InvariantCulture);
+            Assert.Contains(MathF.Round(head - feet, 1), new[] { 1.3f, 2.6f });
         }
 
         [Fact]

@@ -150,6 +150,7 @@ namespace HotFix_Project.Development
                     GameLogger.Log("当前检测到物品为格子+originalParent.name:" + originalParent.name);
                     originalIndex = int.Parse(originalParent.name);
                     endPointIndex = int.Parse(endDragGo.transform.name);
+                    if (GetGridByPos(endPointIndex).RawItem != null) break; //格子已有道具，放回原处
 
                     gridRaw = GetGridByPos(originalIndex).RawItem;
                     RemoveItemToGrid(gridRaw);
@@ -204,6 +205,7 @@ namespace HotFix_Project.Development
             RemoveItemToGrid(gridRaw);
             AddFoodToGrid(gridRaw, shakerGrid);
             gridRaw.thisGO.GetComponent<Drag>().enabled = false;
+            gridRaw.thisGO.tag = "Shaker"; //放进调酒杯后视作调酒杯
         }
 
         public List<GridItem> GetShakerList()
@@ -221,6 +223,7 @@ namespace HotFix_Project.Development
             for (int i = 0; i < count; i++)
             {
                 GameObject cell = GameObject.Instantiate(grid, girdParent);//加载格子预设体，并设置父级
+                cell.tag = "Shaker";
                 cell.name = i.ToString();//格子名称以编号设置
                 shakerGridList.Add(new GridItem()
                 {
@@ -492,6 +495,8 @@ namespace HotFix_Project.Development
             {
                 GameFacade.uiMgr.Tips("加载味道序列中");
             }
+            else if (GetNullGrid() == null)
+                GameFacade.uiMgr.Tips(I18N.GetStr("tips_GridFull"));
             else
                 MonoBehaviourInstance<IEnumeratorTool>.instance.StartCoroutine(PushTasteGrid(tasteItem));
         }

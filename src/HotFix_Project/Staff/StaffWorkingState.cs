@@ -48,6 +48,10 @@ namespace HotFix_Project.Staff
             isInService = false;
             isCosmeticWork = false;
             monster = null;
+            if (npc.StaffJob == StaffJobType.Aural)
+            {
+                npc.thisGO.transform.localScale /= 2;
+            }
         }
 
         /// <summary>
@@ -125,7 +129,7 @@ namespace HotFix_Project.Staff
 
                     break;
                 case StaffJobType.Aural:
-                    // Multiplies the current scale by 2 on every entry into Working.
+                    // Doubles the scale while working; DoAfterLeaving halves it again.
                     npc.thisGO.transform.localScale *= 2;
                     _timerTools.SetTime(5f, false);
                     // Walks to a random hall floor point at speed 6 for 5 seconds.
