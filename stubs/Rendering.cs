@@ -284,6 +284,9 @@ namespace UnityEngine
         public struct MinMaxCurve
         {
             public ParticleSystemCurveMode mode;
+            public float constant;
+            public float constantMin;
+            public float constantMax;
             public float curveMultiplier;
             public AnimationCurve curve;
             public AnimationCurve curveMin;

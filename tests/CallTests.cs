@@ -163,6 +163,16 @@ namespace Tests
             Assert.Equal(2f, particle.velocityOverLifetime.x.curve.Evaluate(0.5f));
             Assert.Equal(1.5f, particle.velocityOverLifetime.y.curve.Evaluate(0.5f));
             Assert.Equal(1f, particle.velocityOverLifetime.z.curve.Evaluate(0.5f));
+            // constants take the offset as it is
+            var steady = new GameObject("SteadyEff").AddComponent<ParticleSystem>();
+            var steadyVelocity = steady.velocityOverLifetime;
+            steadyVelocity.x = new ParticleSystem.MinMaxCurve { mode = ParticleSystemCurveMode.Constant, constant = 1 };
+            steadyVelocity.y = new ParticleSystem.MinMaxCurve { mode = ParticleSystemCurveMode.TwoConstants, constantMax = 1 };
+            var steadyParam = new ParticleVelocityParam(steady);
+            steadyParam.SetFormToCurve(new GameObject("From").transform, to, 2);
+            steadyParam.Apply();
+            Assert.Equal(3f, steady.velocityOverLifetime.x.constant);
+            Assert.Equal((1f, 2f), (steady.velocityOverLifetime.y.constantMin, steady.velocityOverLifetime.y.constantMax));
             var world = new GameObject("WorldEff").AddComponent<ParticleSystem>();
             var worldVelocity = world.velocityOverLifetime;
             worldVelocity.space = ParticleSystemSimulationSpace.World;

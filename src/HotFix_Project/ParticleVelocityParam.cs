@@ -67,24 +67,28 @@ namespace HotFix_Project
 
         static ParticleSystem.MinMaxCurve AddOffsetMinMaxCurve(ParticleSystem.MinMaxCurve origin, float offset)
         {
-            offset /= origin.curveMultiplier;
             switch (origin.mode)
             {
                 case ParticleSystemCurveMode.Constant:
+                    origin.constant += offset;
+                    break;
                 case ParticleSystemCurveMode.Curve:
                     {
                         var curve = origin.curve;
-                        curve = AddOffsetAnimationCurve(curve, offset);
+                        curve = AddOffsetAnimationCurve(curve, offset / origin.curveMultiplier);
                         origin.curve = curve;
                     }
                     break;
-                case ParticleSystemCurveMode.TwoCurves:
                 case ParticleSystemCurveMode.TwoConstants:
+                    origin.constantMin += offset;
+                    origin.constantMax += offset;
+                    break;
+                case ParticleSystemCurveMode.TwoCurves:
                     {
                         var curveMin = origin.curveMin;
                         var curveMax = origin.curveMax;
-                        curveMin = AddOffsetAnimationCurve(curveMin, offset);
-                        curveMax = AddOffsetAnimationCurve(curveMax, offset);
+                        curveMin = AddOffsetAnimationCurve(curveMin, offset / origin.curveMultiplier);
+                        curveMax = AddOffsetAnimationCurve(curveMax, offset / origin.curveMultiplier);
                         origin.curveMin = curveMin;
                         origin.curveMax = curveMax;
                     }
