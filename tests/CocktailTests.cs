@@ -149,6 +149,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheCookwareHidesAndShowsAgain()
+        {
+            const string cookware = "call HotFix_Project.GameFacade.uiMgr.panelStack.Peek.SetCookerActive ";
+            const string find = "call UnityEngine.GameObject.Find Fire1\n";
+            var output = PlayerRun.Run(OpenLab + find + cookware + "false\n" + find + cookware + "\n" + find);
+
+            Assert.Equal(new[] { "= Fire1 (UnityEngine.GameObject)", "= null", "= Fire1 (UnityEngine.GameObject)" },
+                output.Split('\n').Where(l => l.StartsWith("= ")).Skip(1));
+        }
+
+        [Fact]
         public void AFullBoxTakesNoStockForATasteToken()
         {
             var fill = string.Concat(Enumerable.Repeat("click TasteItem(Clone)#1\nwait 1\n", 24));

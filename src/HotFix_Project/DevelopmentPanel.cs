@@ -133,6 +133,11 @@ namespace HotFix_Project
             alcoholDes = pb.GetObj<Text>("AlcoholDes");
             
             rawCount = pb.GetObj<Text>("RawCount");
+            //厨具
+            cookerTap = pb.GetObj<GameObject>("CookerTap");
+            cooker = pb.GetObj<GameObject>("Cooker");
+            fire = pb.GetObj<GameObject>("Fire");
+            fire1 = pb.GetObj<GameObject>("Fire1");
         }
 
         protected override void OnDestroy()
