@@ -190,13 +190,14 @@ namespace Tests
         [Fact]
         public void TheRuntimeDemosRunWithTheirMainProjectPartners()
         {
-            var output = PlayerRun.Run(
+            // the customers' own debug logs are left out
+            var output = Regex.Replace(PlayerRun.Run(
                 "call GameLogger.s_debugLogEnable true\n" +
                 "call HotFix_Project.TestMonoBehaviour.RunTest2 HotFix_Project.GameFacade.uiMgr.CanvasTransform.gameObject\n" +
                 "call HotFix_Project.TestCoroutine.RunTest\nwait 2.9\ncall UnityEngine.Time.time\nwait 0.2\n" +
                 "call HotFix_Project.TestCLRBinding.RunTest\ncall HotFix_Project.TestCLRRedirection.RunTest\n" +
                 "call HotFix_Project.TestInheritance.NewObject.TestAbstract 7\n" +
-                "call HotFix_Project.TestInheritance.NewObject.TestVirtual hi\n");
+                "call HotFix_Project.TestInheritance.NewObject.TestVirtual hi\n"), "^(monster register:|_monsterList Count:).*\n", "", RegexOptions.Multiline);
             var go = new GameObject("Demo");
             TestMonoBehaviour.RunTest(go);
 

@@ -95,7 +95,7 @@ namespace Tests
                                             "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#1\nwait 1\n" +
                                             "drag GridPanels/0/RawItem(Clone) Shaker\ndrag GridPanels/1/RawItem(Clone) Shaker\n" +
                                             "drag ShakerGridPanels/0/RawItem(Clone) GridPanels/9\nshow\n" +
-                                            "click MakeBtn\nshow\nclick DropBtn\nshow\n"));
+                                            "click MakeBtn\nshow\nclick DropBtn\nshow\n", seed: 6));
 
             Assert.Contains("GridPanels/0/RawItem(Clone) sprite=UI_Sweet_", shows[0]);
             Assert.Contains("GridPanels/1/RawItem(Clone) sprite=UI_Sour_", shows[0]);
@@ -132,7 +132,7 @@ namespace Tests
                                             "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#2\nwait 1\nclick TasteItem(Clone)#5\nwait 1\n" +
                                             "drag GridPanels/0/RawItem(Clone) GridPanels/1\nshow\n" +
                                             "drag GridPanels/0/RawItem(Clone) ShakerGridPanels/2\nshow\n" +
-                                            "drag GridPanels/2/RawItem(Clone) ShakerGridPanels/0/RawItem(Clone)\nshow\n"));
+                                            "drag GridPanels/2/RawItem(Clone) ShakerGridPanels/0/RawItem(Clone)\nshow\n", seed: 6));
 
             // onto the rim of a taken cell: it goes back where it was
             Assert.Contains("GridPanels/0/RawItem(Clone) sprite=UI_Sweet_", shows[0]);

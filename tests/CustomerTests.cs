@@ -144,6 +144,16 @@ namespace Tests
         }
 
         [Fact]
+        public void CustomersSpawnOncePerCooldown()
+        {
+            const string ctrl = "call HotFix_Project.GameFacade.monsterMgr._monsterCtrl.";
+            var output = PlayerRun.Run(ctrl + "SetCusGenerateTimeCd 1\n" + ctrl + "_monsterSerialNum\nwait 10\n" + ctrl + "_monsterSerialNum\n");
+
+            var serials = Regex.Matches(output, @"^= (\d+)$", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+            Assert.InRange(serials[1] - serials[0], 9, 10);
+        }
+
+        [Fact]
         public void TheCameraFramesTheSpotItIsSentToAndStaysWithAStillFinger()
         {
             const string cam = "call HotFix_Project.GameFacade.cameraMgr.ChangeSceneByPos ";

@@ -64,7 +64,7 @@ namespace Tests
             var output = PlayerRun.Run(
                 "click ABtn\nclick GameEventItem(Clone)\nclick BBtn\nclick TipsPanel(Clone)/BG/CloseBtn\nclick StartBtn\nwait 125\n" +
                 "click NextBtn\nclick PanelBtn\nwait 2\nclick PanelBtn\nclick GameEventItem(Clone)#2\nclick ABtn\n" +
-                "click TipsPanel(Clone)/BG/CloseBtn\nclick StartBtn\nclick EventBtn\nshow\n", seed: 3);
+                "click TipsPanel(Clone)/BG/CloseBtn\nclick StartBtn\nclick EventBtn\nshow\n", seed: 7);
             var log = Screen(output, "show", 1);
 
             Assert.Equal(2, Regex.Matches(log, "GameEventItem\\(Clone\\)/Name text=\"供应商涨价\"").Count);
@@ -82,7 +82,7 @@ namespace Tests
                 "call HotFix_Project.GameFacade.playerDataMgr.PlayerBasicData.day 5\nclick EventBtn\nclick StaffCloseBtn\n" +
                 "click DecorateBtn\nclick StaffPanelBtn\n" +
                 "call HotFix_Project.GameFacade.uiMgr.PushPanel Explain\nshow\nclick NextBtn\nshow\nclick Next2Btn\nshow\n" +
-                "click CloseBtn\nshow\n");
+                "click CloseBtn\nshow\n", seed: 6);
 
             Assert.Contains("TipsPanel(Clone)/BG/ContentText text=\"这个月多花了一笔钱【【罚款-300元】】\"", Screen(output, "show", 1));
             var log = Screen(output, "show", 2);

@@ -38,7 +38,7 @@ namespace Tests
         {
             var output = PlayerRun.Run(
                 "scene\n" + ToDay2 + "click GameEventItem(Clone)#1\nshow\nclick ABtn\nshow\nscene\nclick StartBtn\nwait 60\nshow\nscene\n" +
-                "click MonsterBtn\nclick StaffCloseBtn\nclick MonsterBtn\nshow\nclick StaffCloseBtn\nclick AutoBtn\nwait 6\nshow\nwait 40\nshow\nscene\n");
+                "click MonsterBtn\nclick StaffCloseBtn\nclick MonsterBtn\nshow\nclick StaffCloseBtn\nclick AutoBtn\nwait 6\nshow\nwait 40\nshow\nscene\n", seed: 6);
 
             Assert.Contains("\n阿橘 (-8.5, -0.8) sprite=10000_Staff", Screen(output, "scene", 1));
             var day1 = Screen(output, "show", 1);

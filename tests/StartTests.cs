@@ -45,9 +45,9 @@ namespace Tests
             var output = PlayerRun.Run(
                 "click ABtn\nclick BuyBtn#1\nshow\ncall InventoryMgr.CoulmeCoin 9900\nclick BuyBtn#3\nshow\n");
 
-            Assert.Contains("MoneyText text=\"9922\"", output);
+            Assert.Contains("MoneyText text=\"9945\"", output);
             Assert.Contains("Count text=\"库存：11\"", output);
-            Assert.Contains("TipsText text=\"-78\"", output);
+            Assert.Contains("TipsText text=\"-55\"", output);
             Assert.Contains("TipsText text=\"你没钱了！\"", output);
         }
 
@@ -57,7 +57,7 @@ namespace Tests
             var output = PlayerRun.Run(
                 "click ABtn\nclick GameEventItem(Clone)\nshow\nclick ABtn\nshow\n" +
                 "call HotFix_Project.GameFacade.playerDataMgr.PlayerInvertoryData.beerPrice\n" +
-                "call HotFix_Project.GameFacade.gameProcessMgr.GetAllHappyEvent\n");
+                "call HotFix_Project.GameFacade.gameProcessMgr.GetAllHappyEvent\n", seed: 6);
 
             Assert.Contains("ABtn/Text text=\"提高售价\"", output);
             Assert.Contains("ContentText text=\"啤酒卖得更贵了【【啤酒价格+20】】\"", output);

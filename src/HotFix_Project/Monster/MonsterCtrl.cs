@@ -41,7 +41,7 @@ namespace HotFix_Project.Monster
                     GenerateMonster(false);
                 }
 
-                yield return new WaitForSeconds(0.1f);
+                yield return null; //每帧减去这一帧的时间
             }
         }
         
