@@ -34,7 +34,7 @@ namespace Tests
                 Scene + "GetSceneEntityPointPos Hall_Table1 CusPosList/Seat0\n" +
                 Scene + "GetSceneEntityPointPos Hall_Table1 Nowhere\n" +
                 Coin + " 2000\n" + Scene + "UIUnLockSceneEntity Hall_Table2\n" + Coin + "\n" +
-                Scene + "UIJumpToSceneEntity true Hall Hall_Table2 0\nshow\nquit\n", data);
+                Scene + "UIJumpToSceneEntity true Hall Hall_Table2 0\nshow\nquit\n", data, 4);
 
             Assert.Equal(new[] { "= 0", "= False", "= 7000", "= 1", "= True", "= (-5.40, -2.00)", "= (0.00, 0.00)", "= 2000" },
                 Lines(output, "= "));

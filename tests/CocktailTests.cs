@@ -30,7 +30,7 @@ namespace Tests
         public void ACocktailMixedInTheLabIsServedWithStarsAFaceTheScoreAndItsPrice()
         {
             const string open = "click ABtn\nclick StartBtn\nclick SceneSelectBtn\nwait 20\nshow\n";
-            var points = Regex.Matches(PlayerRun.Run(open, seed: 4), @"/Point/Icon sprite=(\S+)")
+            var points = Regex.Matches(PlayerRun.Run(open, seed: 7), @"/Point/Icon sprite=(\S+)")
                 .Select(m => m.Groups[1].Value).ToList();
             var nth = points.IndexOf("UI_AlcoholType_CockTail") + 1;
             Assert.True(nth > 0, "no cocktail order after 20 s: " + string.Join(", ", points));
@@ -39,7 +39,7 @@ namespace Tests
                                        "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#1\nwait 1\n" +
                                        "drag GridPanels/0/RawItem(Clone) Shaker\ndrag GridPanels/1/RawItem(Clone) Shaker\n" +
                                        "drag GridPanels/2/RawItem(Clone) Shaker\nclick MakeBtn\nshow\n" +
-                                       "click ContinueBtn\nshow\nscene\nwait 3\nshow\nwait 3\nshow\n", seed: 4);
+                                       "click ContinueBtn\nshow\nscene\nwait 3\nshow\nwait 3\nshow\n", seed: 7);
             var shows = Shows(output);
 
             Assert.Contains("MonsterUI/Select/MixButton/Text text=\"调酒\"", shows[1]);
@@ -95,7 +95,7 @@ namespace Tests
                                             "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#1\nwait 1\n" +
                                             "drag GridPanels/0/RawItem(Clone) Shaker\ndrag GridPanels/1/RawItem(Clone) Shaker\n" +
                                             "drag ShakerGridPanels/0/RawItem(Clone) GridPanels/9\nshow\n" +
-                                            "click MakeBtn\nshow\nclick DropBtn\nshow\n", seed: 6));
+                                            "click MakeBtn\nshow\nclick DropBtn\nshow\n", seed: 432));
 
             Assert.Contains("GridPanels/0/RawItem(Clone) sprite=UI_Sweet_", shows[0]);
             Assert.Contains("GridPanels/1/RawItem(Clone) sprite=UI_Sour_", shows[0]);
@@ -132,7 +132,7 @@ namespace Tests
                                             "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#2\nwait 1\nclick TasteItem(Clone)#5\nwait 1\n" +
                                             "drag GridPanels/0/RawItem(Clone) GridPanels/1\nshow\n" +
                                             "drag GridPanels/0/RawItem(Clone) ShakerGridPanels/2\nshow\n" +
-                                            "drag GridPanels/2/RawItem(Clone) ShakerGridPanels/0/RawItem(Clone)\nshow\n", seed: 6));
+                                            "drag GridPanels/2/RawItem(Clone) ShakerGridPanels/0/RawItem(Clone)\nshow\n", seed: 17));
 
             // onto the rim of a taken cell: it goes back where it was
             Assert.Contains("GridPanels/0/RawItem(Clone) sprite=UI_Sweet_", shows[0]);

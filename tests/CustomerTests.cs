@@ -94,7 +94,7 @@ namespace Tests
         public void ADrunkCustomerStaysUntilTappedThenTipsTenCoinsATapAndLeaves()
         {
             var serve = OpenHall + "wait 15\n" + string.Concat(Enumerable.Repeat("click Point#1\nwait 2\n", 24));
-            var first = PlayerRun.Run(serve + "scene\n");
+            var first = PlayerRun.Run(serve + "scene\n", seed: 3);
             var scene = Screen(first, "scene", 1);
             var drunk = States(scene).First(s => s.state == "Durnking");
             var monsters = MonsterLine.Matches(scene).ToList();
@@ -102,7 +102,7 @@ namespace Tests
                 .Count(m => m.Groups[1].Value == drunk.name) + 1;
             var tap = $"tap {drunk.name}#{nth}\nshow\n";
 
-            var output = PlayerRun.Run(serve + "wait 5\nscene\nshow\n" + tap + tap + "wait 4\nscene\n");
+            var output = PlayerRun.Run(serve + "wait 5\nscene\nshow\n" + tap + tap + "wait 4\nscene\n", seed: 3);
 
             Assert.Contains(States(Screen(output, "scene", 1)), s => Near(s, drunk) && s.state == "Durnking");
             Assert.Contains("MonsterUI/Drunk/Text text=\"喝醉了\"", Screen(output, "show", 1));

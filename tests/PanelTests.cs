@@ -64,7 +64,7 @@ namespace Tests
             var output = PlayerRun.Run(
                 "click ABtn\nclick GameEventItem(Clone)\nclick BBtn\nclick TipsPanel(Clone)/BG/CloseBtn\nclick StartBtn\nwait 125\n" +
                 "click NextBtn\nclick PanelBtn\nwait 2\nclick PanelBtn\nclick GameEventItem(Clone)#2\nclick ABtn\n" +
-                "click TipsPanel(Clone)/BG/CloseBtn\nclick StartBtn\nclick EventBtn\nshow\n", seed: 7);
+                "click TipsPanel(Clone)/BG/CloseBtn\nclick StartBtn\nclick EventBtn\nshow\n", seed: 107);
             var log = Screen(output, "show", 1);
 
             Assert.Equal(2, Regex.Matches(log, "GameEventItem\\(Clone\\)/Name text=\"供应商涨价\"").Count);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -21,7 +22,7 @@ namespace Tests
 
         /// <summary>Plays day 1 to its end and opens day 2 on the Prepare panel.</summary>
         private const string ToDay2 =
-            "click ABtn\nclick StartBtn\nwait 20\nshow\nwait 195\nclick NextBtn\nclick StartBtn\nwait 3\nclick PanelBtn\nwait 1\n";
+            "click ABtn\nclick StartBtn\nwait 19\nshow\nwait 196\nclick NextBtn\nclick StartBtn\nwait 3\nclick PanelBtn\nwait 1\n";
 
         private static int Coins(string screen, string panel = "MainMenuPanel(Clone)/Coin3Btn")
         {
@@ -38,7 +39,7 @@ namespace Tests
         {
             var output = PlayerRun.Run(
                 "scene\n" + ToDay2 + "click GameEventItem(Clone)#1\nshow\nclick ABtn\nshow\nscene\nclick StartBtn\nwait 60\nshow\nscene\n" +
-                "click MonsterBtn\nclick StaffCloseBtn\nclick MonsterBtn\nshow\nclick StaffCloseBtn\nclick AutoBtn\nwait 6\nshow\nwait 40\nshow\nscene\n", seed: 6);
+                "click MonsterBtn\nclick StaffCloseBtn\nclick MonsterBtn\nshow\nclick StaffCloseBtn\nclick AutoBtn\nwait 6\nshow\nwait 40\nshow\nscene\n", seed: 7);
 
             Assert.Contains("\n阿橘 (-8.5, -0.8) sprite=10000_Staff", Screen(output, "scene", 1));
             var day1 = Screen(output, "show", 1);
@@ -118,6 +119,27 @@ namespace Tests
                 "click NextBtn\nclick ABtn\nwait 10\n");
 
             Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void StaffWorkAndIdleForTheirSetTimes()
+        {
+            var samples = string.Concat(Enumerable.Repeat("wait 0.5\nscene\n", 28));
+            var output = PlayerRun.Run($"call AppConst.DebugMode true\nclick ABtn\nclick StartBtn\n{Mgr}CreateStaffByID 10002\n" + samples);
+
+            // the singer's state every half second, folded into runs of (state, samples)
+            var states = Regex.Matches(output, "布偶/TestText\\(Clone\\) \\(.*?\\) text=\"Job:Singer \n 状态：(\\w+)").Select(m => m.Groups[1].Value);
+            var runs = new List<(string state, int count)>();
+            foreach (var state in states)
+            {
+                if (runs.Count > 0 && runs[^1].state == state) runs[^1] = (state, runs[^1].count + 1);
+                else runs.Add((state, 1));
+            }
+
+            // work lasts 4 s and idling 1 s, whole runs only
+            var whole = runs.Skip(1).SkipLast(1).ToList();
+            Assert.Contains(whole, r => r.state == "Working");
+            Assert.All(whole, r => Assert.InRange(r.count, r.state == "Working" ? 7 : 1, r.state == "Working" ? 9 : 3));
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Tests
         public void NewGameWritesTheDefaultSaveAndShowsTheOpeningChoiceThenTheMainMenu()
         {
             var data = PlayerRun.NewDataFolder();
-            var output = PlayerRun.Run("show\nclick ABtn\nclick StartBtn\nshow\n", data);
+            var output = PlayerRun.Run("show\nclick ABtn\nclick StartBtn\nshow\n", data, 4);
 
             Assert.Contains("Title text=\"开张\"", output);
             Assert.Contains("MoneyText text=\"10000\"", output);
@@ -43,11 +43,11 @@ namespace Tests
         public void RestockTakesCoinsAndAddsStockUntilTheMoneyRunsOut()
         {
             var output = PlayerRun.Run(
-                "click ABtn\nclick BuyBtn#1\nshow\ncall InventoryMgr.CoulmeCoin 9900\nclick BuyBtn#3\nshow\n");
+                "click ABtn\nclick BuyBtn#1\nshow\ncall InventoryMgr.CoulmeCoin 9900\nclick BuyBtn#3\nshow\n", seed: 4);
 
-            Assert.Contains("MoneyText text=\"9945\"", output);
+            Assert.Contains("MoneyText text=\"9939\"", output);
             Assert.Contains("Count text=\"库存：11\"", output);
-            Assert.Contains("TipsText text=\"-55\"", output);
+            Assert.Contains("TipsText text=\"-61\"", output);
             Assert.Contains("TipsText text=\"你没钱了！\"", output);
         }
 

@@ -1,6 +1,6 @@
 /*
  * Drives one staff character in the bar. OnInit wires a NavMeshAgent, a state machine and global
- * event handlers, then starts a coroutine that calls Update every 0.1 s. Each tick, the state
+ * event handlers, then starts a coroutine that calls Update every frame. Each tick, the state
  * machine's current state chooses what the staff does. A state asks for movement or standing still
  * through SetAction, which fills a queue that ExecuteAction drains into the single current
  * StaffAction. SetTarget stores the point that the agent walks to. GetTargetDistance is the
@@ -264,12 +264,12 @@ namespace HotFix_Project.Staff
 
         private IEnumerator IUpdate()
         {
-            // One Update roughly every 0.1 s instead of once per frame, until the entity is
-            // collected or destroyed (both clear thisGO).
+            // One Update a frame, so the states' countdowns by deltaTime take their set time, until
+            // the entity is collected or destroyed (both clear thisGO).
             while (thisGO != null)
             {
                 Update();
-                yield return new WaitForSeconds(0.1f);
+                yield return null;
             }
         }
 
@@ -290,9 +290,9 @@ namespace HotFix_Project.Staff
             }
             if (IsInSkillState())
             {
-                // Subtracts the 0.1 s that each tick waits. OnSkillStateLevel fires on the
+                // Subtracts the frame's deltaTime on each tick. OnSkillStateLevel fires on the
                 // tick where the value first drops to zero or below.
-                _inSkillState -= 0.1f;
+                _inSkillState -= Time.deltaTime;
                 //结束皮囊时间后，调用皮囊继承效果
                 if (_inSkillState <= 0)
                 {
