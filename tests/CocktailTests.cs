@@ -13,6 +13,9 @@ namespace Tests
     {
         private const string OpenLab = "call HotFix_Project.GameFacade.uiMgr.PushPanel Development\n";
 
+        /// <summary>Three taste tokens, each turned into an ingredient in the next free cell.</summary>
+        private const string ThreeIngredients = "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#2\nwait 1\nclick TasteItem(Clone)#5\nwait 1\n";
+
         /// <summary>
         /// What each `show` printed, in order.
         /// </summary>
@@ -87,7 +90,7 @@ namespace Tests
         public void IngredientsMergeOrSwapByDragAndTheShakerTakesThreeBeforeMaking()
         {
             var shows = Shows(PlayerRun.Run(OpenLab +
-                                            "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#2\nwait 1\nclick TasteItem(Clone)#5\nwait 1\nshow\n" +
+                                            ThreeIngredients + "show\n" +
                                             "drag GridPanels/2/RawItem(Clone) GridPanels/1/RawItem(Clone)\nshow\n" +
                                             "drag GridPanels/0/RawItem(Clone) GridPanels/1/RawItem(Clone)\nshow\n" +
                                             "drag GridPanels/1/RawItem(Clone) GridPanels/5\nshow\n" +
@@ -129,7 +132,7 @@ namespace Tests
         public void ADropOnAnOccupiedCellOrIntoTheShakerKeepsEveryIngredient()
         {
             var shows = Shows(PlayerRun.Run(OpenLab +
-                                            "click TasteItem(Clone)#1\nwait 1\nclick TasteItem(Clone)#2\nwait 1\nclick TasteItem(Clone)#5\nwait 1\n" +
+                                            ThreeIngredients +
                                             "drag GridPanels/0/RawItem(Clone) GridPanels/1\nshow\n" +
                                             "drag GridPanels/0/RawItem(Clone) ShakerGridPanels/2\nshow\n" +
                                             "drag GridPanels/2/RawItem(Clone) ShakerGridPanels/0/RawItem(Clone)\nshow\n", seed: 17));
