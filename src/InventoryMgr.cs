@@ -76,7 +76,7 @@ public class InventoryMgr : BaseMgr
         if (string.IsNullOrEmpty(key)) return null;
 
         // if choiceGoods becomes larger some day, change condition
-        if ((int) type >= 2000 && (int) type <= 2117)
+        if (type >= InventoryType.Goods2000 && type <= InventoryType.Goods2117)
         {
             return SpriteTools.GetSprite("Image/PetGoods/" + (int) type + ".png");
         }

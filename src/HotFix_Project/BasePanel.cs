@@ -48,7 +48,7 @@ namespace HotFix_Project
         }
         public virtual void BaiscButtonClick()
         {
-            GameFacade.audioMgr.PlayUISound("Sounds/BaseAudios/Click.ogg", 1, false);
+            GameFacade.audioMgr.PlayUISound(AudioMgr.UICLICK_SOUND, 1, false);
         }
 
 

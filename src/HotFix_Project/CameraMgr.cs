@@ -470,7 +470,7 @@ namespace HotFix_Project
             {
                 if (IsClickUI(Input.mousePosition))
                 {
-                    GameFacade.audioMgr.PlayUISound("Sounds/BaseAudios/Click.ogg", 0.5f);
+                    GameFacade.audioMgr.PlayUISound(AudioMgr.UICLICK_SOUND, 0.5f);
                     return;
                 }
 

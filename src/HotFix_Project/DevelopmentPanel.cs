@@ -184,7 +184,7 @@ namespace HotFix_Project
                 GameLogger.LogGreen("[Development]研发成功");
                 
                 //播放声音
-                GameFacade.audioMgr.PlayEntitySound(uiMgr.GetPanelGameObject(UIPanelType),"Sounds/BaseAudios/happy.ogg");
+                GameFacade.audioMgr.PlayEntitySound(uiMgr.GetPanelGameObject(UIPanelType),AudioMgr.SYNTHESISSUCCESS_SOUND);
                 
                 OpenResultPanel(alcoholedata);
             }

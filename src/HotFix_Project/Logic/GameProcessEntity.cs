@@ -135,7 +135,7 @@ namespace HotFix_Project.Logic
                     title: "开张",
                     content: $"{HappyDayData.Description} \n 【当日成本：{HappyDayData.BasicSpend}】", dayIconImage: $"UI_StaffbyDay{CurrentDay}"
                 ));
-                GameFacade.audioMgr.PlayBgSound("Sounds/BaseAudios/MainTheme.ogg");
+                GameFacade.audioMgr.PlayBgSound(AudioMgr.BG_SOUND_0);
             }
             else
             {
@@ -265,7 +265,7 @@ namespace HotFix_Project.Logic
                     }
                     else//玩家无法支出就自动破产
                     {
-                        GameFacade.audioMgr.PlayBgSound("Sounds/BaseAudios/Lose.ogg");
+                        GameFacade.audioMgr.PlayBgSound(AudioMgr.BG_LOSE);
                         _gameProcess = GameProcess.GameOver;
                         GameFacade.uiMgr.PushPanel(UIPanelType.Select, new SelectData(
                             yesDo1: () => { GameFacade.gameProcessMgr.ReGame(); },

@@ -310,16 +310,16 @@ namespace HotFix_Project.Monster
             {
                 case AlcoholType.Beer:
                     //msg：声音播放模块
-                    GameFacade.audioMgr.PlayEntitySound(npc.thisGO, "Sounds/BaseAudios/Drink1.ogg",0.5f, false);
+                    GameFacade.audioMgr.PlayEntitySound(npc.thisGO, AudioMgr.DRINK1,0.5f, false);
                     break;
                 case AlcoholType.Wine:
-                    GameFacade.audioMgr.PlayEntitySound(npc.thisGO, "Sounds/BaseAudios/Drink1.ogg",0.5f, false);
+                    GameFacade.audioMgr.PlayEntitySound(npc.thisGO, AudioMgr.DRINK1,0.5f, false);
                     break;
                 case AlcoholType.Whisky:
-                    GameFacade.audioMgr.PlayEntitySound(npc.thisGO, "Sounds/BaseAudios/Drink1.ogg",0.5f, false);
+                    GameFacade.audioMgr.PlayEntitySound(npc.thisGO, AudioMgr.DRINK1,0.5f, false);
                     break;
                 case AlcoholType.CockTail:
-                    GameFacade.audioMgr.PlayEntitySound(npc.thisGO, "Sounds/BaseAudios/Drink2.ogg",0.5f, false);
+                    GameFacade.audioMgr.PlayEntitySound(npc.thisGO, AudioMgr.DRINK2,0.5f, false);
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException();
@@ -346,12 +346,12 @@ namespace HotFix_Project.Monster
             }    
             else if (time > 7)
             {
-                GameFacade.audioMgr.PlayEntitySound(npc.thisGO, "Sounds/BaseAudios/Chirs.ogg",0.5f, false);
+                GameFacade.audioMgr.PlayEntitySound(npc.thisGO, AudioMgr.CHIRS,0.5f, false);
                 fsm.PerformTransition(MonsterTransition.ChackOut, npc);
             }
             else
             {
-                GameFacade.audioMgr.PlayEntitySound(npc.thisGO, "Sounds/BaseAudios/PlayShaiZi.ogg",0.5f, false);
+                GameFacade.audioMgr.PlayEntitySound(npc.thisGO, AudioMgr.PLAYSHAIZI,0.5f, false);
                 fsm.PerformTransition(MonsterTransition.WaitShop, npc);
             }
         }
@@ -375,7 +375,7 @@ namespace HotFix_Project.Monster
             npc.NeedsType = NeedsType.Game;
             npc.OpenGameUI();
             npc.SetAction(MonsterAction.Durnk,true, false);
-            GameFacade.audioMgr.PlayEntitySound(npc.thisGO, "Sounds/BaseAudios/CryBanana.ogg",0.5f, false);
+            GameFacade.audioMgr.PlayEntitySound(npc.thisGO, AudioMgr.CRY,0.5f, false);
             _timerTools.SetTime(3, false);
         }
         public override void Act(MonsterEntity npc)
