@@ -57,11 +57,11 @@ namespace HotFix_Project
 
         public MonsterEntity FindWaitSettleMonster()
         {
-            foreach(var player in _monsterList)
+            foreach(var monster in _monsterList)
             {
-                if (player.CurrentState == MonsterStateID. WaitingShop && player.NeedAlcohol != AlcoholType.CockTail)
+                if (monster.CurrentState == MonsterStateID. WaitingShop && monster.NeedAlcohol != AlcoholType.CockTail)
                 {
-                    return player;
+                    return monster;
                 }
             }
             return null;
@@ -110,8 +110,7 @@ namespace HotFix_Project
         }
         private void LoadMonsterData()
         {
-            MonsterDatas monsterDatas ;
-            monsterDatas = JsonMapper.ToObject<MonsterDatas>
+            MonsterDatas monsterDatas = JsonMapper.ToObject<MonsterDatas>
                             (UnitySingleton<ResMgr>.Instance.GetAssetCache<TextAsset>("GameData/MonsterData.json").ToString());
             foreach (MonsterDatas.ItemDetails item in monsterDatas.itemDetails)
             {

@@ -14,7 +14,7 @@ namespace HotFix_Project.Monster
     {
         private MonsterDatas.ItemDetails _data;//数据
         private AlcoholDemandData _alcoholDemandData;//需要的酒水数据
-        private AlcoholData.ItemDetail _targetAlcholData;
+        private AlcoholData.ItemDetail _targetAlcoholData;
         private MonsterFSMSystem fsm;//状态机
         private SpriteRenderer _render;//怪物渲染
         public Animator animationCol;//动画组件
@@ -100,12 +100,12 @@ namespace HotFix_Project.Monster
             findOccupyTransState.AddTransition(MonsterTransition.WaitShop, MonsterStateID.WaitingShop);
             fsm.AddState(findOccupyTransState);
             //前往Check
-            MonsterFSMState chackState = new MonsterWaitShopState(fsm);
-            chackState.AddTransition(MonsterTransition.Shop, MonsterStateID.Drinking);
-            chackState.AddTransition(MonsterTransition.CloseShop, MonsterStateID.Exit);
-            chackState.AddTransition(MonsterTransition.ChackOut, MonsterStateID.ChackOuting);
-            chackState.AddTransition(MonsterTransition.Play, MonsterStateID.Gaming);
-            fsm.AddState(chackState);
+            MonsterFSMState waitShopState = new MonsterWaitShopState(fsm);
+            waitShopState.AddTransition(MonsterTransition.Shop, MonsterStateID.Drinking);
+            waitShopState.AddTransition(MonsterTransition.CloseShop, MonsterStateID.Exit);
+            waitShopState.AddTransition(MonsterTransition.ChackOut, MonsterStateID.ChackOuting);
+            waitShopState.AddTransition(MonsterTransition.Play, MonsterStateID.Gaming);
+            fsm.AddState(waitShopState);
             //游戏
             MonsterFSMState gamingState = new MonsterGameingState(fsm);
             gamingState.AddTransition(MonsterTransition.WaitShop, MonsterStateID.WaitingShop);
@@ -194,15 +194,15 @@ namespace HotFix_Project.Monster
         {
             if (_monsterUI == null)
             {
-                Transform petUITF = _uiPoint.transform.Find("MonsterUI");
-                if (petUITF == null)
+                Transform monsterUITF = _uiPoint.transform.Find("MonsterUI");
+                if (monsterUITF == null)
                 {
                     _monsterUI = GameObject.Instantiate(monsterUI, _uiPoint);
                     _monsterUI.name = "MonsterUI";
                 }
                 else
                 {
-                    _monsterUI = petUITF.gameObject;
+                    _monsterUI = monsterUITF.gameObject;
                 }
 
                 _monsterUI.transform.Find("Point").GetComponent<Button>().onClick.AddListener(
@@ -343,14 +343,14 @@ namespace HotFix_Project.Monster
         /// </summary>
         public void GenteAlcoholNeeds()
         {
-            List<float> weigList = GameFacade.gameProcessMgr.GetAlcoholWeight();
-            Dictionary<AlcoholType, float> weigDic = new Dictionary<AlcoholType, float>();
-            weigDic.Add(AlcoholType.Beer, weigList[0]);
-            weigDic.Add(AlcoholType.Wine, weigList[1]);
-            weigDic.Add(AlcoholType.Whisky, weigList[2]);
-            weigDic.Add(AlcoholType.CockTail, weigList[3]);
-            AlcoholType NeedAlcohol = RandomUtils.ChoiceFromDic(weigDic);
-            switch (NeedAlcohol)
+            List<float> weightList = GameFacade.gameProcessMgr.GetAlcoholWeight();
+            Dictionary<AlcoholType, float> weightDic = new Dictionary<AlcoholType, float>();
+            weightDic.Add(AlcoholType.Beer, weightList[0]);
+            weightDic.Add(AlcoholType.Wine, weightList[1]);
+            weightDic.Add(AlcoholType.Whisky, weightList[2]);
+            weightDic.Add(AlcoholType.CockTail, weightList[3]);
+            AlcoholType needAlcohol = RandomUtils.ChoiceFromDic(weightDic);
+            switch (needAlcohol)
             {
                 case AlcoholType.Beer:
                     break;
@@ -370,7 +370,7 @@ namespace HotFix_Project.Monster
                     };
                     break;
             }
-            _needAlcohol = NeedAlcohol;
+            _needAlcohol = needAlcohol;
             _monsterUI.transform.Find("Point/Icon").GetComponent<Image>().sprite = InventoryMgr.FindIconByName($"UI_AlcoholType_{_needAlcohol}");
         }
         public int price;
@@ -378,8 +378,8 @@ namespace HotFix_Project.Monster
         {
             //判断库存
             int earn = 0;
-            bool haveAlcoho = InventoryMgr.CoulmeAlcohol(_needAlcohol);
-            if (haveAlcoho)
+            bool haveAlcohol = InventoryMgr.CoulmeAlcohol(_needAlcohol);
+            if (haveAlcohol)
             {
                 CloseUI();
                 switch (_needAlcohol)
@@ -422,17 +422,17 @@ namespace HotFix_Project.Monster
                 fsm.PerformTransition(MonsterTransition.ChackOut, this);
             }
         }
-        public void DrinkCockTail(AlcoholData.ItemDetail alcholData)
+        public void DrinkCockTail(AlcoholData.ItemDetail alcoholData)
         {
             CompleGiveOrder();
-            _targetAlcholData = alcholData;
-            float star = InventoryMgr.ComparisonAlcohol(_alcoholDemandData, alcholData);
-            int rarity = alcholData.DynamicProp.Rarity;
+            _targetAlcoholData = alcoholData;
+            float star = InventoryMgr.ComparisonAlcohol(_alcoholDemandData, alcoholData);
+            int rarity = alcoholData.DynamicProp.Rarity;
             InitStar(star);
             _monsterUI.transform.Find("Face").GetComponent<Image>().sprite = InventoryMgr.FindIconByName($"UI_face_{rarity}");
-            _wineUI.GetComponent<SpriteRenderer>().sprite = InventoryMgr.FindIconByName("Alcohol_" + alcholData.AlcoholType);
-            price += alcholData.Price;
-            _drinkCoroutine = IEnumeratorTool.instance.StartCoroutine(DoDrinkCockTail(star, alcholData.Vol));
+            _wineUI.GetComponent<SpriteRenderer>().sprite = InventoryMgr.FindIconByName("Alcohol_" + alcoholData.AlcoholType);
+            price += alcoholData.Price;
+            _drinkCoroutine = IEnumeratorTool.instance.StartCoroutine(DoDrinkCockTail(star, alcoholData.Vol));
         }
 
         private IEnumerator DoDrinkCockTail(float star, int vol)
@@ -566,10 +566,10 @@ namespace HotFix_Project.Monster
         /// <summary>
         /// 设置寻路目标坐标
         /// </summary>
-        /// <param name="vector2"></param>
-        public void SetTarget(Vector2 vector2)
+        /// <param name="targetPos"></param>
+        public void SetTarget(Vector2 targetPos)
         {
-            target = vector2;
+            target = targetPos;
             if (agent != null && agent.enabled)
             {
                 agent.destination = target;
@@ -601,10 +601,10 @@ namespace HotFix_Project.Monster
         /// <summary>
         /// 设置状态
         /// </summary>
-        /// <param name="PetActions">状态</param>
+        /// <param name="action">状态</param>
         /// <param name="immediate">立即</param>
         /// <param name="lookLeft">看向左</param>
-        public void SetAction(MonsterAction PetActions, bool immediate = true, bool lookLeft = false)
+        public void SetAction(MonsterAction action, bool immediate = true, bool lookLeft = false)
         {
             this.lookLeft = lookLeft;
             if (immediate)
@@ -614,12 +614,12 @@ namespace HotFix_Project.Monster
                 {
                     actionQueue.Clear();
                 }
-                actionQueue.Enqueue(PetActions);
+                actionQueue.Enqueue(action);
                 IEnumeratorTool.instance.StartCoroutine(ExecuteAction());
             }
             else
             {
-                actionQueue.Enqueue(PetActions);
+                actionQueue.Enqueue(action);
                 if (!inStateExecute)
                 {
                     IEnumeratorTool.instance.StartCoroutine(ExecuteAction());
@@ -629,10 +629,10 @@ namespace HotFix_Project.Monster
         /// <summary>
         ///  设置状态
         /// </summary>
-        /// <param name="PetActions">状态</param>
+        /// <param name="actions">状态</param>
         /// <param name="immediate">立即</param>
         /// <param name="lookLeft">看向左</param>
-        public void SetAction(List<MonsterAction> PetActions, bool immediate = true, bool lookLeft = false)
+        public void SetAction(List<MonsterAction> actions, bool immediate = true, bool lookLeft = false)
         {
             this.lookLeft = lookLeft;
             if (immediate)
@@ -642,7 +642,7 @@ namespace HotFix_Project.Monster
                 {
                     actionQueue.Clear();
                 }
-                foreach (var item in PetActions)
+                foreach (var item in actions)
                 {
                     actionQueue.Enqueue(item);
                 }
@@ -650,7 +650,7 @@ namespace HotFix_Project.Monster
             }
             else
             {
-                foreach (var item in PetActions)
+                foreach (var item in actions)
                 {
                     actionQueue.Enqueue(item);
                 }

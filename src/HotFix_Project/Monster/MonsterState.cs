@@ -186,7 +186,7 @@ namespace HotFix_Project.Monster
             // so the customer stops. isEnter, reset on entry, makes this happen once per visit.
             if (npc.GetTargetDistance() <= 1 && !isEnter)
             {
-                npc.SetTarget((Vector2)npc.thisGO.transform.position);
+                npc.SetTarget(npc.thisGO.transform.position);
                 isEnter = true;
             }
         }

@@ -70,32 +70,30 @@ namespace HotFix_Project.SceneEntity
             OnCoulmeAlcoholEvent();
         }
 
-        public void AddInQueue(Monster.MonsterEntity Monster)
+        public void AddInQueue(Monster.MonsterEntity monster)
         {
-            MonsterQueue.Add(Monster);
+            MonsterQueue.Add(monster);
         }
 
-        public void RemoveQueue(Monster.MonsterEntity Monster)
+        public void RemoveQueue(Monster.MonsterEntity monster)
         {
             // Removing a customer shifts everyone behind it forward one index, so GetCusPath then
             // returns the next slot up for them.
-            MonsterQueue.Remove(Monster);
+            MonsterQueue.Remove(monster);
         }
 
         /// <summary>
         /// 判断队伍中是否存在自己，以及能否前往点单
         /// </summary>
-        public bool GetQueueState(Monster.MonsterEntity Monster)
+        public bool GetQueueState(Monster.MonsterEntity monster)
         {
-            int Index = 0;
             // Customers are matched by priviteID, not by reference. True only when the matching
             // entry sits at index 0, meaning that customer is first in line.
             for (int i = 0; i < MonsterQueue.Count; i++)
             {
-                if (MonsterQueue[i].Data.UnitData.priviteID == Monster.Data.UnitData.priviteID)
+                if (MonsterQueue[i].Data.UnitData.priviteID == monster.Data.UnitData.priviteID)
                 {
-                    Index = i;
-                    if (Index == 0)
+                    if (i == 0)
                     {
                         return true;
                     }
@@ -108,24 +106,24 @@ namespace HotFix_Project.SceneEntity
         /// <summary>
         /// 获取队列位置的移动位置，根据index获取
         /// </summary>
-        /// <param name="Monster"></param>
-        public Vector2 GetCusPath(Monster.MonsterEntity Monster)
+        /// <param name="monster"></param>
+        public Vector2 GetCusPath(Monster.MonsterEntity monster)
         {
-            int Index = 0;
+            int index = 0;
             for (int i = 0; i < MonsterQueue.Count; i++)
             {
-                if (MonsterQueue[i].Data.UnitData.priviteID == Monster.Data.UnitData.priviteID)
+                if (MonsterQueue[i].Data.UnitData.priviteID == monster.Data.UnitData.priviteID)
                 {
-                    Index = i;
+                    index = i;
                     // Example: the third customer in the list gets the third CusPosList slot.
-                    return posQueue[Index];
+                    return posQueue[index];
                 }
             }
 
             // If the customer is not in the queue, the error is logged and slot 0 is returned. So
             // at least one CusPosList child is needed for this path.
-            GameLogger.LogRed("【错误】" + Monster.Data.UnitData.priviteID + "不存在于队列中");
-            return posQueue[Index];
+            GameLogger.LogRed("【错误】" + monster.Data.UnitData.priviteID + "不存在于队列中");
+            return posQueue[index];
         }
     }
 }
