@@ -25,9 +25,9 @@ namespace HotFix_Project
         /// </summary>
         public StaffDatas.ItemDetails GetStaffDataByID(int id)
         {
-            StaffDatas.ItemDetails a;
-            staffDataDic.TryGetValue(id, out a);
-            return a;
+            StaffDatas.ItemDetails staffData;
+            staffDataDic.TryGetValue(id, out staffData);
+            return staffData;
         }
 
         /// <summary>

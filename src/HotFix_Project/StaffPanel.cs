@@ -76,8 +76,8 @@ namespace HotFix_Project
 
         public void PushLine(StaffDatas.ItemDetails staffItemDetails)
         {
-            GameObject ItemPanel = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("GUI/StaffItem.prefab");
-            GameObject actionItem = UnityEngine.Object.Instantiate(ItemPanel, rect);
+            GameObject itemPrefab = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("GUI/StaffItem.prefab");
+            GameObject actionItem = UnityEngine.Object.Instantiate(itemPrefab, rect);
 
             actionItem.transform.localPosition = Vector3.zero;
             actionItem.transform.localScale = Vector3.one;

@@ -68,9 +68,9 @@ namespace HotFix_Project.Staff
             if (isEnter && npc.GetTargetDistance() <= 0.5f)
             {
                 // The list has a single entry, so the random pick always yields DoWork.
-                List<StaffTransition> petTransitions = new List<StaffTransition>();
-                petTransitions.Add(StaffTransition.DoWork);
-                fsm.PerformTransition(npc.GetRandomStaffTransition(petTransitions), npc);
+                List<StaffTransition> transitions = new List<StaffTransition>();
+                transitions.Add(StaffTransition.DoWork);
+                fsm.PerformTransition(npc.GetRandomStaffTransition(transitions), npc);
             }
         }
     }

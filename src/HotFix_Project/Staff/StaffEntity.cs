@@ -62,7 +62,7 @@ namespace HotFix_Project.Staff
         /// <summary>
         /// 当前动作
         /// </summary>
-        private StaffAction StaffAction;
+        private StaffAction currentAction;
 
         /// <summary>
         /// 导航代理
@@ -228,19 +228,19 @@ namespace HotFix_Project.Staff
             idle.AddTransition(StaffTransition.DoTalk, StaffStateID.Talking);
             fsm.AddState(idle);
 
-            StaffWorkingState eatting = new StaffWorkingState(fsm);
-            eatting.AddTransition(StaffTransition.DoIdle, StaffStateID.Idle);
-            eatting.AddTransition(StaffTransition.DoSleep, StaffStateID.Sleeping);
-            eatting.AddTransition(StaffTransition.DoTalk, StaffStateID.Talking);
-            fsm.AddState(eatting);
+            StaffWorkingState working = new StaffWorkingState(fsm);
+            working.AddTransition(StaffTransition.DoIdle, StaffStateID.Idle);
+            working.AddTransition(StaffTransition.DoSleep, StaffStateID.Sleeping);
+            working.AddTransition(StaffTransition.DoTalk, StaffStateID.Talking);
+            fsm.AddState(working);
 
-            StaffTalkingState StaffTalkingState = new StaffTalkingState(fsm);
-            StaffTalkingState.AddTransition(StaffTransition.DoIdle, StaffStateID.Idle);
-            fsm.AddState(StaffTalkingState);
+            StaffTalkingState talking = new StaffTalkingState(fsm);
+            talking.AddTransition(StaffTransition.DoIdle, StaffStateID.Idle);
+            fsm.AddState(talking);
 
-            StaffSleepingState StaffSleepingState = new StaffSleepingState(fsm);
-            StaffSleepingState.AddTransition(StaffTransition.DoWork, StaffStateID.Working);
-            fsm.AddState(StaffSleepingState);
+            StaffSleepingState sleeping = new StaffSleepingState(fsm);
+            sleeping.AddTransition(StaffTransition.DoWork, StaffStateID.Working);
+            fsm.AddState(sleeping);
 
             // Exit is registered with no outgoing transitions, so once entered it is final.
             StaffFSMState exit = new StaffExitState(fsm);
@@ -286,7 +286,7 @@ namespace HotFix_Project.Staff
             if (_testText != null)
             {
                 WriteTextForTest(string.Format("Job:{0} \n 状态：{1} \n 运动状态：{2} ", StaffJob,
-                    GetCurrentState,StaffAction));
+                    GetCurrentState,currentAction));
             }
             if (IsInSkillState())
             {
@@ -301,11 +301,11 @@ namespace HotFix_Project.Staff
             }
         }
 
-        public StaffTransition GetRandomStaffTransition(List<StaffTransition> petTransitions)
+        public StaffTransition GetRandomStaffTransition(List<StaffTransition> transitions)
         {
             // Uniform pick, because the integer Random.Range excludes the upper bound. For a list
             // of 3, the index is 0, 1 or 2. An empty list makes the indexer throw.
-            return petTransitions[UnityEngine.Random.Range(0, petTransitions.Count)];
+            return transitions[UnityEngine.Random.Range(0, transitions.Count)];
         }
 
         private void DoRot()
@@ -340,11 +340,11 @@ namespace HotFix_Project.Staff
         /// <param name="target"></param>
         public void LookAtTarget(Transform target)
         {
-            Vector3 v2 = target.position - thisGO.transform.position;
+            Vector3 toTarget = target.position - thisGO.transform.position;
             // Cross(forward, v).y equals v.x, so the sign tells whether the target is to the
             // right. Example: the target is at x 3 and self at x 1, so z is 2 and the Chara child
             // is turned 180° around Y.
-            float z = Vector3.Cross(Vector3.forward, v2).y;
+            float z = Vector3.Cross(Vector3.forward, toTarget).y;
 
             if (z > 0)
             {
@@ -435,10 +435,10 @@ namespace HotFix_Project.Staff
         /// <summary>
         /// 停止当前动作，并队列执行新动作
         /// </summary>
-        /// <param name="StaffActions">执行动作</param>
+        /// <param name="action">执行动作</param>
         /// <param name="immediate">是否即刻就执行这个动作</param>
         /// <param name="lookLeft">移动运动朝向</param>
-        public void SetAction(StaffAction StaffActions, bool immediate = true, bool lookLeft = false)
+        public void SetAction(StaffAction action, bool immediate = true, bool lookLeft = false)
         {
             // lookLeft is stored on every call but is not read by the action code.
             this.lookLeft = lookLeft;
@@ -452,7 +452,7 @@ namespace HotFix_Project.Staff
                     actionQueue.Clear();
                 }
 
-                actionQueue.Enqueue(StaffActions);
+                actionQueue.Enqueue(action);
 
                 MonoBehaviourInstance<IEnumeratorTool>.instance.StartCoroutine(ExecuteAction());
             }
@@ -460,7 +460,7 @@ namespace HotFix_Project.Staff
             {
                 // Queued mode appends to the queue and starts a run only when none is in progress.
                 // Otherwise the running loop picks up the new action.
-                actionQueue.Enqueue(StaffActions);
+                actionQueue.Enqueue(action);
                 if (!inStateExecute)
                 {
                     MonoBehaviourInstance<IEnumeratorTool>.instance.StartCoroutine(ExecuteAction());
@@ -471,7 +471,7 @@ namespace HotFix_Project.Staff
         /// <summary>
         /// Same as the single-action overload, but enqueues the whole list in order.
         /// </summary>
-        public void SetAction(List<StaffAction> StaffActions, bool immediate = true, bool lookLeft = false)
+        public void SetAction(List<StaffAction> actions, bool immediate = true, bool lookLeft = false)
         {
             this.lookLeft = lookLeft;
             if (immediate)
@@ -482,7 +482,7 @@ namespace HotFix_Project.Staff
                     actionQueue.Clear();
                 }
 
-                foreach (var item in StaffActions)
+                foreach (var item in actions)
                 {
                     actionQueue.Enqueue(item);
                 }
@@ -491,7 +491,7 @@ namespace HotFix_Project.Staff
             }
             else
             {
-                foreach (var item in StaffActions)
+                foreach (var item in actions)
                 {
                     actionQueue.Enqueue(item);
                 }
@@ -506,16 +506,16 @@ namespace HotFix_Project.Staff
         /// <summary>
         /// StartCoroutine runs this body up to its only yield at once, so the whole queue is
         /// drained synchronously within the SetAction call. Each action is applied in turn, and the
-        /// last one stays as the current StaffAction that DoingAction reads.
+        /// last one stays as the currentAction that DoingAction reads.
         /// </summary>
         private IEnumerator ExecuteAction()
         {
             inStateExecute = true;
             while (actionQueue.Count > 0)
             {
-                // Peek then Dequeue reads the same item, so StaffAction always matches the case
+                // Peek then Dequeue reads the same item, so currentAction always matches the case
                 // being applied.
-                StaffAction = actionQueue.Peek();
+                currentAction = actionQueue.Peek();
                 switch (actionQueue.Dequeue())
                 {
                     case StaffAction.Idle:
@@ -557,7 +557,7 @@ namespace HotFix_Project.Staff
         /// </summary>
         private void DoingAction()
         {
-            switch (StaffAction)
+            switch (currentAction)
             {
                 case StaffAction.None:
                     break;
@@ -580,13 +580,13 @@ namespace HotFix_Project.Staff
         }
 
         /// <summary>
-        /// Resets StaffAction to None, so DoingAction stops its Move work until a new action is
+        /// Resets currentAction to None, so DoingAction stops its Move work until a new action is
         /// applied.
         /// </summary>
         private void ExitCurrentAction()
         {
             MonoBehaviourInstance<IEnumeratorTool>.instance.StopCoroutine(ExecuteAction());
-            switch (StaffAction)
+            switch (currentAction)
             {
                 case StaffAction.None:
                     break;
@@ -606,22 +606,22 @@ namespace HotFix_Project.Staff
                     break;
             }
 
-            StaffAction = StaffAction.None;
+            currentAction = StaffAction.None;
         }
 
         /// <summary>
         /// Speed defaults to 2, and Aural staff pass 6.
         /// </summary>
-        public void SetTarget(Vector2 vector2, float speed = 2f)
+        public void SetTarget(Vector2 targetPos, float speed = 2f)
         {
             // Resetting lastPos here makes DoRot measure facing from where this walk starts.
             lastPos = thisGO.transform.position;
-            target = vector2;
+            target = targetPos;
             // While the agent is disabled, the target is only stored. A later Move action or
             // SetAgent(true) plus SetTarget is needed to actually walk there.
             if (agent != null && agent.enabled)
             {
-                agent.destination = vector2;
+                agent.destination = targetPos;
                 agent.isStopped = false;
                 agent.speed = speed; // 设置自定义速度
             }

@@ -86,14 +86,14 @@ namespace HotFix_Project.Staff
             workWait = false;
             // The integer Random.Range(0, 10) returns 0 to 9, and values 6 to 9 pass, so each
             // entry has a 4-in-10 chance of a tip for the jobs that check it.
-            bool isRenumeration = Random.Range(0, 10) > 5;
+            bool isRemuneration = Random.Range(0, 10) > 5;
             // Default duration for jobs that set none of their own: None, HappyCat, and a Salesman
             // who finds no waiting customer.
             _timerTools.SetTime(1f, false);
             switch (npc.StaffJob)
             {
                 case StaffJobType.Bartender:
-                    if (isRenumeration)
+                    if (isRemuneration)
                     {
                         // Integer range with exclusive upper bound: tips from 10 to 39. The other
                         // jobs follow the same rule.
@@ -104,7 +104,7 @@ namespace HotFix_Project.Staff
                     _timerTools.SetTime(5f, false);
                     break;
                 case StaffJobType.Cleaner:
-                    if (isRenumeration)
+                    if (isRemuneration)
                     {
                         npc.WorkPrice(Random.Range(50, 100));
                     }
@@ -143,14 +143,14 @@ namespace HotFix_Project.Staff
                     break;
                 case StaffJobType.Singer:
                     _timerTools.SetTime(4f, false);
-                    if (isRenumeration)
+                    if (isRemuneration)
                     {
                         npc.WorkPrice(Random.Range(50,500));
                     }
                     break;
                 case StaffJobType.DJ:
                     _timerTools.SetTime(3f, false);
-                    if (isRenumeration)
+                    if (isRemuneration)
                     {
                         npc.WorkPrice(Random.Range(200,800));
                     }
