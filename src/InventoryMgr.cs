@@ -31,11 +31,10 @@ public class InventoryMgr : BaseMgr
     public static float ComparisonAlcohol(AlcoholDemandData targetDemand, AlcoholData.ItemDetail currentAlco)
     {
         float returnscore = 2.5f;
-        foreach (var TatsteType in targetDemand.TasteType)
+        foreach (var tasteType in targetDemand.TasteType)
         {
-            bool Blcoo = false;
-            Blcoo = true;
-            if (Blcoo == false)
+            bool tasteMatched = true;
+            if (tasteMatched == false)
             {
                 returnscore = 1f;
                 break;
@@ -55,9 +54,7 @@ public class InventoryMgr : BaseMgr
 
     public AlcoholData.ItemDetail GetRandomAlcoholData()
     {
-        AlcoholData.ItemDetail getAlcohclo = _alcoholData.itemDetails[Random.Range(0, _alcoholData.itemDetails.Count)];
-
-        return getAlcohclo;
+        return _alcoholData.itemDetails[Random.Range(0, _alcoholData.itemDetails.Count)];
     }
 
     public static Sprite FindNumIcon(int i)
@@ -171,7 +168,7 @@ public class InventoryMgr : BaseMgr
 
     public static void CreateCoinAniObj(Transform point)
     {
-        GameObject coin =  GameObject.Instantiate<GameObject>(_coinObj, point);
+        GameObject.Instantiate<GameObject>(_coinObj, point);
     }
 
     public static void GoldFinger(Transform trans)

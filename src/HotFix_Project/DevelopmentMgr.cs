@@ -56,9 +56,9 @@ namespace HotFix_Project
             GameFacade.monsterMgr.WaitWineMonster = monsterEntity;
             GameFacade.uiMgr.PushPanel(UIPanelType.Development);//打开实验界面
         }
-        public RawDatas.ItemDetail GetRandomRawData(TasteType ttype)
+        public RawDatas.ItemDetail GetRandomRawData(TasteType tasteType)
         {
-            switch (ttype)
+            switch (tasteType)
             {
                 case TasteType.None:
                     break;
@@ -71,7 +71,7 @@ namespace HotFix_Project
                 case TasteType.Seasoning:
                     return _seasoningList[UnityEngine.Random.Range(0, _seasoningList.Count)];
                 default:
-                    throw new ArgumentOutOfRangeException(nameof(ttype), ttype, null);
+                    throw new ArgumentOutOfRangeException(nameof(tasteType), tasteType, null);
             }
 
             return null;
@@ -131,26 +131,26 @@ namespace HotFix_Project
         /// <summary>
         /// 实例化网格
         /// </summary>
-        public void GridInstance(Transform girdParent)
+        public void GridInstance(Transform gridParent)
         {
-            _rawController.GridInstance(girdParent, 24);
+            _rawController.GridInstance(gridParent, 24);
         }
 
 
         /// <summary>
         /// 实例化原材料列表网格
         /// </summary>
-        public void RawListInstance(Transform girdParent)
+        public void RawListInstance(Transform tasteParent)
         {
-            _rawController.RawListInstance(girdParent, 6);
+            _rawController.RawListInstance(tasteParent, 6);
         }
 
         /// <summary>
         /// 实例化投掷网格
         /// </summary>
-        public void ShakerGridInstance(Transform girdParent)
+        public void ShakerGridInstance(Transform shakerParent)
         {
-            _rawController.ShakerGridInstance(girdParent, 3);
+            _rawController.ShakerGridInstance(shakerParent, 3);
         }
         /// <summary>
         /// 生成食物，塞进师塞贼格子里

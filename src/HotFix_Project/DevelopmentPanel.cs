@@ -8,9 +8,9 @@ namespace HotFix_Project
     public class DevelopmentPanel : BasePanel
     {
         /// <summary>
-        /// 存储Girds的交互格子
+        /// 存储Grids的交互格子
         /// </summary>
-        private RectTransform girdParent;
+        private RectTransform gridParent;
 
         private RectTransform rawList;
         private RectTransform shakerList;
@@ -113,8 +113,8 @@ namespace HotFix_Project
             });
             makeBtn = pb.GetObj<Button>("MakeBtn");
             makeBtn.onClick.AddListener(() => { OnClickDevelopment(); });
-            girdParent = pb.GetObj<RectTransform>("GridPanels");
-            GameFacade.developMgr.GridInstance(girdParent);
+            gridParent = pb.GetObj<RectTransform>("GridPanels");
+            GameFacade.developMgr.GridInstance(gridParent);
 
             //原材料列表
             rawList = pb.GetObj<RectTransform>("RawListPanels");
@@ -178,15 +178,15 @@ namespace HotFix_Project
 
             isDevelopmenting = true;
 
-            AlcoholData.ItemDetail alcoholedata = GameFacade.developMgr.GetDevelopmentResult();
-            if (alcoholedata != null)
+            AlcoholData.ItemDetail alcoholData = GameFacade.developMgr.GetDevelopmentResult();
+            if (alcoholData != null)
             {
                 GameLogger.LogGreen("[Development]研发成功");
                 
                 //播放声音
                 GameFacade.audioMgr.PlayEntitySound(uiMgr.GetPanelGameObject(UIPanelType),AudioMgr.SYNTHESISSUCCESS_SOUND);
                 
-                OpenResultPanel(alcoholedata);
+                OpenResultPanel(alcoholData);
             }
             else
             {
@@ -208,13 +208,13 @@ namespace HotFix_Project
 
         #region 研发结果界面
 
-        public void OpenResultPanel(AlcoholData.ItemDetail alcoholedata)
+        public void OpenResultPanel(AlcoholData.ItemDetail alcoholData)
         {
-            _alcoholData = alcoholedata;
-            alcohol.sprite = InventoryMgr.FindIconByName("Alcohol_" + alcoholedata.AlcoholType);
+            _alcoholData = alcoholData;
+            alcohol.sprite = InventoryMgr.FindIconByName("Alcohol_" + alcoholData.AlcoholType);
             alcohol.SetNativeSize();
-            alcoholName.text = alcoholedata.Name;
-            alcoholDes.text = alcoholedata.Description;
+            alcoholName.text = alcoholData.Name;
+            alcoholDes.text = alcoholData.Description;
             resultPanel.SetActive(true);
         }
 

@@ -42,26 +42,26 @@ namespace HotFix_Project.Development
             {
                 TasteTypes = new List<TasteType>()
             };
-            int Level = 0; //等级总和
-            int Quality = 0; //品质总和
+            int levelSum = 0; //等级总和
+            int qualitySum = 0; //品质总和
             var shakerList = _rawController.GetShakerList();
             foreach (var grid in shakerList)
             {
                 allRaw.TasteTypes.Add(grid.RawItem.RawData.TasteType);
-                Level += grid.RawItem.Level;
-                Quality += grid.RawItem.Quality;
+                levelSum += grid.RawItem.Level;
+                qualitySum += grid.RawItem.Quality;
             }
-            allRaw.Quality = Quality / shakerList.Count;
-            allRaw.Level = Level / shakerList.Count;
+            allRaw.Quality = qualitySum / shakerList.Count;
+            allRaw.Level = levelSum / shakerList.Count;
             foreach (var grid in shakerList)
             {
                 grid.RawItem.thisGO.AddComponent<DestoryLocal>().DoDestory();
                 grid.RemoveFoodItem();
             }
 
-            int alcholID = Random.Range(10000, 10020);
+            int alcoholID = Random.Range(10000, 10020);
 
-            AlcoholData.ItemDetail wine = GameFacade.inventoryMgr.AlcoholData.itemDetails.Find(a => a.ID == alcholID);
+            AlcoholData.ItemDetail wine = GameFacade.inventoryMgr.AlcoholData.itemDetails.Find(a => a.ID == alcoholID);
             wine.DynamicProp.Level = allRaw.Level;
             wine.DynamicProp.Rarity = allRaw.Quality;
             return wine;

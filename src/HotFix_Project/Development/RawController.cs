@@ -34,7 +34,7 @@ namespace HotFix_Project.Development
         /// <summary>
         /// 蔬果箱格子组父级
         /// </summary>
-        protected Transform girdParent;
+        protected Transform gridParent;
 
         /// <summary>
         /// 味道序列格子父级
@@ -216,13 +216,13 @@ namespace HotFix_Project.Development
         /// <summary>
         /// 生成调酒杯格子
         /// </summary>
-        /// <param name="girdParent">调酒杯面板父级</param>
-        public void ShakerGridInstance(Transform girdParent, int count = 3)
+        /// <param name="shakerParent">调酒杯面板父级</param>
+        public void ShakerGridInstance(Transform shakerParent, int count = 3)
         {
-            shakerGridParent = girdParent;
+            shakerGridParent = shakerParent;
             for (int i = 0; i < count; i++)
             {
-                GameObject cell = GameObject.Instantiate(grid, girdParent);//加载格子预设体，并设置父级
+                GameObject cell = GameObject.Instantiate(grid, shakerParent);//加载格子预设体，并设置父级
                 cell.tag = "Shaker";
                 cell.name = i.ToString();//格子名称以编号设置
                 shakerGridList.Add(new GridItem()
@@ -328,7 +328,7 @@ namespace HotFix_Project.Development
             int gridIndex = endDragRaw.IndexData;
             GridItem grid = gridItemList[gridIndex];
             /*销毁原道具*/
-            TasteType TasteType = gridRaw.RawData.TasteType;
+            TasteType tasteType = gridRaw.RawData.TasteType;
             int level = gridRaw.Level + 1;
             int quality = gridRaw.Quality;
 
@@ -339,7 +339,7 @@ namespace HotFix_Project.Development
             /*销毁原道具*/
 
             /*生成新道具*/
-            RawItem rawItem = CreateRawItem(TasteType, level, quality, grid);
+            RawItem rawItem = CreateRawItem(tasteType, level, quality, grid);
             rawItem.Activation();
             AddFoodToGrid(rawItem, grid);
             rawItem.thisGO.GetComponent<Drag>().OnInit(GameFacade.developMgr.GetTopRectTrans());
@@ -361,13 +361,13 @@ namespace HotFix_Project.Development
         /// <summary>
         /// 生成格子面板实例
         /// </summary>
-        /// <param name="girdParent"></param>
-        public void GridInstance(Transform girdParent, int count = 24)
+        /// <param name="gridParent"></param>
+        public void GridInstance(Transform gridParent, int count = 24)
         {
-            this.girdParent = girdParent;
+            this.gridParent = gridParent;
             for (int i = 0; i < count; i++)
             {
-                GameObject cell = GameObject.Instantiate(grid, girdParent);//加载格子预设体，并设置父级
+                GameObject cell = GameObject.Instantiate(grid, gridParent);//加载格子预设体，并设置父级
                 cell.name = i.ToString();//格子名称以编号设置
                 gridItemList.Add(new GridItem()
                 {
@@ -518,22 +518,22 @@ namespace HotFix_Project.Development
 
                 tasteGridList[tasteIndex].RemoveTasteItem();
                 //序列前移
-                foreach (var Tgrid in tasteGridList)
+                foreach (var tasteGridItem in tasteGridList)
                 {
-                    TasteItemBackToFront(Tgrid);
+                    TasteItemBackToFront(tasteGridItem);
                 }
 
-                var icover = false;
-                while (!icover)
+                var mergeDone = false;
+                while (!mergeDone)
                 {
                     PushTasteGrid();
-                    bool canbreak = false;
+                    bool merged = false;
                     foreach (var tasteGrid in tasteGridList)
                     {
                         if (tasteGrid.index + 1 >= tasteGridList.Count) break;
                         if (tasteGrid.tasteItem.Quality < 3 && tasteGrid.tasteItem.Quality == tasteGridList[tasteGrid.index + 1].tasteItem.Quality && tasteGrid.tasteItem.TasteType == tasteGridList[tasteGrid.index + 1].tasteItem.TasteType)
                         {
-                            canbreak = true;
+                            merged = true;
                             tasteGridList[tasteGrid.index].tasteItem.Quality += 1;
                             GameLogger.Log(tasteItem.indexData.ToString() + "品质提升：" + tasteGridList[tasteItem.indexData].tasteItem.Quality);
                             var moveTransform = tasteGridList[tasteGrid.index + 1].tasteItem.thisGO.transform;
@@ -551,11 +551,11 @@ namespace HotFix_Project.Development
                             break;
                         }
                     }
-                    if (canbreak)
+                    if (merged)
                     {
-                        icover = false;
+                        mergeDone = false;
                     }
-                    else { icover = true; }
+                    else { mergeDone = true; }
                     yield return new WaitForSeconds(0.02f);
                 }
             }
@@ -566,11 +566,10 @@ namespace HotFix_Project.Development
         private TasteType GetRandomRawType()
         {
             Array values = Enum.GetValues(typeof(TasteType));
-            TasteType res = (TasteType)values.GetValue(UnityEngine.Random.Range(1, values.Length));
-            return res;
+            return (TasteType)values.GetValue(UnityEngine.Random.Range(1, values.Length));
         }
 
-        public void GenerateRawFucntion(TasteItem ti, int level)
+        public void GenerateRawFucntion(TasteItem tasteItem, int level)
         {
             GridItem gridItem = GetNullGrid();
             if (gridItem == null)
@@ -578,7 +577,7 @@ namespace HotFix_Project.Development
                 GameFacade.uiMgr.Tips(I18N.GetStr("tips_GridFull"));
                 return;
             }
-            RawItem rawItem = CreateRawItem(ti.TasteType, level, ti.Quality, gridItem);
+            RawItem rawItem = CreateRawItem(tasteItem.TasteType, level, tasteItem.Quality, gridItem);
             AddFoodToGrid(rawItem, gridItem);
             rawItem.thisGO.GetComponent<Drag>().OnInit(GameFacade.developMgr.GetTopRectTrans());
             EventHandler.CallUIRefreshEvent(UIPanelType.Development);
@@ -614,13 +613,13 @@ namespace HotFix_Project.Development
         }
         public void RemoveAllFoods()
         {
-            for (int i = 0; i < this.girdParent.childCount; i++)
+            for (int i = 0; i < this.gridParent.childCount; i++)
             {
-                if (this.girdParent.GetChild(i).childCount == 0)
+                if (this.gridParent.GetChild(i).childCount == 0)
                 {
                     continue;
                 }
-                this.girdParent.GetChild(i).GetChild(0).GetComponent<DestoryLocal>().DoDestory();
+                this.gridParent.GetChild(i).GetChild(0).GetComponent<DestoryLocal>().DoDestory();
             }
             foreach (GridItem item in gridItemList)
             {
