@@ -27,7 +27,7 @@ namespace HotFix_Project
 
         private bool inLerping = false; //是否处于缓动状态
         private float lerpspeed; //缓动速度
-        private float zN = 100f; //减速度
+        private float deceleration = 100f; //减速度
         private int moveLock = 0; //移动锁,为1时锁定水平移动,为2时锁定垂直移动
         private BaseEntity cameraFollowTarget; //相机跟随目标
         private Vector2 newStartPos; //上一帧的触摸位置，拖动相机时按帧间位移移动
@@ -51,7 +51,7 @@ namespace HotFix_Project
         /// <summary>
         /// 拖动相机参数
         /// </summary>
-        private float wealth = 0.002f;
+        private float dragFactor = 0.002f;
 
         //输入变量
         private bool _enableInput; //是否允许输入
@@ -157,15 +157,15 @@ namespace HotFix_Project
             {
                 case SceneType.OutDoor:
                     mainCamera.orthographicSize = 15f; //范围按街道的相机大小计算
-                    var OutDoor_Range = SetCameraRange(sceneType);
-                    if (x > OutDoor_Range.y)
+                    var outDoorRange = SetCameraRange(sceneType);
+                    if (x > outDoorRange.y)
                     {
-                        x = OutDoor_Range.y;
+                        x = outDoorRange.y;
                     }
 
-                    if (x < OutDoor_Range.x)
+                    if (x < outDoorRange.x)
                     {
-                        x = OutDoor_Range.x;
+                        x = outDoorRange.x;
                     }
 
                     openCameraLearpMove = true;
@@ -185,19 +185,19 @@ namespace HotFix_Project
                     break;
                 case SceneType.Hall:
                     mainCamera.orthographicSize = 10.5f; //范围按大厅的相机大小计算
-                    var Hull_Range = SetCameraRange(sceneType);
+                    var hallRange = SetCameraRange(sceneType);
                     if (lastSceneType == SceneType.Hall)
                     {
                         openCameraLearpMove = false;
 
-                        if (x > Hull_Range.y)
+                        if (x > hallRange.y)
                         {
-                            x = Hull_Range.y;
+                            x = hallRange.y;
                         }
 
-                        if (x < Hull_Range.x)
+                        if (x < hallRange.x)
                         {
-                            x = Hull_Range.x;
+                            x = hallRange.x;
                         }
 
                         mainCamera.transform.DOMoveX(x, 0.5f).OnComplete(() =>
@@ -385,7 +385,7 @@ namespace HotFix_Project
             {
                 if (lerpspeed > 0)
                 {
-                    lerpspeed -= zN * Time.deltaTime;
+                    lerpspeed -= deceleration * Time.deltaTime;
                     if (lerpspeed <= 0)
                     {
                         inLerping = false;
@@ -393,7 +393,7 @@ namespace HotFix_Project
                 }
                 else
                 {
-                    lerpspeed += zN * Time.deltaTime;
+                    lerpspeed += deceleration * Time.deltaTime;
                     if (lerpspeed >= 0)
                     {
                         inLerping = false;
@@ -441,20 +441,20 @@ namespace HotFix_Project
         {
             if (!openCameraLearpMove)
                 return;
-            float w = mainCamera.transform.position.x - x * wealth;
-            Vector3 ppp = cameraTra.position;
+            float w = mainCamera.transform.position.x - x * dragFactor;
+            Vector3 pos = cameraTra.position;
             if (w < CameraleftTopCorner.x)
             {
-                ppp.x = CameraleftTopCorner.x;
-                cameraTra.position = ppp;
+                pos.x = CameraleftTopCorner.x;
+                cameraTra.position = pos;
 
                 lerpspeed = 0;
                 inLerping = false;
             }
             else if (w > CamerarightBottomCorner.x)
             {
-                ppp.x = CamerarightBottomCorner.x;
-                cameraTra.position = ppp;
+                pos.x = CamerarightBottomCorner.x;
+                cameraTra.position = pos;
                 lerpspeed = 0;
                 inLerping = false;
             }
@@ -489,8 +489,8 @@ namespace HotFix_Project
 
                 endPos = Input.mousePosition;
                 Vector2 dirVector = endPos - startPos;
-                float vm = dirVector.magnitude;
-                if (moveLock == 0 && vm > 50f)
+                float dragDistance = dirVector.magnitude;
+                if (moveLock == 0 && dragDistance > 50f)
                 {
                     if (Mathf.Abs(dirVector.x) > Mathf.Abs(dirVector.y))
                     {
@@ -503,7 +503,7 @@ namespace HotFix_Project
                 }
 
                 if (CameraRegion == SceneType.Hall
-                    || (CameraRegion == SceneType.OutDoor && moveLock == 1 && vm > 10))
+                    || (CameraRegion == SceneType.OutDoor && moveLock == 1 && dragDistance > 10))
                 {
                     inLerping = false;
                     lerpspeed = 0;
@@ -519,29 +519,28 @@ namespace HotFix_Project
                         n = -200;
                     }
 
-                    float w = mainCamera.transform.position.x - n * wealth;
+                    float w = mainCamera.transform.position.x - n * dragFactor;
                     mainCamera.transform.position = new Vector3(w, mainCamera.transform.position.y,
                         mainCamera.transform.position.z);
-                    var pp = cameraTra.position;
+                    var pos = cameraTra.position;
                     if (cameraTra.position.x < CameraleftTopCorner.x)
                     {
-                        pp.x = CameraleftTopCorner.x;
+                        pos.x = CameraleftTopCorner.x;
                     }
 
                     if (cameraTra.position.x > CamerarightBottomCorner.x)
                     {
-                        pp.x = CamerarightBottomCorner.x;
+                        pos.x = CamerarightBottomCorner.x;
                     }
 
-                    cameraTra.position = pp;
+                    cameraTra.position = pos;
                 }
             }
 
             if (Input.GetMouseButtonUp(0))
             {
                 diff = endPos - startPos;
-                bool gg = diff.magnitude > 50f;
-                if (gg == false)
+                if (diff.magnitude <= 50f)
                 {
                     ShowClickParticle(Input.mousePosition);
                 }
@@ -597,14 +596,14 @@ namespace HotFix_Project
 
         public Vector3 Game2UISpace(Vector3 gamePosition)
         {
-            var direcion = _uiCamera.transform.position - mainCamera.transform.position;
-            return gamePosition + direcion;
+            var direction = _uiCamera.transform.position - mainCamera.transform.position;
+            return gamePosition + direction;
         }
 
         public Vector3 UI2GameSpace(Vector3 uiPosition)
         {
-            var direcion = mainCamera.transform.position - _uiCamera.transform.position;
-            return uiPosition + direcion;
+            var direction = mainCamera.transform.position - _uiCamera.transform.position;
+            return uiPosition + direction;
         }
     }
 }

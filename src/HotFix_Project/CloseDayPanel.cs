@@ -10,8 +10,8 @@ namespace HotFix_Project
 {
     class CloseDayPanel : BasePanel
     {
-        RectTransform rectCost;
-        RectTransform earnCost;
+        RectTransform costContent;
+        RectTransform earnContent;
         private Text _moneyText;
 
         //动画完毕状态
@@ -39,8 +39,8 @@ namespace HotFix_Project
         {
             base.Init(obj);
 
-            rectCost = pb.GetObj<RectTransform>("CostContent");
-            earnCost = pb.GetObj<RectTransform>("EarnContent");
+            costContent = pb.GetObj<RectTransform>("CostContent");
+            earnContent = pb.GetObj<RectTransform>("EarnContent");
 
             pb.GetObj<Button>("CloseBtn").onClick.AddListener(() =>
             {
@@ -86,13 +86,13 @@ namespace HotFix_Project
             OnEnterAnimation();
             EventHandler.CoinPushEvent += OnCoinPush;
             GameProcessEntity gameProcessEntity = PushParams[0] as GameProcessEntity;
-            rectCost.GetChild(0).gameObject.GetComponent<Text>().text = $"员工成本：{gameProcessEntity.StaffCost}";
-            rectCost.GetChild(1).gameObject.GetComponent<Text>().text = $"酒水成本：{gameProcessEntity.AlcoholCost}";
-            rectCost.GetChild(2).gameObject.GetComponent<Text>().text = $"租金：{gameProcessEntity.BasicCost}";
-            rectCost.GetChild(3).gameObject.GetComponent<Text>().text = $"事件：{gameProcessEntity.EventCost}";
-            earnCost.GetChild(0).gameObject.GetComponent<Text>().text = $"酒水收入：{gameProcessEntity.AlcoholEarn}";
-            earnCost.GetChild(1).gameObject.GetComponent<Text>().text = $"小费收入：{gameProcessEntity.TipEarn}";
-            earnCost.GetChild(2).gameObject.GetComponent<Text>().text = $"其他收入：{gameProcessEntity.OtherEarn}";
+            costContent.GetChild(0).gameObject.GetComponent<Text>().text = $"员工成本：{gameProcessEntity.StaffCost}";
+            costContent.GetChild(1).gameObject.GetComponent<Text>().text = $"酒水成本：{gameProcessEntity.AlcoholCost}";
+            costContent.GetChild(2).gameObject.GetComponent<Text>().text = $"租金：{gameProcessEntity.BasicCost}";
+            costContent.GetChild(3).gameObject.GetComponent<Text>().text = $"事件：{gameProcessEntity.EventCost}";
+            earnContent.GetChild(0).gameObject.GetComponent<Text>().text = $"酒水收入：{gameProcessEntity.AlcoholEarn}";
+            earnContent.GetChild(1).gameObject.GetComponent<Text>().text = $"小费收入：{gameProcessEntity.TipEarn}";
+            earnContent.GetChild(2).gameObject.GetComponent<Text>().text = $"其他收入：{gameProcessEntity.OtherEarn}";
             var profit = GameFacade.gameProcessMgr.GameProcessEntity.Profit();
             pb.GetObj<Text>("Profit").text = $"利润：{profit}";
             //评级

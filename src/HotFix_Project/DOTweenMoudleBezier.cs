@@ -22,7 +22,7 @@ namespace HotFix_Project
             return seq;
         }
 
-        private static void GetControlPoints(Transform self,Vector3 form,Vector3 target,float power,out Vector3 c1,out Vector3 c2)
+        private static void GetControlPoints(Transform self,Vector3 from,Vector3 target,float power,out Vector3 c1,out Vector3 c2)
         {
             //定义两个控制点的位置 x决定水平方向的偏移，y控制弹出的高度
             var controlPoint1 = new Vector2(0, 0);
@@ -30,13 +30,11 @@ namespace HotFix_Project
             var controlPoint3 = new Vector2(1.6f, power * 0.5f);
             var controlPoint4 = new Vector2(2, 0);
             // 计算两个点的相对位置，用于缩放控制点
-            var position = form;
-            var delta = target - position;
+            var delta = target - from;
             var scale = Vector3.one*(delta.magnitude / 2);
             
             var rotation = Quaternion.FromToRotation(Vector3.right, delta);
-            var pos = position;
-            var matrix = Matrix4x4.TRS(pos,rotation,scale);
+            var matrix = Matrix4x4.TRS(from,rotation,scale);
             c1 = matrix.MultiplyPoint3x4(controlPoint2);
             c2 = matrix.MultiplyPoint3x4(controlPoint3);
         }

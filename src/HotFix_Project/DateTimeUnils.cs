@@ -22,8 +22,7 @@ namespace HotFix_Project
         public static int CalculatingOfflineMinutes(DateTime dateTime)
         {        
             var timeSpans = DateTime.Now - dateTime;
-            var resTime = (int)timeSpans.TotalSeconds / 60;
-            return resTime;
+            return (int)timeSpans.TotalSeconds / 60;
         }
         /// <summary>
         /// 计算离线时间
@@ -33,8 +32,7 @@ namespace HotFix_Project
         public static int CalculatingOfflineSeconds(DateTime dateTime)
         {
             var timeSpans = DateTime.Now - dateTime;
-            var resTime = (int)(timeSpans.TotalSeconds);
-            return resTime;
+            return (int)timeSpans.TotalSeconds;
         }
 
         /// <summary>

@@ -76,7 +76,7 @@ namespace HotFix_Project
         {
             //实例化游戏物体
             GameObject prefGo = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("GUI/GameEventItem.prefab");
-            GameObject go = GameObject.Instantiate(prefGo, (Transform)rect);
+            GameObject go = GameObject.Instantiate(prefGo, rect);
             go.transform.localPosition = new Vector3();
             go.transform.localScale = Vector3.one;
             go.transform.Find("Name").GetComponent<Text>().text = happyEvent.Name;

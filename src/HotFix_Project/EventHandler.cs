@@ -89,15 +89,15 @@ namespace HotFix_Project
         /// <summary>
         /// 过场淡入淡出事件
         /// </summary>
-        public static void CallButtonFadeEvent(SceneType uIPanelType,int i)
+        public static void CallButtonFadeEvent(SceneType sceneType,int arrow)
         {
-            ButtonFadeEvent?.Invoke(uIPanelType,i);
+            ButtonFadeEvent?.Invoke(sceneType,arrow);
         }
 
         public static event Action<GameObject> ClickEvent;
-        public static void CallClickEvent(GameObject GameObject)
+        public static void CallClickEvent(GameObject go)
         {
-            ClickEvent?.Invoke(GameObject);
+            ClickEvent?.Invoke(go);
         }
         
         /// <summary>
@@ -107,17 +107,17 @@ namespace HotFix_Project
         /// <summary>
         /// 金币飘飞
         /// </summary>
-        public static void CallCoinPushEvent(int coin, Transform form = null)
+        public static void CallCoinPushEvent(int coin, Transform from = null)
         {
-            CoinPushEvent?.Invoke(coin, form);
+            CoinPushEvent?.Invoke(coin, from);
         }
         /// <summary>
         /// 评分变动
         /// </summary>
         public static event Action<float> RefashScoreEvent;
-        public static void CallRefashScoreEvent(float Score)
+        public static void CallRefashScoreEvent(float score)
         {
-            RefashScoreEvent?.Invoke(Score);
+            RefashScoreEvent?.Invoke(score);
         }
 
         /// <summary>
@@ -127,9 +127,9 @@ namespace HotFix_Project
         /// <summary>
         /// 钻石飘飞
         /// </summary>
-        public static void CallDiamondPushEvent(int diamond, Transform form = null)
+        public static void CallDiamondPushEvent(int diamond, Transform from = null)
         {
-            DiamondPushEvent?.Invoke(diamond, form);
+            DiamondPushEvent?.Invoke(diamond, from);
         }
 
         /// <summary>
@@ -139,10 +139,10 @@ namespace HotFix_Project
         /// <summary>
         /// 体力飘飞
         /// </summary>
-        public static void CallPowerPushEvent(int coin)
+        public static void CallPowerPushEvent(int power)
         {
-            GameLogger.LogYellow("[Event]体力:" + coin);
-            PowerPushEvent?.Invoke(coin);
+            GameLogger.LogYellow("[Event]体力:" + power);
+            PowerPushEvent?.Invoke(power);
         }
 
         public static event Action<List<int>> StaffPropPushEvent;
@@ -161,14 +161,14 @@ namespace HotFix_Project
         }
 
         public static event Action<GameObject, PointerEventData> ObjDragEvent;
-        public static void CallObjDragEvent(GameObject go, PointerEventData poin)
+        public static void CallObjDragEvent(GameObject go, PointerEventData eventData)
         {
-            ObjDragEvent?.Invoke(go, poin);
+            ObjDragEvent?.Invoke(go, eventData);
         }
         public static event Action<GameObject, PointerEventData> ObjEndDragEvent;
-        public static void CallObjEndDragEvent(GameObject go, PointerEventData poin)
+        public static void CallObjEndDragEvent(GameObject go, PointerEventData eventData)
         {
-            ObjEndDragEvent?.Invoke(go, poin);
+            ObjEndDragEvent?.Invoke(go, eventData);
         }
 
         public static event Action<string> TaskEvent;

@@ -24,7 +24,7 @@ namespace HotFix_Project
 
         private Hand _playerHand = Hand.None;
         private MonsterEntity _monster;
-        private Coroutine Coroutine;
+        private Coroutine _gameCoroutine;
 
         protected override void Awake()
         {
@@ -47,7 +47,7 @@ namespace HotFix_Project
 
         private void StartPlayGame()
         {
-            Coroutine = MonoBehaviourInstance<IEnumeratorTool>.instance.StartCoroutine(PlayGame());
+            _gameCoroutine = MonoBehaviourInstance<IEnumeratorTool>.instance.StartCoroutine(PlayGame());
         }
 
         private void SetAndChackHand(Hand hand)
@@ -177,7 +177,7 @@ namespace HotFix_Project
         {
             _monster.inGaming = false;
             base.OnPop();
-            MonoBehaviourInstance<IEnumeratorTool>.instance.StopCoroutine(Coroutine);
+            MonoBehaviourInstance<IEnumeratorTool>.instance.StopCoroutine(_gameCoroutine);
         }
 
         public override void OnResume()

@@ -154,9 +154,9 @@ namespace HotFix_Project
             var sliderValue = GameFacade.gameProcessMgr.GetSliderValue();
             _daySlider.fillAmount = sliderValue;
             _time.text = TimeChangeStr((int)GameFacade.gameProcessMgr.GameProcessEntity.TimerTools.time);
-            var flag = sliderValue <= 0f;
-            nextBtn.gameObject.SetActive(flag);
-            _daySlider.gameObject.SetActive(!flag);
+            var timeUp = sliderValue <= 0f;
+            nextBtn.gameObject.SetActive(timeUp);
+            _daySlider.gameObject.SetActive(!timeUp);
         }
 
         /// <summary>
@@ -173,10 +173,7 @@ namespace HotFix_Project
         private string TimeChangeStr(int seconds)
         {
             TimeSpan time = TimeSpan.FromSeconds(seconds);
-            int minutes = time.Minutes;
-            int second = time.Seconds;
-            string str = string.Format("{0:00}:{1:00}", minutes, second);
-            return str;
+            return string.Format("{0:00}:{1:00}", time.Minutes, time.Seconds);
         }
 
         protected override void OnDestroy()
@@ -354,7 +351,7 @@ namespace HotFix_Project
             return 0;
         }
 
-        private void OnCoinPushEvent(int obj, Transform form)
+        private void OnCoinPushEvent(int coin, Transform from)
         {
             moneyText.text = GameFacade.playerDataMgr.PlayerBasicData.coin.ToString();
         }

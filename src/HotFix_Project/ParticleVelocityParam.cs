@@ -41,11 +41,10 @@ namespace HotFix_Project
             velocity.z = CurveZ;
         }
 
-        public void SetFormToCurve(Transform form, Transform to, float lifeTime)
+        public void SetFormToCurve(Transform from, Transform to, float lifeTime)
         {
-            var offset = to.position - form.position;
-            var realOffset = offset;
-            var addVelocity = realOffset / lifeTime;
+            var offset = to.position - from.position;
+            var addVelocity = offset / lifeTime;
             CurveX = AddOffsetMinMaxCurve(_x, addVelocity.x);
             CurveY = AddOffsetMinMaxCurve(_y, addVelocity.y);
             CurveZ = AddOffsetMinMaxCurve(_z, addVelocity.z);
@@ -74,9 +73,7 @@ namespace HotFix_Project
                     break;
                 case ParticleSystemCurveMode.Curve:
                     {
-                        var curve = origin.curve;
-                        curve = AddOffsetAnimationCurve(curve, offset / origin.curveMultiplier);
-                        origin.curve = curve;
+                        origin.curve = AddOffsetAnimationCurve(origin.curve, offset / origin.curveMultiplier);
                     }
                     break;
                 case ParticleSystemCurveMode.TwoConstants:
@@ -85,12 +82,8 @@ namespace HotFix_Project
                     break;
                 case ParticleSystemCurveMode.TwoCurves:
                     {
-                        var curveMin = origin.curveMin;
-                        var curveMax = origin.curveMax;
-                        curveMin = AddOffsetAnimationCurve(curveMin, offset / origin.curveMultiplier);
-                        curveMax = AddOffsetAnimationCurve(curveMax, offset / origin.curveMultiplier);
-                        origin.curveMin = curveMin;
-                        origin.curveMax = curveMax;
+                        origin.curveMin = AddOffsetAnimationCurve(origin.curveMin, offset / origin.curveMultiplier);
+                        origin.curveMax = AddOffsetAnimationCurve(origin.curveMax, offset / origin.curveMultiplier);
                     }
                     break;
                 default:

@@ -37,7 +37,7 @@ namespace HotFix_Project
 
             pb.GetObj<Dropdown>("Dropdown").onValueChanged.AddListener(delegate (int index)
             {
-                InTest(index);
+                OnLanguageDropdownChanged(index);
             });
             pb.GetObj<Dropdown>("Dropdown").value = GameFacade.playerDataMgr.PlayerSettingData.LanguageID;
 
@@ -77,7 +77,7 @@ namespace HotFix_Project
             GameFacade.audioMgr.SetPlaySoundEffect(value); 
         }
 
-        public void InTest(int index)
+        public void OnLanguageDropdownChanged(int index)
         {
             GameFacade.playerDataMgr.PlayerSettingData.LanguageID = index;
             LanguageMgr.instance.ChangeLanguageType(GameFacade.playerDataMgr.PlayerSettingData.LanguageID);
@@ -155,7 +155,7 @@ namespace HotFix_Project
         {
         }
 
-        private void DropdownAddOptions(int LanguageID)
+        private void DropdownAddOptions(int languageID)
         {
             if (musicChangeDropdown == null)
             {
@@ -164,7 +164,7 @@ namespace HotFix_Project
 
             musicChangeDropdown.ClearOptions();
             List<string> list = new List<string>();
-            if (LanguageID == 0)
+            if (languageID == 0)
             {
                 for (int i = 1; i < 5; i++)
                 {

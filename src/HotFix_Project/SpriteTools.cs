@@ -15,8 +15,7 @@ namespace HotFix_Project
             var texture2D = UnitySingleton<ResMgr>.Instance.GetAssetCache<Texture2D>(path);
             if (texture2D != null)
             {
-                var spTexture2D = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), pivot);
-                return spTexture2D;
+                return Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), pivot);
             }
 
             GameLogger.LogWarning("获取的图片资源路径不对请检查！");
@@ -29,9 +28,8 @@ namespace HotFix_Project
             var texture2D = UnitySingleton<ResMgr>.Instance.GetAssetCache<Texture2D>(path);
             if (texture2D != null)
             {
-                var spTexture2D = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height),
+                return Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height),
                     Vector2.zero);
-                return spTexture2D;
             }
 
             GameLogger.LogWarning("获取的图片资源路径不对请检查！");

@@ -35,8 +35,7 @@ namespace HotFix_Project
         public override void OnPush()
         {
             base.OnPush();
-            string contentText = PushParams[0].ToString();
-            pb.GetObj<Text>("ContentText").text = contentText;
+            pb.GetObj<Text>("ContentText").text = PushParams[0].ToString();
             GameFacade.uiMgr.GetPanelGameObject(UIPanelType.Tips)?.transform.SetAsLastSibling();
 
         }

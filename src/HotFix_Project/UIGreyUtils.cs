@@ -19,8 +19,8 @@ namespace HotFix_Project {
         }
         public static void SetUIGrey(GameObject uiObj, bool isGrey = true)
         {
-            var graphics = uiObj.GetComponent<Graphic>();
-                graphics.material = isGrey ? uiGreyMat : null;
+            var graphic = uiObj.GetComponent<Graphic>();
+                graphic.material = isGrey ? uiGreyMat : null;
         }
 
         private static Material GetUIGreyMat()
