@@ -7,12 +7,12 @@ namespace HotFix_Project
 {
     public class SelectData
     {
-        public SelectData(Action yesDo1, Action noDo1, string yesText1, string noText1, bool isStartUI, string title, string content, string dayIconImage="")
+        public SelectData(Action yesDo, Action noDo, string yesText, string noText, bool isStartUI, string title, string content, string dayIconImage="")
         {
-            ActionA += yesDo1;
-            ActionB += noDo1;
-            this.Atext = yesText1;
-            this.Btext = noText1;
+            ActionA += yesDo;
+            ActionB += noDo;
+            this.Atext = yesText;
+            this.Btext = noText;
             this.isCompel = isStartUI;
             this.ActionTitle = title;
             this.ActionTipsText = content;

@@ -51,11 +51,10 @@ namespace HotFix_Project
             List<Text> children = new List<Text>();
             foreach (Transform transform in parent)
             {   
-                Text components = null;
-                components=transform.GetComponent<Text>();                
-                if (components != null)
+                Text component = transform.GetComponent<Text>();
+                if (component != null)
                 {
-                    children.Add(components);
+                    children.Add(component);
                 }
 
                 if (transform.childCount > 0)
@@ -215,8 +214,8 @@ namespace HotFix_Project
             ProcessPanelPop(topPanel);
             if (panelStack.Count <= 0) return;
             //获取新的栈顶页面
-            BasePanel topPanel2 = panelStack.Peek();
-            topPanel2.OnResume();
+            BasePanel newTopPanel = panelStack.Peek();
+            newTopPanel.OnResume();
         }
 
         public BasePanel[] GetAllStackPanel()
@@ -249,8 +248,8 @@ namespace HotFix_Project
             {
                 //找到对应的路径
                 string path = panelPathDict.TryGet(panelType);
-                GameObject obj2 = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>($"{path}.prefab");
-                GameObject obj = Object.Instantiate(obj2, CanvasTransform, false);
+                GameObject prefab = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>($"{path}.prefab");
+                GameObject obj = Object.Instantiate(prefab, CanvasTransform, false);
                 Canvas canvas = obj.GetComponent<Canvas>();
                 if (!canvas)
                 {
@@ -305,16 +304,16 @@ namespace HotFix_Project
 
         public void Tips(string tipsText)
         {
-            var giftItemObj =
+            var tipsPrefab =
                 UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("GUI/Tips.prefab");
-            var giftItem = Object.Instantiate(giftItemObj, canvasTransform);
-            giftItem.transform.Find("TipsText").GetComponent<Text>().text = tipsText;
-            giftItem.transform
+            var tipsItem = Object.Instantiate(tipsPrefab, canvasTransform);
+            tipsItem.transform.Find("TipsText").GetComponent<Text>().text = tipsText;
+            tipsItem.transform
                 .DOLocalMoveY(350, 0.5f).OnComplete(() =>
                 {
-                    giftItem.transform
+                    tipsItem.transform
                         .DOScale(new Vector3(1, 1, 1), 1.5f)
-                        .OnComplete(() => { giftItem.GetComponent<DestoryLocal>().DoDestory(); });
+                        .OnComplete(() => { tipsItem.GetComponent<DestoryLocal>().DoDestory(); });
                 });
         }
 
@@ -322,55 +321,55 @@ namespace HotFix_Project
         {
             DOTweenUtils.DispatchAfter(delay, () =>
             {
-                var giftItemObj = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("GUI/Piaofen.prefab");
-                GameObject giftItem = null;
+                var tipsPrefab = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("GUI/Piaofen.prefab");
+                GameObject tipsItem = null;
 
                 if (isDigit)
                 {
-                    giftItem = Object.Instantiate(giftItemObj);
-                    giftItem.transform.localPosition = new Vector3(2.43f, 3.82f, 0f);
+                    tipsItem = Object.Instantiate(tipsPrefab);
+                    tipsItem.transform.localPosition = new Vector3(2.43f, 3.82f, 0f);
                 }
                 else
                 {
-                    giftItem = Object.Instantiate(giftItemObj, canvasTransform);
+                    tipsItem = Object.Instantiate(tipsPrefab, canvasTransform);
                 }
 
-                var thisCan = giftItem.GetComponent<Canvas>();
-                thisCan.sortingOrder = 1200;
-                var thisTr = giftItem.transform;
-                Text money = null, dand = null;
+                var canvas = tipsItem.GetComponent<Canvas>();
+                canvas.sortingOrder = 1200;
+                var trans = tipsItem.transform;
+                Text money = null, subText = null;
                 if (isDigit)
                 {
-                    giftItem.transform.GetChild(1).gameObject.SetActive(true);
-                    money = giftItem.transform.Find("coin").GetComponent<Text>();
-                    dand = money.transform.GetChild(0).GetComponent<Text>();
+                    tipsItem.transform.GetChild(1).gameObject.SetActive(true);
+                    money = tipsItem.transform.Find("coin").GetComponent<Text>();
+                    subText = money.transform.GetChild(0).GetComponent<Text>();
                 }
                 else
                 {
-                    giftItem.transform.GetChild(0).gameObject.SetActive(true);
-                    money = giftItem.transform.Find("dianpu").GetComponent<Text>();
-                    dand = money.transform.GetChild(0).GetComponent<Text>();
+                    tipsItem.transform.GetChild(0).gameObject.SetActive(true);
+                    money = tipsItem.transform.Find("dianpu").GetComponent<Text>();
+                    subText = money.transform.GetChild(0).GetComponent<Text>();
                 }
 
-                var money_text = tipsText.Split('/');
-                money.text = money_text[0];
-                if (money_text.Length > 1)
+                var textParts = tipsText.Split('/');
+                money.text = textParts[0];
+                if (textParts.Length > 1)
                 {
-                    dand.transform.gameObject.SetActive(true);
-                    dand.text = money_text[1];
+                    subText.transform.gameObject.SetActive(true);
+                    subText.text = textParts[1];
                 }
                 else
                 {
-                    dand.transform.gameObject.SetActive(false);
+                    subText.transform.gameObject.SetActive(false);
                 }
 
                 var seq = DOTween.Sequence();
                 seq.AppendInterval(0.5f)
-                    .Append(thisTr.DOScale(1.2f, 0.8f))
-                    .Join(thisTr.DOMoveY(thisTr.position.y + 5, 0.8f).SetEase(Ease.OutQuad))
+                    .Append(trans.DOScale(1.2f, 0.8f))
+                    .Join(trans.DOMoveY(trans.position.y + 5, 0.8f).SetEase(Ease.OutQuad))
                     .Join(money.DOFade(0, 0.8f))
-                    .Join(dand.DOFade(0, 0.8f))
-                    .OnComplete(() => { giftItem.AddComponent<DestoryLocal>().DoDestory(); });
+                    .Join(subText.DOFade(0, 0.8f))
+                    .OnComplete(() => { tipsItem.AddComponent<DestoryLocal>().DoDestory(); });
             });
         }
 
@@ -403,8 +402,7 @@ namespace HotFix_Project
                 {
                     if (c.overrideSorting)
                     {
-                        var order = c.sortingOrder % PanelSortingOrderInterval + panel.SortingOrder;
-                        c.sortingOrder = order;
+                        c.sortingOrder = c.sortingOrder % PanelSortingOrderInterval + panel.SortingOrder;
                     }
                 }
 
@@ -434,10 +432,10 @@ namespace HotFix_Project
         {
             //读取完整的UIConfig
             panelPathDict = new Dictionary<UIPanelType, string>();
-            var c = JsonMapper.ToObject<UIConfig>(
+            var uiConfig = JsonMapper.ToObject<UIConfig>(
                 UnitySingleton<ResMgr>.Instance.GetAssetCache<TextAsset>("GameData/UIConfig.json").ToString());
             //读取里面的列表
-            foreach (var item in c.itemDetails)
+            foreach (var item in uiConfig.itemDetails)
             {
                 UIPanelType type = (UIPanelType)System.Enum.Parse(typeof(UIPanelType), item.UIPanelType);
                 GameLogger.LogGreen($"加载UI{type}");

@@ -127,10 +127,10 @@ namespace HotFix_Project.Logic
                 InventoryMgr.InitPlayerCoin(10000);
                 InventoryMgr.InitStoreScore(3);
                 GameFacade.uiMgr.PushPanel(UIPanelType.Select, new SelectData(
-                    yesDo1: () => { StartProcess(GameProcess.Prepare); },
-                    noDo1: null,
-                    yesText1: "开业！喵~",
-                    noText1: "",
+                    yesDo: () => { StartProcess(GameProcess.Prepare); },
+                    noDo: null,
+                    yesText: "开业！喵~",
+                    noText: "",
                     isStartUI: true,
                     title: "开张",
                     content: $"{HappyDayData.Description} \n 【当日成本：{HappyDayData.BasicSpend}】", dayIconImage: $"UI_StaffbyDay{CurrentDay}"
@@ -160,16 +160,16 @@ namespace HotFix_Project.Logic
             }
             var eventItem1 = GameFacade.gameProcessMgr.GetRandomHappyEvent(HappyDayData.Stage1Events);
             list.Add(new SelectData(
-                    yesDo1: () =>
+                    yesDo: () =>
                     {
                         DisposeGameEventAndShowTips(eventItem1, "A");
                     },
-                    noDo1: () =>
+                    noDo: () =>
                     {
                         DisposeGameEventAndShowTips(eventItem1, "B");
                     },
-                    yesText1: eventItem1.SelectAButtonText,
-                    noText1: eventItem1.SelectBButtonText,
+                    yesText: eventItem1.SelectAButtonText,
+                    noText: eventItem1.SelectBButtonText,
                     isStartUI: false,
                     title: eventItem1.Name,
                     content: $"(前夜){eventItem1.Description}",
@@ -182,7 +182,7 @@ namespace HotFix_Project.Logic
         {
             StaffDatas.ItemDetails staffData = GameFacade.staffMgr.GetStaffDataByID(StaffID);
             return new SelectData(
-                yesDo1: () =>
+                yesDo: () =>
                 {
                     if (InventoryMgr.CoulmeCoin(staffData.UnLockNeedCoin, TradeType.StaffCost))
                     {
@@ -194,9 +194,9 @@ namespace HotFix_Project.Logic
                         GameFacade.uiMgr.Tips("没钱想给我画饼没门！");
                     }
                 },
-                noDo1: () => { StartProcess(GameProcess.Prepare); },
-                yesText1: "雇佣",
-                noText1: "没钱，走开！",
+                noDo: () => { StartProcess(GameProcess.Prepare); },
+                yesText: "雇佣",
+                noText: "没钱，走开！",
                 isStartUI: false,
                 title: "求职信息",
                 content: $"喵~我是{staffData.Name},酒吧还招人不？喵~ \n 【招募价格：{staffData.UnLockNeedCoin}】",
@@ -268,8 +268,8 @@ namespace HotFix_Project.Logic
                         GameFacade.audioMgr.PlayBgSound(AudioMgr.BG_LOSE);
                         _gameProcess = GameProcess.GameOver;
                         GameFacade.uiMgr.PushPanel(UIPanelType.Select, new SelectData(
-                            yesDo1: () => { GameFacade.gameProcessMgr.ReGame(); },
-                            noDo1: () => {
+                            yesDo: () => { GameFacade.gameProcessMgr.ReGame(); },
+                            noDo: () => {
                                 GameFacade.IAA_Ctrl.OpenRewardVideoAndSetShoppingMallData(new IAARewardData() { CoinCount = needCoin + 5000},
                                     onSuccess : () =>
                                     {
@@ -282,8 +282,8 @@ namespace HotFix_Project.Logic
                                         GameFacade.gameProcessMgr.ReGame();
                                     });
                             },
-                            yesText1: "猫生大不了重投再来",
-                            noText1: "看广告复活",
+                            yesText: "猫生大不了重投再来",
+                            noText: "看广告复活",
                             isStartUI: true,
                             title: "破产",
                             content: $"你破产了！主人回家后把你变成了小太监",
