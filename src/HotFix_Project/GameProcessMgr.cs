@@ -79,10 +79,10 @@ namespace HotFix_Project
         }
 
         //获取随机的事件
-        public HappyEvent.ItemDetail GetRandomHappyEvent(string StageEvents)
+        public HappyEvent.ItemDetail GetRandomHappyEvent(string stageEvents)
         {
             Dictionary<int, float> randomDic = new Dictionary<int, float>();
-            string[] events = StageEvents.Split(',');
+            string[] events = stageEvents.Split(',');
 
             foreach (var str in events)
             {
@@ -155,9 +155,9 @@ namespace HotFix_Project
         //随机挑客方法
         public bool GetRanDomSorceInf()
         {
-            var ranDomInt1 = GameFacade.playerDataMgr.PlayerBasicData.StoreScore + 1;
-            var ranDomInt2 = Random.Range(0, 6);
-            return ranDomInt1 > ranDomInt2;
+            var scoreChance = GameFacade.playerDataMgr.PlayerBasicData.StoreScore + 1;
+            var roll = Random.Range(0, 6);
+            return scoreChance > roll;
         }
 
         public void ReGame(bool win = false)
@@ -221,12 +221,12 @@ namespace HotFix_Project
 
         private void LoadHappyEventDatas()
         {
-            HappyEvent happyDayData =
+            HappyEvent happyEventData =
                 JsonMapper.ToObject<HappyEvent>(
                     UnitySingleton<ResMgr>.Instance.GetAssetCache<TextAsset>("GameData/HappyEvent.json").ToString());
-            foreach (var happyDay in happyDayData.itemDetails)
+            foreach (var happyEvent in happyEventData.itemDetails)
             {
-                _happyEventDic.Add(happyDay.ID, happyDay);
+                _happyEventDic.Add(happyEvent.ID, happyEvent);
             }
         }
     }

@@ -134,8 +134,7 @@ namespace HotFix_Project
             {
                 if (HasKey(key))
                 {
-                    string value = GetValue(key);
-                    return int.Parse(value);
+                    return int.Parse(GetValue(key));
                 }
             }
             catch (Exception error)
@@ -148,8 +147,7 @@ namespace HotFix_Project
 
         public void SetIntValue(string key, int value)
         {
-            string intStr = value.ToString();
-            SetValue(key, intStr);
+            SetValue(key, value.ToString());
         }
 
         public override void Init()
@@ -247,14 +245,14 @@ namespace HotFix_Project
                 SceneEntityType.Hall_Tablet,
             };
             //遍历物体
-            foreach (var TypeEnum in sceneEntityTypeEnums)
+            foreach (var typeEnum in sceneEntityTypeEnums)
             {
                 playerSceneEntityData.itemDetailsList.Add
                 (
                     new PlayerSceneEntityData.ItemDetails
                     {
-                        currentID = (int)TypeEnum,
-                        SceneEntityTypeEnum = TypeEnum,
+                        currentID = (int)typeEnum,
+                        SceneEntityTypeEnum = typeEnum,
                         currentLevel = 0,
                         buyedList = new List<int> { 0 },
                     }
@@ -328,8 +326,8 @@ namespace HotFix_Project
             
 
 
-            string playerStaffDataJson = JsonMapper.ToJson(playerSettingData);
-            _dataLoader.SaveData(PlayerSettingDataName, playerStaffDataJson);
+            string playerSettingDataJson = JsonMapper.ToJson(playerSettingData);
+            _dataLoader.SaveData(PlayerSettingDataName, playerSettingDataJson);
         }
         
         
@@ -347,8 +345,8 @@ namespace HotFix_Project
                 WhiskyCount = 10,
                 CockTailRawCount = 10,
             };
-            string playerMonsterDataJson = JsonMapper.ToJson(_playerInvertoryData);
-            _dataLoader.SaveData(PlayerInvertoryDataName, playerMonsterDataJson);
+            string playerInvertoryDataJson = JsonMapper.ToJson(_playerInvertoryData);
+            _dataLoader.SaveData(PlayerInvertoryDataName, playerInvertoryDataJson);
         }
 
 
@@ -358,26 +356,26 @@ namespace HotFix_Project
 
         /**
          * 读取玩家数据
-         * @IRName 文件名
+         * @fileName 文件名
          * @onInit 无数据时的初始化
          * @target 读取到的数据
          */
-        private void LoadPlayerData<T>(string IRName, Action onInit, ref T target)
+        private void LoadPlayerData<T>(string fileName, Action onInit, ref T target)
         {
-            if (_dataLoader.Exists(IRName))
+            if (_dataLoader.Exists(fileName))
             {
                 // 读取数据
-                var data = _dataLoader.LoadData(IRName);
+                var data = _dataLoader.LoadData(fileName);
                 // 数据非空检查
                 if (!string.IsNullOrEmpty(data))
                 {
                     target = JsonMapper.ToObject<T>(data);
-                    GameLogger.Log($"[PlayerData] Load Complete {IRName}");
+                    GameLogger.Log($"[PlayerData] Load Complete {fileName}");
                     return;
                 }
             }
 
-            GameLogger.Log($"[PlayerData] First Init {IRName}");
+            GameLogger.Log($"[PlayerData] First Init {fileName}");
             // 第一次加载保存场景数据
             onInit.Invoke();
         }
@@ -435,8 +433,8 @@ namespace HotFix_Project
         {
             if (_playerInvertoryData != null)
             {
-                var playerMonsterDataJson = JsonMapper.ToJson(_playerInvertoryData); //保存数据
-                _dataLoader.SaveData(PlayerInvertoryDataName, playerMonsterDataJson); //保存路径
+                var playerInvertoryDataJson = JsonMapper.ToJson(_playerInvertoryData); //保存数据
+                _dataLoader.SaveData(PlayerInvertoryDataName, playerInvertoryDataJson); //保存路径
             }
         }
 
@@ -456,8 +454,8 @@ namespace HotFix_Project
         {
             if (playerSettingData != null)
             {
-                var playerStaffDataJson = JsonMapper.ToJson(playerSettingData); //保存数据
-                _dataLoader.SaveData(PlayerSettingDataName, playerStaffDataJson); //保存路径
+                var playerSettingDataJson = JsonMapper.ToJson(playerSettingData); //保存数据
+                _dataLoader.SaveData(PlayerSettingDataName, playerSettingDataJson); //保存路径
             }
         }
 

@@ -64,8 +64,8 @@ namespace HotFix_Project
             var lvhua = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("SceneEntity/AwakeLoad/Outdoor_FrontView.prefab");
             var go =GameObject.Instantiate(lvhua, lvhua.transform.position, lvhua.transform.rotation);
             this.lvhua = go.transform.Find("Lvhua");
-            var backBuid = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("SceneEntity/AwakeLoad/Outdoor_BackBuild.prefab");
-            var backGO = GameObject.Instantiate(backBuid, backBuid.transform.position, backBuid.transform.rotation);
+            var backBuild = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("SceneEntity/AwakeLoad/Outdoor_BackBuild.prefab");
+            var backGO = GameObject.Instantiate(backBuild, backBuild.transform.position, backBuild.transform.rotation);
             this.midBuild = backGO.transform;
             var halllight_d = UnitySingleton<ResMgr>.Instance.GetAssetCache<GameObject>("SceneEntity/AwakeLoad/HallLights_Dynamic.prefab");
             var d_go = GameObject.Instantiate(halllight_d, halllight_d.transform.position, halllight_d.transform.rotation);
@@ -199,9 +199,7 @@ namespace HotFix_Project
         /// <returns></returns>
         public SceneEntityDatas.ItemDetails GetSceneEntityDataByID(int ID)
         {
-            SceneEntityDatas.ItemDetails itemDetails = null;
-            itemDetails = _sceneEntityDatasDic[ID];
-            return itemDetails;
+            return _sceneEntityDatasDic[ID];
         }
 
         /// <summary>
@@ -225,9 +223,8 @@ namespace HotFix_Project
         /// <returns></returns>
         public Vector2 GetSceneEntityPointPos(SceneEntityType setype,string point)
         {
-            Transform trans = null;
             var entity = GetSceneEntityByType(setype);
-            trans = entity.thisGO.transform.Find(point);
+            Transform trans = entity.thisGO.transform.Find(point);
             if(trans != null)
             {
                 return trans.position;
@@ -334,8 +331,7 @@ namespace HotFix_Project
             GameLogger.Log("hallAvailableList.Count:"+hallAvailableList.Count);
             if(hallAvailableList.Count > 0)
             {
-                var se = hallAvailableList[UnityEngine.Random.Range(0, hallAvailableList.Count)];
-                return se;
+                return hallAvailableList[UnityEngine.Random.Range(0, hallAvailableList.Count)];
             }
             return null;
         }
@@ -371,8 +367,8 @@ namespace HotFix_Project
         public void UIUnLockSceneEntity(SceneEntityType sceneEntityType)
         {
             var currentItem = GetSceneEntityByType(sceneEntityType);
-            var unlocklevel = currentItem.sceneEntityItem.ID + 1;
-            var unlockSceneEntity = GetSceneEntityDataByID(unlocklevel);
+            var unlockID = currentItem.sceneEntityItem.ID + 1;
+            var unlockSceneEntity = GetSceneEntityDataByID(unlockID);
         
             int needCoin = unlockSceneEntity.UnlockNeedCoin;
             if (InventoryMgr.CoulmeCoin(needCoin, TradeType.Def))
@@ -438,8 +434,7 @@ namespace HotFix_Project
         /// </summary>
         private void LoadSceneEntityData()
         {
-            SceneEntityDatas sceneEntityDatas;
-            sceneEntityDatas = JsonMapper.ToObject<SceneEntityDatas>
+            SceneEntityDatas sceneEntityDatas = JsonMapper.ToObject<SceneEntityDatas>
                             (UnitySingleton<ResMgr>.Instance.GetAssetCache<TextAsset>("GameData/SceneEntityDatas.json").ToString());
             foreach (SceneEntityDatas.ItemDetails item in sceneEntityDatas.itemDetails)
             {

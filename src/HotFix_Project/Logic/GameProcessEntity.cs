@@ -178,15 +178,15 @@ namespace HotFix_Project.Logic
             return list;
         }
 
-        private SelectData AddStaffSelectData(int StaffID)
+        private SelectData AddStaffSelectData(int staffID)
         {
-            StaffDatas.ItemDetails staffData = GameFacade.staffMgr.GetStaffDataByID(StaffID);
+            StaffDatas.ItemDetails staffData = GameFacade.staffMgr.GetStaffDataByID(staffID);
             return new SelectData(
                 yesDo: () =>
                 {
                     if (InventoryMgr.CoulmeCoin(staffData.UnLockNeedCoin, TradeType.StaffCost))
                     {
-                        GameFacade.staffMgr.CreateStaffByID(StaffID);
+                        GameFacade.staffMgr.CreateStaffByID(staffID);
                         GameFacade.uiMgr.Tips("成功招募" + staffData.Name);
                     }
                     else
@@ -200,7 +200,7 @@ namespace HotFix_Project.Logic
                 isStartUI: false,
                 title: "求职信息",
                 content: $"喵~我是{staffData.Name},酒吧还招人不？喵~ \n 【招募价格：{staffData.UnLockNeedCoin}】",
-                dayIconImage: $"UI_Staff{StaffID}"
+                dayIconImage: $"UI_Staff{staffID}"
             );
 
         }
@@ -318,7 +318,7 @@ namespace HotFix_Project.Logic
         }
 
         /// <summary>
-        /// process process process
+        /// 推进计时器，并执行当前阶段的操作
         /// </summary>
         public void Processing()
         {

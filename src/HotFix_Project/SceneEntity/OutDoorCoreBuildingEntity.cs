@@ -31,23 +31,22 @@ namespace HotFix_Project.SceneEntity
         //初始化店铺评分
         public void InitStar(float star)
         {
-            Transform tf = Stars;
-            for (int i = 0; i < tf.childCount; i++)
+            for (int i = 0; i < Stars.childCount; i++)
             {
                 if (i < star)
                 {
                     if (star - i == 0.5f) //判断半星
                     {
-                        tf.GetChild(i).GetComponent<Image>().sprite = InventoryMgr.FindIconByName("UI_Star_Half");
+                        Stars.GetChild(i).GetComponent<Image>().sprite = InventoryMgr.FindIconByName("UI_Star_Half");
                     }
                     else
                     {
-                        tf.GetChild(i).GetComponent<Image>().sprite = InventoryMgr.FindIconByName("UI_Star_Full");
+                        Stars.GetChild(i).GetComponent<Image>().sprite = InventoryMgr.FindIconByName("UI_Star_Full");
                     }
                 }
                 else
                 {
-                    tf.GetChild(i).GetComponent<Image>().sprite = InventoryMgr.FindIconByName("UI_Star_Null");
+                    Stars.GetChild(i).GetComponent<Image>().sprite = InventoryMgr.FindIconByName("UI_Star_Null");
                 }
             }
         }
@@ -63,12 +62,12 @@ namespace HotFix_Project.SceneEntity
             EventHandler.RefashScoreEvent -= OnStoreScore;
         }
 
-        void OnStoreScore(float f)
+        void OnStoreScore(float score)
         {
             if (GameFacade.playerDataMgr == null)
                 return;
 
-            InitStar(f);
+            InitStar(score);
         }
     }
 

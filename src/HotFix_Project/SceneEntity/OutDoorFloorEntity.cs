@@ -30,17 +30,17 @@ namespace HotFix_Project.SceneEntity
                     posRightQueue.Add(rightPos0.GetChild(i).position);
             }
 
-            Transform _leftWordPosTransform = thisGO.transform.Find("leftWordPos");
-            for (int i = 0; i < _leftWordPosTransform.childCount; i++)
+            Transform leftWordPosTransform = thisGO.transform.Find("leftWordPos");
+            for (int i = 0; i < leftWordPosTransform.childCount; i++)
             {
                 Array.Resize(ref _leftWordPos, _leftWordPos.Length + 1);
-                _leftWordPos[i] = _leftWordPosTransform.GetChild(i).position;
+                _leftWordPos[i] = leftWordPosTransform.GetChild(i).position;
             }
-            Transform _rightWordPosTransform = thisGO.transform.Find("rightWordPos");
-            for (int i = 0; i < _rightWordPosTransform.childCount; i++)
+            Transform rightWordPosTransform = thisGO.transform.Find("rightWordPos");
+            for (int i = 0; i < rightWordPosTransform.childCount; i++)
             {
                 Array.Resize(ref _rightWordPos, _rightWordPos.Length + 1);
-                _rightWordPos[i] = _rightWordPosTransform.GetChild(i).position;
+                _rightWordPos[i] = rightWordPosTransform.GetChild(i).position;
             }
 
         }

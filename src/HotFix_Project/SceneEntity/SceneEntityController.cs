@@ -112,10 +112,10 @@ namespace HotFix_Project.SceneEntity
             }
         }
 
-        public void PushSceneEntity(SceneEntityBase oldSceneEntity, SceneEntityDatas.ItemDetails NewSeItem)
+        public void PushSceneEntity(SceneEntityBase oldSceneEntity, SceneEntityDatas.ItemDetails newSeItem)
         {
-            GameFacade.cameraMgr.ChangeSceneByPos(NewSeItem.SceneTypeEnum, oldSceneEntity.thisGO.transform.position.x);
-            DestoryAndNew(oldSceneEntity, NewSeItem, NewSeItem.Level);
+            GameFacade.cameraMgr.ChangeSceneByPos(newSeItem.SceneTypeEnum, oldSceneEntity.thisGO.transform.position.x);
+            DestoryAndNew(oldSceneEntity, newSeItem, newSeItem.Level);
         }
 
         void DestoryAndNew(SceneEntityBase oldSceneEntity, SceneEntityDatas.ItemDetails seItem, int level)
@@ -148,8 +148,7 @@ namespace HotFix_Project.SceneEntity
             yield return new WaitForSeconds(1);
 
             // 原先对象使用自动销毁
-            var destoryLocal = oldGO.AddComponent<DestoryLocal>();
-            destoryLocal.DoDestory();
+            oldGO.AddComponent<DestoryLocal>().DoDestory();
 
             // 将之前那层降下来 正常排序
             newGo.GetComponent<SpriteRenderer>().sortingOrder = 0;
@@ -169,8 +168,7 @@ namespace HotFix_Project.SceneEntity
             }
 
             // 原先对象使用自动销毁
-            var destoryLocal = oldGO.AddComponent<DestoryLocal>();
-            destoryLocal.DoDestory();
+            oldGO.AddComponent<DestoryLocal>().DoDestory();
 
             yield return null;
         }
