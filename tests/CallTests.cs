@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// J15, J16, J18, J19, J20: the calls nothing in this fragment makes, made through the Player's
+    /// Calls that nothing in the game makes, made through the Player's
     /// console (or, where they take objects the console cannot give, in-process without frames).
     /// </summary>
     public class CallTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// J7: mixing a cocktail for a customer, and the lab's token, drag and shaker rules, played in the Player.
+    /// Mixing a cocktail for a customer, and the lab's token, drag and shaker rules, played in the Player.
     /// </summary>
     public class CocktailTests
     {

@@ -13,7 +13,7 @@ using static Tests.PlayerRun;
 namespace Tests
 {
     /// <summary>
-    /// J5, J6, J8, J12: customers come in, sit, order and drink; drunk customers; looking around,
+    /// Customers come in, sit, order and drink; drunk customers; looking around,
     /// played in the Player. The state of each customer is read from the game's own debug texts
     /// (AppConst.DebugMode).
     /// </summary>

@@ -7,7 +7,7 @@ using static Tests.PlayerRun;
 namespace Tests
 {
     /// <summary>
-    /// J11: closing the day, the next day, the round after day 7 and bankruptcy, played in the Player.
+    /// Closing the day, the next day, the round after day 7 and bankruptcy, played in the Player.
     /// </summary>
     public class DayCloseTests
     {

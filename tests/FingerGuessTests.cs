@@ -11,7 +11,7 @@ using static Tests.PlayerRun;
 namespace Tests
 {
     /// <summary>
-    /// J9: rock-paper-scissors with a drunk customer, played in the Player. A round lasts 210 frames
+    /// Rock-paper-scissors with a drunk customer, played in the Player. A round lasts 210 frames
     /// from the panel's opening (or the round before): the hands are revealed at frame 90 and may be
     /// played until frame 120, the round is scored at frame 135.
     /// </summary>

@@ -7,7 +7,7 @@ using static Tests.PlayerRun;
 namespace Tests
 {
     /// <summary>
-    /// J13-J14: the Settings panel, the event log, Decorate, Explain and Tips, played in the Player.
+    /// The Settings panel, the event log, Decorate, Explain and Tips, played in the Player.
     /// </summary>
     public class PanelTests
     {

@@ -12,7 +12,7 @@ using static Tests.PlayerRun;
 namespace Tests
 {
     /// <summary>
-    /// J10 and J17: staff hired on day 2 or by the console, working while service is automatic,
+    /// Staff hired on day 2 or by the console, working while service is automatic,
     /// the Staff panel and the happy cat, played in the Player.
     /// </summary>
     public class StaffTests

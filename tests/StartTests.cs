@@ -4,7 +4,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// J1-J4: a new game, a saved game, the Prepare day and the evening event, played in the Player.
+    /// A new game, a saved game, the Prepare day and the evening event, played in the Player.
     /// </summary>
     public class StartTests
     {
