@@ -14,12 +14,12 @@ public class PlayerMonsterData
     public List<int> ExistsPetID()
     {
         //读取存在的petID
-        List<int> s = new List<int>();
+        List<int> petIDs = new List<int>();
         foreach (var unlockPetData in unlockPetDataList)
         {
-            s.Add(unlockPetData.petID);
+            petIDs.Add(unlockPetData.petID);
         }
-        return s;
+        return petIDs;
     }
     //按petID查找解锁过的萌宠数据
     public UnLockPetData ReturnPetData(int petID)

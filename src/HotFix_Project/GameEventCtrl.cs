@@ -24,13 +24,13 @@ namespace HotFix_Project
         public string DisposeGameEvent(string eventStr)
         {
             List<GameEventData> gameEvents=new List<GameEventData>();
-            string[] strChian = eventStr.Split(',');
+            string[] eventStrs = eventStr.Split(',');
             string tips = "";
-            foreach (string s in strChian)
+            foreach (string s in eventStrs)
             {
-                string[] str = s.Split('#');
-                var gameEvent = (GameEventType)Enum.Parse(typeof(GameEventType), str[0]);
-                var  value = float.Parse(str[1]);
+                string[] parts = s.Split('#');
+                var gameEvent = (GameEventType)Enum.Parse(typeof(GameEventType), parts[0]);
+                var  value = float.Parse(parts[1]);
                 gameEvents.Add(
                     new GameEventData()
                     {

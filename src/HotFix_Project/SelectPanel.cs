@@ -77,13 +77,13 @@ namespace HotFix_Project
             pos2 = pb.GetObj<RectTransform>("pos2");
         }
 
-        public void LoadImage(string str)
+        public void LoadImage(string iconName)
         {
             _panel.transform.SetParent(pos2);
 
             _panel.transform.localPosition = Vector3.zero;
             _image.gameObject.SetActive(true);
-            _image.sprite = InventoryMgr.FindIconByName(str);
+            _image.sprite = InventoryMgr.FindIconByName(iconName);
             _image.SetNativeSize();
         }
         public void SetActionA(Action cb)

@@ -207,9 +207,9 @@ namespace HotFix_Project.Logic
 
 
         //选择，处理好酒事件 (1,4==>关掉弹窗，改变参数) (2==>给钱)
-        public void DisposeGameEventAndShowTips(HappyEvent.ItemDetail eventItem, string str) //A或B
+        public void DisposeGameEventAndShowTips(HappyEvent.ItemDetail eventItem, string choice) //A或B
         {
-            switch (str)
+            switch (choice)
             {
                 case "A":
                     var resA = GameFacade.gameProcessMgr.DisposeGameEvent(eventItem.SelectA);
